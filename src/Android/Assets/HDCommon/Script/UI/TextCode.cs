@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class TextCode : MonoBehaviour
+{
+	public GameObject Me;
+	public BoxCollider2D MeBox;
+	public Transform MeTransform;
+	public GameObject Other;
+	public BoxCollider2D OtherBox;
+	public Transform OtherTransform;
+
+	void Start()
+	{
+		
+	}
+	
+	void Update()
+	{
+		
+	}
+}

@@ -1,0 +1,115 @@
+using UnityEngine;
+
+public class SubTabCostume : MonoBehaviour
+{
+    public Transform mScrollTrans = null;
+    public UIPanel mScrollPanel = null;
+    public UIScrollView mScrollView = null;
+    public UIGrid mScrollGrid = null;
+    public CostumeCell[] vCellList = null;
+
+    int mCellNowIndex = 0;
+    int mScrollRevision = 0;
+    Vector2 mCellSize;
+
+    int mListMaxValue = 0; 
+
+    DataManager DM = null;
+
+    void Awake()
+    {
+        DM = DataManager.instance;
+    }
+
+    // Use this for initialization
+    void Start()
+    {
+        mListMaxValue = DM.vCostumeInfo.Count - vCellList.Length;
+        ScrollInitialize();
+    }
+	
+	// Update is called once per frame
+	void Update () 
+    {
+        if (mScrollTrans.localPosition.y > (mCellNowIndex + 2) * mCellSize.y && mListMaxValue > mCellNowIndex)
+        {
+            mScrollRevision = Mathf.CeilToInt((mScrollTrans.localPosition.y - (mCellNowIndex + 2) * mCellSize.y) / mCellSize.y);
+            for (int i = 0; i < mScrollRevision; ++i)
+            {
+                if (mListMaxValue == mCellNowIndex) break;
+
+                CostumeCell target = vCellList[mCellNowIndex % vCellList.Length];
+                Vector3 pos = target.CellTrans.localPosition;
+                pos.y -= (mCellSize.y * vCellList.Length);
+                target.CellTrans.localPosition = pos;
+
+                mCellNowIndex++;
+
+                target.Next(mCellNowIndex + vCellList.Length -1);
+            }
+
+            mScrollView.UpdateBounds();
+            mScrollView.DisableSpring();
+
+        }
+        else if (mCellNowIndex > 0)
+        {
+            if (mScrollTrans.localPosition.y < (mCellNowIndex + 1) * mCellSize.y)
+            {
+                mScrollRevision = Mathf.CeilToInt(((mCellNowIndex + 1) * mCellSize.y - mScrollTrans.localPosition.y) / mCellSize.y);
+                for (int i = 0; i < mScrollRevision; ++i)
+                {
+                    if (mCellNowIndex == 0) break;
+
+                    CostumeCell target = vCellList[(mCellNowIndex + vCellList.Length - 1) % vCellList.Length];
+                    Vector3 pos = target.CellTrans.localPosition;
+                    pos.y += (mCellSize.y * vCellList.Length);
+                    target.CellTrans.localPosition = pos;
+
+                    mCellNowIndex--;
+
+                    target.Prev(mCellNowIndex);
+                }
+
+                mScrollView.UpdateBounds();
+                mScrollView.DisableSpring();
+            }
+        }
+	}
+
+    void ScrollInitialize()
+    {
+        float scale = DM.BottomSize.x / 720.0f;
+        mCellSize = new Vector2(706 * scale, 213 * scale);
+        mScrollGrid.cellWidth = (float)mCellSize.x;
+        mScrollGrid.cellHeight = (float)mCellSize.y;
+
+        for (int i = 0; i < vCellList.Length; i++)
+        {
+            vCellList[i].BackgroundWidget.width = (int)mCellSize.x;
+            vCellList[i].BackgroundWidget.height = (int)mCellSize.y;
+            vCellList[i].gameObject.SetActive(true);
+            vCellList[i].Init(i, this);
+            vCellList[i].BackgroundWidget.FixedUpdateAnchors();
+            vCellList[i].BackgroundWidget.ResizeCollider();
+        }
+        mScrollGrid.Reposition();
+        mScrollView.ResetPosition();
+    }
+
+    public void InfoRefresh()
+    {
+        mCellNowIndex = 0;
+
+        mScrollPanel.gameObject.SetActive(true);
+        ScrollInitialize();
+    }
+
+    public void DetailRefresh()
+    {
+        for (int i = 0; i < vCellList.Length; ++i)
+        {
+            vCellList[i].Refresh();
+        }
+    }
+}

@@ -1,0 +1,57 @@
+using UnityEngine;
+using DormeBex;
+
+public class ContinuePopup : PopupBase
+{
+    public UILabel ContinueLabel;
+    protected override void InitializePopup()
+    {
+        m_MeObject = gameObject;
+
+        m_TweenPosition = GetComponentInChildren<TweenPosition>();
+        m_TweenRotation = GetComponentInChildren<TweenRotation>();
+        m_TweenScale = GetComponentInChildren<TweenScale>();
+        m_TweenAlpha = GetComponentInChildren<TweenAlpha>();
+
+        m_Panel = GetComponent<UIPanel>();
+        BackgroundObject = transform.Find("BackgroundPanel").gameObject;
+
+        SetAppearAnimationType(DefineEnum.PopupAnimationType.Scale1);
+    }
+
+    protected override void StartPopup()
+    {       
+       
+    }
+
+    protected override void EnablePopup()
+    {
+       
+
+    }
+
+
+    protected override void DisablePopup()
+    {
+       
+
+
+    }
+
+
+    protected override void UpdatePopup()
+    {
+       
+
+    }
+
+
+    protected override void LateUpdatePopup()
+    {
+        
+    }
+	public void ContinueButton()
+	{
+        DataManager.instance.GamePause(false);
+	}
+}
