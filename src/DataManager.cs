@@ -358,6 +358,14 @@ public partial class DataManager : MonoBehaviour
         return conquerorPoint;
     }
 
+    // 영웅 성급 패키지로 도달하는 진화 단계 (1성 = 0 ... 5성, 마스터 = 4)
+    public int GetConquerorLevelToPackage(Purchaser.IAPProduct product)
+    {
+        if (product >= Purchaser.IAPProduct.HEROSTAR_MASTER1)
+            return 4;
+        return product - Purchaser.IAPProduct.HEROSTAR1;
+    }
+
     public string GetBuyPackageName(DefineEnum.ConquerorType eType)
     {
         switch (eType)
@@ -585,6 +593,16 @@ public partial class DataManager : MonoBehaviour
         {
             yield return true;
         }
+    }
+
+    public void  TouchNextScene()
+    {
+        HDSceneManager.instance.SceneChange(DefineEnum.SceneType.Game);
+    }
+
+    public string  GetRankingLocale()
+    {
+        return string.IsNullOrEmpty(mCountryCode) ? "KR" : mCountryCode;
     }
 
     public void  AddMail(DefineEnum.MailProductType type, long lValue)

@@ -251,7 +251,7 @@ namespace DormeBex
 	            }
 
 			PopupInitialize(popup, type);
-			JALRINIX.Patten.Singleton<HDModel.HDSound>.Instance.PlaySound(11, 1);
+			HD.Patten.Singleton<HDModel.HDSound>.Instance.PlaySound(11, 1);
 
 			return (T)(object)popup;
         }

@@ -6,7 +6,7 @@ namespace Model
 {
     public class PurchaserUnityAndroid : PurchaserUnityIAP<IAPAndroidDesc>
     {
-		private static string ValidationServer = "https://iap.example/prod/iap/android";
+		private static string ValidationServer = CommonHeader.commonURL + "iap/android";
 
 		private JsonData getReceipt(UnityEngine.Purchasing.PurchaseEventArgs purchase) {
 			try{
@@ -46,7 +46,7 @@ namespace Model
 				return true;
 			}
 
-			IAPProduct product = m_productDesc.GetCode (trans.product.definition.id);
+			Purchaser.IAPProduct product = m_productDesc.GetCode (trans.product.definition.id);
 
             if (result.GetInt32("status") == 1) {
 				Debug.Log ("Purchaser : Validation succeed");

@@ -8,7 +8,7 @@ namespace Model
 {
     public class PurchaserUnityIOS : PurchaserUnityIAP<IAPIOSDesc>
     {
-		private static string ValidationServer = "https://iap.example/prod/iap/ios";
+		private static string ValidationServer = CommonHeader.commonURL + "iap/ios";
 
 		private JsonData getReceipt(UnityEngine.Purchasing.PurchaseEventArgs purchase) {
 			try{

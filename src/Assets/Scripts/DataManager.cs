@@ -27,6 +27,27 @@ public partial class DataManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// 절전 모드: 켜지면 시계 화면만 보이고 전투 연출(몬스터 그림, 이펙트, 골드 표시)을 끈다.
+    /// </summary>
+    public void SetBatterySaveMode(bool flag)
+    {
+        mBatterySaveModeFlag = flag;
+        BatterySaveModeStartWaitTime = 0;
+        GM.BatterySavingModeObject.SetActive(flag);
+        GM.BSMWaveLabel.ForceText(string.Format("{0:#,##0} Wave", m_nNowWave));
+
+        for (int i = 0; i < MonsterManager.Count; i++)
+        {
+            MonsterManager[i].SaveModeOnOff();
+        }
+
+        if (!flag)
+        {
+            GM.CommonUIRefresh(DefineEnum.UIRefreshType.All);
+        }
+    }
+
     //블랙마켓 상품 하나의 최고 원가를 셋팅하는 함수
     private void FixBlackMarketProductCost(int index)
     {

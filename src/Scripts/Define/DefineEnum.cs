@@ -36,6 +36,7 @@ namespace DefineEnum
 		WatchAD,										//광고 시청 100,1000,2000,10000,20000,100000,회																
 		UseBlackMarket,							//암시장 이용 100,1000,2000,10000,20000,100000,회											
 		Max,
+		Count = Max,
 	};
 
 	public enum ActiveTabType
@@ -45,7 +46,8 @@ namespace DefineEnum
 		Equipment,
 		Store,
 		Reborn,
-		Pet
+		Pet,
+		CharacterTabObjectOpen = Character,
 	}
 
 	public enum AdsResultType
@@ -95,7 +97,8 @@ namespace DefineEnum
 		Map = 0,
 		Attribute = 1,
 
-		Max
+		Max,
+		Attack = Map,
 	}
 
 	public enum ArtifactType
@@ -153,7 +156,9 @@ namespace DefineEnum
 		Map10NormalMonAttack,				//광역 몬스터 피해 15% 감소
 		Map10BossMonAttack,					//보스 몬스터 피해 15% 감소
 
-		Max
+		Max,
+		ARTIFACTTYPE_NUM = Max,
+		MAX = Max,
 	}
 
 	public enum AttributeType
@@ -284,6 +289,8 @@ namespace DefineEnum
 		Angel,
 		Warrior,
 		Max,
+		ALL = Max,
+		MAX = Max,
 	}
 
 	public enum CostumeBuyType
@@ -320,7 +327,8 @@ namespace DefineEnum
 		SpecialRebirthPoint = 8,
 		SpecialBlackGold = 9,
 
-		Max
+		Max,
+		Count = Max,
 	}
 
 	public enum CouponProductType
@@ -426,6 +434,7 @@ namespace DefineEnum
 		SkillAttackUp = 64,
 
 		Max = 65,
+		Hit1 = SwordSlash1,
 	}
 
 	public enum EquipGradeType
@@ -446,7 +455,9 @@ namespace DefineEnum
 		WeaponR = 2,
 		Head = 3,
 		Knife = 4,
-		Max
+		Max,
+		Count = Max,
+		MAX = Max,
 	}
 	public enum EquipmentBuyPaymentType
 	{
@@ -557,6 +568,9 @@ namespace DefineEnum
 		Boss,
 		Infinite,
 		Gold,
+		Count,
+		Normal = Single,
+		MainDungeon = Single,
 	}
 
 	public enum GameNewButtonUIType
@@ -598,6 +612,9 @@ namespace DefineEnum
 		StartWait,
 
 		MAX,
+		None = NONE,
+		START = NONE,
+		PAUSE = NONE,
 	}
 
 	public enum GameTouchState {
@@ -606,6 +623,7 @@ namespace DefineEnum
 		Attack = 2,
 
 		Max,
+		Start = None,
 	}
 
 	public enum GameTouchType {
@@ -629,7 +647,10 @@ namespace DefineEnum
 		CN = 3,
 		TW = 4,
 
-		MAX
+		MAX,
+		Korea = KR,
+		Global = US,
+		end = MAX,
 	}
 
 	public enum HeroSkillUnlockType
@@ -660,7 +681,9 @@ namespace DefineEnum
 		BigKnifeCriDmg = 12,
 		BigKnifeCriPer = 13,
 
-		Max
+		Max,
+		Count = Max,
+		MAX = Max,
 	}
 
 	public enum HudleRewardType {
@@ -797,6 +820,13 @@ namespace DefineEnum
 		PetAll = 44,
 
 		Max,
+		EquipGrowStoneSword = EquipWLPoint,
+		PetGrowStoneGold = PetGPoint,
+		EquipGambleSword = EquipWLGamble,
+		PetGambleGold = PetGGamble,
+		EquipDirectSelectSword = EquipWLDirect,
+		PetDirectSelectGold = PetGDirect,
+		Skill01Stone = SkillStone1,
 	}
 
 	public enum MainLoadingState {
@@ -805,6 +835,7 @@ namespace DefineEnum
 		Loading2 = 2,
 		Loading3 = 3,
 		Complete = 4,
+		End,
 	}
 
 	public enum MonsterMissileShapeType {
@@ -923,7 +954,8 @@ namespace DefineEnum
 		KnifeAtt = 3,
 		BigKnifeAtt = 4,
 
-		Max
+		Max,
+		Atk = Att,
 	}
 
 	public enum PetType
@@ -932,6 +964,9 @@ namespace DefineEnum
 		Flyer = 1,
 
 		Max,
+		Attacker = Grounder,
+		Count = Max,
+		MAX = Max,
 	}
 
 	public enum PlayRewardType {
@@ -1035,6 +1070,7 @@ namespace DefineEnum
 		SingleAcc = 5,
 		
 		Max,
+		Count = Max,
 	}
 
 	public enum RuneType {
@@ -1091,6 +1127,8 @@ namespace DefineEnum
 		FreezeBomb = 9,
 		
 		Max,
+		Count = Max,
+		MAX = Max,
 	}
 
 	public enum SkillUseDataSaveState
@@ -1117,6 +1155,8 @@ namespace DefineEnum
 		Knife = 4,
 		GroundPet = 5,
 		FlyPet = 6,
+		PetAtt = GroundPet,
+		PetWeaponL = GroundPet,
 	}
 
 	public enum StoreBuffType {
@@ -1125,6 +1165,8 @@ namespace DefineEnum
 		Equipment = 2,
 
 		Max,
+		Count = Max,
+		MAX = Max,
 	}
 
 	public enum StorePackageType {
@@ -1199,18 +1241,24 @@ namespace DefineEnum
 		SignTry = 4,
 		Signing = 5,
 		SignGuidePopupWait = 6,
+		NONE = None,
 	}
-	public enum eBGM
+	public enum BGMSoundType
 	{
 		TITLE = 0,
 		NORMAL,
 		BOSS,
 		INFINITE,
 		GOLD,
-		MAX
+		MAX,
+		Title = TITLE,
+		NormalStageInGame = NORMAL,
+		BossStageInGame = BOSS,
+		InfiniteBGM = INFINITE,
+		GoldDungeonBGM = GOLD,
 	};
 	
-	public enum eSOUND
+	public enum SoundType
 	{
 		GameClear = 0,
 		StartCount,
@@ -1228,6 +1276,96 @@ namespace DefineEnum
 		EquipInstall,
 		Rebirth,
 		MissileDamage,
-		MAX
+		MAX,
+		CountDown = StartCount,
+		OPEN_POPUP = PopupOpen,
+		DENY = Impossible,
+		EquipUpgradeStart = Upgrade,
+		MagicStone = Impossible,
+		ScanExplane = ButtonClick,
+		Magic_00 = ItemGet,
 	};
+
+	public enum SoundStatus
+	{
+		BtnClick2 = (int)SoundType.ButtonClick,
+		BtnClick3 = (int)SoundType.ButtonClick,
+		BtnClick4 = (int)SoundType.Impossible,
+	}
+
+	public enum Sound_Kind
+	{
+		UI_Treasure_Open = (int)SoundType.RewardGet,
+	}
+
+	public static class CountryCode
+	{
+		public const HDCountryCode Korea = HDCountryCode.KR;
+		public const HDCountryCode KOR = HDCountryCode.KR;
+	}
+
+	public static class OptionMarketType
+	{
+		public const BlackMarketBuyType Black = BlackMarketBuyType.BlackGold;
+	}
+
+	public enum EquipTierType
+	{
+		None = 0,
+		Normal = 1,
+		Rare = 2,
+		Epic = 3,
+		Legend = 4,
+	}
+
+	public enum CloudResultCode
+	{
+		SaveSuccess,
+		SaveFailed,
+		LoadSuccess,
+		LoadFailed,
+		LessPlayTime,
+	}
+
+	public enum NET_ERROR
+	{
+		OK = 0,
+	}
+
+	public enum TabType
+	{
+		CHARACTER = (int)ActiveTabType.Character,
+	}
+
+	public enum LockContents
+	{
+		Count = (int)LockOpenType.Max,
+	}
+
+	public enum ConquerorLevelType
+	{
+		None = 0,
+	}
+
+	public enum CountUIType
+	{
+		Gold = (int)GameCountUIType.GOLD,
+		Stone = (int)GameCountUIType.MAGICSTONE,
+	}
+
+	public enum BackMapIndex
+	{
+		Ground = 2,
+	}
+
+	public enum SkillEffectType
+	{
+		MonsterCoin = 5,
+	}
+}
+
+public enum SoundDataIndex
+{
+	SOUND_NAME_UPGRADE = (int)DefineEnum.SoundType.Upgrade,
+	SOUND_NAME_NEGATIVE_SOUND = (int)DefineEnum.SoundType.Impossible,
 }

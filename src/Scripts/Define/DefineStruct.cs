@@ -209,4 +209,78 @@ namespace DefineStruct
 		public DefineEnum.PackageProductType eProductType;
 		public int eProductValue;
 	}
+
+	public struct PackageStoreInfo {
+		public int nOrder;
+		public int nPackageNumber;
+		public int nInNumber;
+		public string strTitle;
+		public string strComment;
+		public bool isInfinite;
+		public DefineEnum.PackageProductType nGiveType;
+		public int nLv;
+		public int nGiveValue;
+	}
+
+	public struct PetLocalData
+	{
+		public DefineEnum.PetType eType;
+		public int nSpriteType;
+		public sMiniMax sAbilityValue;
+		public sMiniMax sAbilityAccValue;
+		public sMiniMax sSkillAbilityValue;
+		public int nDisassambleValue;
+		public int nDisassambleAccValue;
+		public int nBasicGradeUpPoint;
+		public int nAccGradeUpPoint;
+		public int nMaxLevel;
+		public int nAccLevelUpPoint;
+		public int nLevelAccAbility;
+	}
+
+	public struct SkillUpgradeData
+	{
+		public int nSkillLevel;
+		public int nSkillUpCost;
+		public float nSkillAbility;
+		public int nSkillCoolTime;
+	}
+
+	public struct StoreBuffInfo {
+		public int nIndex;
+		public DefineEnum.BuffBuyType nType;
+		public int nPrice;
+		public int nTime;
+		public string strBuffName;
+		public string strBuffText;
+	}
+
+	public struct WaveData
+	{
+		public int nMonLevel;
+		public DefineEnum.MonsterStrongType eStrongType;
+		public float fCreateTime;
+	}
+
+	public struct WorldBossMonsterInfo
+	{
+		public int nIndex;
+		public DefineEnum.MonsterType eType;
+		public int nLevel;
+		public float fAttAcc;
+		public float fHpAcc;
+		public int nDef;
+		public int nCt;
+		public int nCtp;
+		public int nDex;
+		public float fMonsterScale;
+		public string strPrefabName;
+		public string strPrefabSkinName;
+		public string strMissilePrefabName;
+		public lMiniMax sGold;
+		public lMiniMax sSkillStone;
+		public int nMagicStonePer;
+		public int nMagicStoneMax;
+		public int nWaveLimit;
+	}
 }

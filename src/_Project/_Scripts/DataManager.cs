@@ -91,6 +91,18 @@ public partial class DataManager : MonoBehaviour
         return totalCount;
     }
 
+    public void addEquipStone(DefineEnum.EquipType eType, long value)
+    {
+        sEquipStone[eType].Value += value;
+        sEquipStone[eType].Get += value;
+    }
+
+    public void useEquipStone(DefineEnum.EquipType eType, long value)
+    {
+        sEquipStone[eType].Value -= value;
+        sEquipStone[eType].Used += value;
+    }
+
     //분해할 장비의 마력석 수치 얻기
     public long GetUsedEquipStone(int index)
     {

@@ -247,6 +247,18 @@ public partial class DataManager : MonoBehaviour
 		return get;
 	}
 	
+	public void addPetStone(PetType eType, long value)
+	{
+		sPetStone[eType].Value += value;
+		sPetStone[eType].Get += value;
+	}
+	
+	public void usePetStone(PetType eType, long value)
+	{
+		sPetStone[eType].Value -= value;
+		sPetStone[eType].Used += value;
+	}
+	
 	public long GetUsedPetStone(int index)
 	{
 		long get = 0L;

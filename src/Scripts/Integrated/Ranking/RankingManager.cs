@@ -8,7 +8,7 @@ using LanviRex;
 using HDLocalPush;
 using HDModel;
 using HDLookAtAndInvoke;
-using JALRINIX.Patten;
+using HD.Patten;
 using HDTextLanguage;
 using DormeBex;
 

@@ -11,7 +11,7 @@ public class Web_Coupon : NetworkBase
 
     DataManager DM;
 
-    public Web_Coupon(NetworkCallBack del)
+    public Web_Coupon(NetworkCallBack del = null)
     {
         this.callback = del;
     }

@@ -70,6 +70,7 @@ public class Web_RegistPushToken : NetworkBase
         if (-1 == nResultCode)
         {
             DataManager.instance.bSignFlag = true;
+            if (callback != null) callback(false);
             return;
         }
 

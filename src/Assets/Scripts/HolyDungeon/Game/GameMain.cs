@@ -230,6 +230,17 @@ public partial class GameMain : SceneBase
 		}
 	}
 	
+	// 환생 랭킹 등록 후 내 랭킹 표시와 서버의 유저 정보를 갱신
+	public void UserInfoRefresh(bool bResult)
+	{
+		if (bResult)
+		{
+			RankingLabelRefresh();
+			Web_RegistUserInfo B_RegistUserInfo = new Web_RegistUserInfo(null);
+			LanviRex.NetworkManager.instance.Web_Request(B_RegistUserInfo, false);
+		}
+	}
+	
 	public void SubHeroRefresh()
 	{
 		for(int i = 0; i < DM.m_vConquerorDataList.Count; i++)

@@ -237,7 +237,7 @@ public class RebornPopup : PopupBase {
         DM.mMyRankingInfo.vScoreList[DefineEnum.RankingType.Rebirth] = DM.sAccConquerorPoint.Value;
         Web_RegistRanking tempNetwork = new Web_RegistRanking(DM.GM.UserInfoRefresh);
         tempNetwork.Setting(DefineEnum.RankingType.Rebirth);
-        NetworkManager.instance.Web_Request(tempNetwork, false);
+        LanviRex.NetworkManager.instance.Web_Request(tempNetwork, false);
 
         DM.GamePause(false);
         DM.GoGameWave(1);

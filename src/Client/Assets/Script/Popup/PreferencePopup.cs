@@ -286,12 +286,12 @@ public class PreferencePopup : DormeBex.PopupBase
   }
   public void ClickLanguage()
   {
-    var popup = DormeBex.PopupManager.instance.CreatePopup<LanguagePopup>(HD.Popup.DefineEnum.PopupType.LanguagePopup);
+    var popup = DormeBex.PopupManager.instance.CreatePopup<LanguagePopup>(DefineEnum.PopupType.LanguagePopup);
     popup.Setting();
   }
   public void ClickCoupon()
   {
-    DormeBex.PopupManager.instance.CreatePopup<CouponPopup>(HD.Popup.DefineEnum.PopupType.CouponPopup);
+    DormeBex.PopupManager.instance.CreatePopup<CouponPopup>(DefineEnum.PopupType.CouponPopup);
   }
 
   public void ClickSaveData()
@@ -334,7 +334,7 @@ public class PreferencePopup : DormeBex.PopupBase
   }
   public void ClickBugReport()
   {
-    var popup = DormeBex.PopupManager.instance.CreatePopup<VocPopup>(HD.Popup.DefineEnum.PopupType.VocPopup);
+    var popup = DormeBex.PopupManager.instance.CreatePopup<VocPopup>(DefineEnum.PopupType.VocPopup);
     popup.Setting();
   }
 

@@ -4,6 +4,7 @@
 
 using UnityEngine;
 using HDModel;
+using DefineEnum;
 using HDTextLanguage;
 using DormeBex;
 using HD.Patten;

@@ -8,7 +8,7 @@ namespace LanviRex
     public class NetworkManager : MonoBehaviour
     {
         private static NetworkManager _instance;
-        public string DefaultURL = "https://api.game-backend.example/prod/";
+        public string DefaultURL = CommonHeader.commonURL;
         static long lastTimeStamp;
         const long timeLimit = 5000;
 

@@ -8,7 +8,7 @@ public class Web_RegistRanking : NetworkBase
 
     DefineStruct.RankingSendData mRankingData;
 
-    public Web_RegistRanking(LanviRex.NetworkCallBack del)
+    public Web_RegistRanking(LanviRex.NetworkCallBack del = null)
     {
         callback = del;
     }

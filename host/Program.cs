@@ -1,0 +1,107 @@
+// The host's start: builds the scene, runs the frame loop, and passes the player's taps from standard input:
+//   tap Type.Method [args]   (Type[i].Method: the i-th active one in hierarchy order)
+//   wait SECONDS
+//   show
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		SceneSetup.Build();
+		Engine.Run(0.5f);
+		string line;
+		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			string output = Command(line);
+			if (output.Length > 0)
+				Console.Write(output);
+		}
+		return 0;
+	}
+
+	/// Carries out one line of input; returns what it prints.
+	public static string Command(string line)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0 || words[0].StartsWith("#"))
+			return "";
+		switch (words[0])
+		{
+			case "wait":
+				Engine.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+				return "";
+			case "show":
+				return Show();
+			case "tap":
+				string result = Tap(words[1], words.Skip(2).ToArray());
+				Engine.Frame();
+				return result;
+		}
+		return "unknown command: " + words[0] + "\n";
+	}
+
+	/// The screen: the texts of the active labels, with their paths.
+	public static string Show()
+	{
+		StringBuilder text = new StringBuilder();
+		foreach (GameObject go in SceneSetup.ActiveObjects())
+		{
+			UILabel label = go.GetComponent(typeof(UILabel)) as UILabel;
+			if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
+				text.Append(SceneSetup.PathOf(go.transform)).Append(": ").Append(label.text.Replace("\n", " ")).Append('\n');
+		}
+		return text.ToString();
+	}
+
+	/// Calls a handler on a live active object, as a button wired in the scene would.
+	public static string Tap(string target, string[] args)
+	{
+		int dot = target.LastIndexOf('.');
+		string typeName = target.Substring(0, dot), method = target.Substring(dot + 1);
+		int index = 0;
+		int bracket = typeName.IndexOf('[');
+		if (bracket >= 0)
+		{
+			index = int.Parse(typeName.Substring(bracket + 1, typeName.IndexOf(']') - bracket - 1));
+			typeName = typeName.Substring(0, bracket);
+		}
+		List<Component> found = new List<Component>();
+		foreach (GameObject go in SceneSetup.ActiveObjects())
+			foreach (Component c in go.GetComponents(typeof(Component)))
+				if (c != null && (c.GetType().Name == typeName || c.GetType().FullName == typeName))
+					found.Add(c);
+		if (index >= found.Count)
+			return "tap: no active " + target + "\n";
+		Component component = found[index];
+		MethodInfo info = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+			.FirstOrDefault(m => m.Name == method && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length);
+		if (info == null)
+			return "tap: no method " + target + "\n";
+		ParameterInfo[] parameters = info.GetParameters();
+		object[] values = new object[parameters.Length];
+		for (int i = 0; i < parameters.Length; i++)
+			values[i] = i < args.Length ? Convert(args[i], parameters[i].ParameterType) : parameters[i].DefaultValue;
+		try
+		{
+			info.Invoke(component, values);
+		}
+		catch (TargetInvocationException e)
+		{
+			Debug.LogError(e.InnerException.ToString());
+		}
+		return "";
+	}
+
+	static object Convert(string arg, Type type)
+	{
+		if (type.IsEnum)
+			return Enum.Parse(type, arg);
+		return System.Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
+	}
+}

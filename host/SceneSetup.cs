@@ -1,0 +1,165 @@
+// The host's scene: builds what Unity's scene held (HDSceneManager with the title and game scenes),
+// and gives every other serialized field a blank placeholder, as a scene or prefab would hold one.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class SceneSetup
+{
+	public const int DefaultArraySize = 10;
+
+	// arrays that the code indexes past the default size, or that the scene filled otherwise
+	static readonly Dictionary<string, int> ArraySizes = new Dictionary<string, int>
+	{
+		{ "HDSceneManager.SceneBases", 2 },
+		{ "HDSceneManager.LoadingTweenPos", 2 },
+		{ "HDSceneManager.LoadingBackgrounds", 2 },
+	};
+
+	static readonly Assembly Game = typeof(HDSceneManager).Assembly;
+
+	public static HDSceneManager Build()
+	{
+		Engine.Reset();
+		Engine.ComponentAdded = Fill;
+		Engine.SceneLoader = name => BuildScene();
+		return BuildScene();
+	}
+
+	static HDSceneManager BuildScene()
+	{
+		GameObject title = new GameObject("TitleScene");
+		title.SetActive(false);
+		TitleScript titleScript = title.AddComponent<TitleScript>();
+		GameObject game = new GameObject("GameScene");
+		game.SetActive(false);
+		GameMain gameMain = game.AddComponent<GameMain>();
+
+		GameObject root = new GameObject("HDSceneManager");
+		root.SetActive(false);
+		HDSceneManager manager = root.AddComponent<HDSceneManager>();
+		manager.TitleScene = titleScript;
+		manager.GameScene = gameMain;
+		manager.SceneBases = new SceneBase[] { titleScript, gameMain };
+		root.SetActive(true);
+		return manager;
+	}
+
+	/// Gives the null serialized fields of a game component a blank placeholder.
+	static void Fill(Component component)
+	{
+		Type type = component.GetType();
+		if (type.Assembly != Game)
+			return;
+		for (Type t = type; t != null && t.Assembly == Game; t = t.BaseType)
+		{
+			foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (!IsSerialized(field) || field.GetValue(component) != null)
+					continue;
+				object value = Placeholder(component, field.FieldType, field.Name, t.Name + "." + field.Name);
+				if (value != null)
+					field.SetValue(component, value);
+			}
+		}
+	}
+
+	static bool IsSerialized(FieldInfo field)
+	{
+		if (field.IsInitOnly || field.IsLiteral || field.IsNotSerialized || field.IsDefined(typeof(HideInInspector), true))
+			return false;
+		return field.IsPublic || field.IsDefined(typeof(SerializeField), true);
+	}
+
+	static object Placeholder(Component owner, Type type, string name, string key)
+	{
+		if (type == typeof(string))
+			return "";
+		if (type.IsArray)
+		{
+			Type element = type.GetElementType();
+			int size;
+			if (!ArraySizes.TryGetValue(key, out size))
+				size = DefaultArraySize;
+			Array array = Array.CreateInstance(element, size);
+			if (!element.IsValueType)
+				for (int i = 0; i < size; i++)
+					array.SetValue(NewObject(owner, element, name + i, false), i);
+			return array;
+		}
+		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			return Activator.CreateInstance(type);
+		return NewObject(owner, type, name, true);
+	}
+
+	static object NewObject(Component owner, Type type, string name, bool reuse)
+	{
+		if (type == typeof(GameObject))
+			return Child(owner, name);
+		if (type == typeof(Transform))
+			return Child(owner, name).transform;
+		if (typeof(Component).IsAssignableFrom(type))
+		{
+			if (type.IsAbstract || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour))
+				return null;
+			if (reuse && type.Assembly == Game)
+			{
+				Component live = Find(type);
+				if (live != null)
+					return live;
+			}
+			return Child(owner, name).AddComponent(type);
+		}
+		if (typeof(UnityEngine.Object).IsAssignableFrom(type) || type.IsDefined(typeof(SerializableAttribute), false))
+		{
+			if (!type.IsAbstract && !type.IsInterface && type.GetConstructor(Type.EmptyTypes) != null)
+				return Activator.CreateInstance(type);
+		}
+		return null;
+	}
+
+	static GameObject Child(Component owner, string name)
+	{
+		GameObject child = new GameObject(name);
+		child.isPlaceholder = true;
+		child.transform.SetParent(owner.transform, false);
+		return child;
+	}
+
+	static Component Find(Type type)
+	{
+		foreach (GameObject root in Engine.Roots)
+		{
+			Component found = root.GetComponentsInChildren(type, true).FirstOrDefault();
+			if (found != null)
+				return found;
+		}
+		return null;
+	}
+
+	/// The live objects active in the hierarchy, in hierarchy order.
+	public static IEnumerable<GameObject> ActiveObjects()
+	{
+		foreach (GameObject root in Engine.Roots.ToList())
+			foreach (GameObject go in Walk(root))
+				yield return go;
+	}
+
+	static IEnumerable<GameObject> Walk(GameObject go)
+	{
+		if (go == null || !go.activeSelf)
+			yield break;
+		yield return go;
+		for (int i = 0; i < go.transform.childCount; i++)
+			foreach (GameObject child in Walk(go.transform.GetChild(i).gameObject))
+				yield return child;
+	}
+
+	public static string PathOf(Transform t)
+	{
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	}
+}

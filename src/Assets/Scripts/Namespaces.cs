@@ -1,0 +1,25 @@
+//Namespaces that files name in a using line but that hold nothing the code uses: each only has to exist.
+namespace Achievement { internal class NamespaceAnchor { } }
+namespace DefineHeader { internal class NamespaceAnchor { } }
+namespace HD.Popup { internal class NamespaceAnchor { } }
+namespace HD.UI { internal class NamespaceAnchor { } }
+namespace HDBackendBase { internal class NamespaceAnchor { } }
+namespace HDBuf { internal class NamespaceAnchor { } }
+namespace HDConsoleSystem { internal class NamespaceAnchor { } }
+namespace HDCoroutine { internal class NamespaceAnchor { } }
+namespace HDDebug { internal class NamespaceAnchor { } }
+namespace HDDefine { internal class NamespaceAnchor { } }
+namespace HDFirebase { internal class NamespaceAnchor { } }
+namespace HDG { internal class NamespaceAnchor { } }
+namespace HDLocalNotification { internal class NamespaceAnchor { } }
+namespace HDLocalPush { internal class NamespaceAnchor { } }
+namespace HDLookAtAndInvoke { internal class NamespaceAnchor { } }
+namespace HDPacket { internal class NamespaceAnchor { } }
+namespace HDResource { internal class NamespaceAnchor { } }
+namespace HDSaveData { internal class NamespaceAnchor { } }
+namespace HDUDPSocket { internal class NamespaceAnchor { } }
+namespace HDUI { internal class NamespaceAnchor { } }
+namespace Honeydew.SwordKnights { internal class NamespaceAnchor { } }
+namespace JALRINIX.Patten { internal class NamespaceAnchor { } }
+namespace MilaNia { internal class NamespaceAnchor { } }
+namespace Tutorial { internal class NamespaceAnchor { } }
