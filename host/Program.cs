@@ -52,9 +52,9 @@ public static class Program
 		StringBuilder text = new StringBuilder();
 		foreach (GameObject go in SceneSetup.ActiveObjects())
 		{
-			UILabel label = go.GetComponent(typeof(UILabel)) as UILabel;
-			if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
-				text.Append(SceneSetup.PathOf(go.transform)).Append(": ").Append(label.text.Replace("\n", " ")).Append('\n');
+			foreach (UILabel label in go.GetComponents<UILabel>())
+				if (label.enabled && !string.IsNullOrEmpty(label.text))
+					text.Append(SceneSetup.PathOf(go.transform)).Append(": ").Append(label.text.Replace("\n", " ")).Append('\n');
 		}
 		return text.ToString();
 	}

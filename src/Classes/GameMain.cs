@@ -368,7 +368,7 @@ public partial class GameMain : SceneBase
 		case DefineEnum.VerificationState.SignGuidePopupWait:// 검증 팝업 대기중 상태
 			if(PopupManager.instance.GetPopup<SelectPopup>(DefineEnum.PopupType.SelectPopup) == null)
 			{
-				SelectPopup popup = DormeBex.PopupManager.instance.CreatePopup<DormeBex.SelectPopup>(DefineEnum.PopupType.SelectPopup);
+				SelectPopup popup = DormeBex.PopupManager.instance.CreatePopup<SelectPopup>(DefineEnum.PopupType.SelectPopup);
 				popup.Setting(HDTextLanguage.TextManager.instance.GetText("NetworkErrorTitleText"),
 							  HDTextLanguage.TextManager.instance.GetText("NetworkErrorCommentText"),
 							  true,
@@ -376,7 +376,7 @@ public partial class GameMain : SceneBase
 			}
 			else
 			{
-				SelectPopup popup = DormeBex.PopupManager.instance.CreatePopup<DormeBex.SelectPopup>(DefineEnum.PopupType.SelectPopup);
+				SelectPopup popup = DormeBex.PopupManager.instance.CreatePopup<SelectPopup>(DefineEnum.PopupType.SelectPopup);
 				popup.Setting(HDTextLanguage.TextManager.instance.GetText("NetworkErrorTitleText"),
 							  HDTextLanguage.TextManager.instance.GetText("NetworkErrorCommentText"),
 							  true,
@@ -432,7 +432,7 @@ public partial class GameMain : SceneBase
 					break;
 				case -10: /// 블락 상태 
 					DataManager.instance.IsAbusingUser = true; 
-					SelectPopup popup = DormeBex.PopupManager.instance.CreatePopup<DormeBex.SelectPopup>(DefineEnum.PopupType.SelectPopup);
+					SelectPopup popup = DormeBex.PopupManager.instance.CreatePopup<SelectPopup>(DefineEnum.PopupType.SelectPopup);
 					popup.Setting(HDTextLanguage.TextManager.instance.GetText("BlockTitleText"),
 						HDTextLanguage.TextManager.instance.GetText("BlockCommentText"),
 						true,
@@ -440,7 +440,7 @@ public partial class GameMain : SceneBase
 					popup.OkaySingleButtonLabel.ForceText(HDTextLanguage.TextManager.instance.GetText("Common_Okay"));
 					break;
 				case -1: // 예외
-					SelectPopup popup1 = DormeBex.PopupManager.instance.CreatePopup<DormeBex.SelectPopup>(DefineEnum.PopupType.SelectPopup);
+					SelectPopup popup1 = DormeBex.PopupManager.instance.CreatePopup<SelectPopup>(DefineEnum.PopupType.SelectPopup);
 					popup1.Setting(HDTextLanguage.TextManager.instance.GetText("NetworkErrorTitleText"),
 						HDTextLanguage.TextManager.instance.GetText("NetworkErrorCommentText"),
 						true,
@@ -456,7 +456,7 @@ public partial class GameMain : SceneBase
 					DataManager.instance.SaveDataFile();
 					if(DataManager.instance.sAbusingCount.Value > 1)
 					{
-						SelectPopup popup2 = DormeBex.PopupManager.instance.CreatePopup<DormeBex.SelectPopup>(DefineEnum.PopupType.SelectPopup);
+						SelectPopup popup2 = DormeBex.PopupManager.instance.CreatePopup<SelectPopup>(DefineEnum.PopupType.SelectPopup);
 						popup2.Setting(HDTextLanguage.TextManager.instance.GetText("AbusingTitleText"),
 							HDTextLanguage.TextManager.instance.GetText("AbusingCommentText"),
 							true,
@@ -479,7 +479,7 @@ public partial class GameMain : SceneBase
 					DataManager.instance.SaveDataFile();
 					break;
 				case -5: // 긴급점검
-					SelectPopup popup5 = DormeBex.PopupManager.instance.CreatePopup<DormeBex.SelectPopup>(DefineEnum.PopupType.SelectPopup);
+					SelectPopup popup5 = DormeBex.PopupManager.instance.CreatePopup<SelectPopup>(DefineEnum.PopupType.SelectPopup);
 					popup5.Setting(HDTextLanguage.TextManager.instance.GetText("EmergencyCheckTitleText"),
 						HDTextLanguage.TextManager.instance.GetText("EmergencyCheckText"),
 						true,
@@ -487,7 +487,7 @@ public partial class GameMain : SceneBase
 					popup5.OkaySingleButtonLabel.ForceText(HDTextLanguage.TextManager.instance.GetText("Common_Okay"));
 					break;
 				case -6: // 업데이트 (강제)(플레이못함)
-					SelectPopup popup6 = DormeBex.PopupManager.instance.CreatePopup<DormeBex.SelectPopup>(DefineEnum.PopupType.SelectPopup);
+					SelectPopup popup6 = DormeBex.PopupManager.instance.CreatePopup<SelectPopup>(DefineEnum.PopupType.SelectPopup);
 					popup6.Setting(HDTextLanguage.TextManager.instance.GetText("NeedUpdateTitleText"),
 						HDTextLanguage.TextManager.instance.GetText("NeedUpdateCommentText"),
 						true,
@@ -496,7 +496,7 @@ public partial class GameMain : SceneBase
 					break;
 				case -7: // 업데이트 (선택)(플레이가능)
 					Debug.Log("need update (can play)");
-					SelectPopup popup7 = DormeBex.PopupManager.instance.CreatePopup<DormeBex.SelectPopup>(DefineEnum.PopupType.SelectPopup);
+					SelectPopup popup7 = DormeBex.PopupManager.instance.CreatePopup<SelectPopup>(DefineEnum.PopupType.SelectPopup);
 					popup7.Setting(HDTextLanguage.TextManager.instance.GetText("NeedUpdateTitleText"),
 						HDTextLanguage.TextManager.instance.GetText("NeedUpdateCommentText"),
 						false,

@@ -18,7 +18,7 @@ public class UIGrid : MonoBehaviour
 		{
 			Transform t = transform.GetChild(i);
 			if (!t.gameObject.activeSelf) continue;
-			t.localPosition = new Vector3(0f, -cellHeight * n++, t.localPosition.z);
+			t.localPosition = new Vector3(0f, 0f - cellHeight * n++, t.localPosition.z);
 		}
 	}
 }

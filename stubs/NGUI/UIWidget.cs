@@ -35,6 +35,13 @@ public class UIWidget : UIRect
 public class UISprite : UIWidget
 {
 	public string spriteName;
+	[SerializeField] float mFillAmount = 1f;
+
+	public float fillAmount
+	{
+		get { return mFillAmount; }
+		set { mFillAmount = Mathf.Clamp01(value); }
+	}
 }
 
 public class UI2DSprite : UIWidget { }

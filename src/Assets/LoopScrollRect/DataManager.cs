@@ -583,7 +583,7 @@ public partial class DataManager : MonoBehaviour
         }
     }
 
-    public void AddMagicStone(int stone, bool AchievementFlag)
+    public void AddMagicStone(int stone, bool AchievementFlag = false)
     {
         sMagicStone.Value += stone;
         sMagicStone.Get += stone;

@@ -62,9 +62,9 @@ public class DayObject : MonoBehaviour
 
 
         ProductSpriteSetting();
-        if (DM.mAttend28RewardLastGotDate.Month == HDModel.HDTime.Time.Month)
+        if (DM.mAttend28RewardLastGotDate.Month == HDTime.Time.Month)
         {
-            if (DM.mAttend28RewardLastGotDate.Day == HDModel.HDTime.Time.Day && DM.mAttend28RewardGetCount == index)
+            if (DM.mAttend28RewardLastGotDate.Day == HDTime.Time.Day && DM.mAttend28RewardGetCount == index)
             {
                 GetButton.SetActive(true);
                 GotButton.SetActive(false);
@@ -136,7 +136,7 @@ public class DayObject : MonoBehaviour
 
     public void ClickGetButton()
     {
-        DM.mAttend28RewardLastGotDate = HDModel.HDTime.Time.AddDays(1);
+        DM.mAttend28RewardLastGotDate = HDTime.Time.AddDays(1);
         DM.mAttend28RewardGetCount++;
         DM.AddMail((DefineEnum.MailProductType)DM.mDailyRewardData.GetData(mIndex).ProductType.Value, DM.mDailyRewardData.GetData(mIndex).ProductValue.Value);
         Refresh(mIndex);

@@ -87,7 +87,7 @@ public partial class DataManager : MonoBehaviour
         DefineStruct.EquipmentData pNorEquip = mEquipData.GetData(BlackMarketNormalEquip.Type, GetTier(CommonHeader.BMNormalEquipDropTierPer));
         BlackMarketNormalEquip.Tier = pNorEquip.nTier;
         BlackMarketNormalEquip.sLevel.Value = 0;
-        BlackMarketNormalEquip.sAbility.Value = UnityEngine.Random.Range(pNorEquip.sBasicAbility.Min.Value + ((int)BlackMarketNormalEquip.Grade - 1) * pNorEquip.sAccAbility.Min.Value, pNorEquip.sBasicAbility.Max.Value + ((int)BlackMarketNormalEquip.Grade - 1) * pNorEquip.sAccAbility.Max.Value);
+        BlackMarketNormalEquip.sAbility.Value = (int)UnityEngine.Random.Range(pNorEquip.sBasicAbility.Min.Value + ((int)BlackMarketNormalEquip.Grade - 1) * pNorEquip.sAccAbility.Min.Value, pNorEquip.sBasicAbility.Max.Value + ((int)BlackMarketNormalEquip.Grade - 1) * pNorEquip.sAccAbility.Max.Value);
         BlackMarketNormalEquip.sSpecialAbility.Value = UnityEngine.Random.Range(pNorEquip.sBasicSpecialAbility.Min.Value + (BlackMarketNormalEquip.Grade - 1) * pNorEquip.sAccSpecialAbility.Min.Value, pNorEquip.sBasicSpecialAbility.Max.Value + (BlackMarketNormalEquip.Grade - 1) * pNorEquip.sAccSpecialAbility.Min.Value);
         EquipStatRefresh(BlackMarketNormalEquip);
 
@@ -98,7 +98,7 @@ public partial class DataManager : MonoBehaviour
         DefineStruct.EquipmentData pBestEquip = mEquipData.GetData(BlackMarketBestEquip.Type, GetTier(CommonHeader.BMBestEquipDropTierPer));
         BlackMarketBestEquip.Tier = pBestEquip.nTier;
         BlackMarketBestEquip.sLevel.Value = 0;
-        BlackMarketBestEquip.sAbility.Value = UnityEngine.Random.Range(pBestEquip.sBasicAbility.Min.Value + ((int)BlackMarketBestEquip.Grade - 1) * pBestEquip.sAccAbility.Min.Value, pBestEquip.sBasicAbility.Max.Value + ((int)BlackMarketBestEquip.Grade - 1) * pBestEquip.sAccAbility.Max.Value);
+        BlackMarketBestEquip.sAbility.Value = (int)UnityEngine.Random.Range(pBestEquip.sBasicAbility.Min.Value + ((int)BlackMarketBestEquip.Grade - 1) * pBestEquip.sAccAbility.Min.Value, pBestEquip.sBasicAbility.Max.Value + ((int)BlackMarketBestEquip.Grade - 1) * pBestEquip.sAccAbility.Max.Value);
         BlackMarketBestEquip.sSpecialAbility.Value = UnityEngine.Random.Range(pBestEquip.sBasicSpecialAbility.Min.Value + (BlackMarketBestEquip.Grade - 1) * pBestEquip.sAccSpecialAbility.Min.Value , pBestEquip.sBasicSpecialAbility.Max.Value + (BlackMarketBestEquip.Grade - 1) * pBestEquip.sAccSpecialAbility.Min.Value);
         EquipStatRefresh(BlackMarketBestEquip);
 

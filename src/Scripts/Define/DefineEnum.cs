@@ -1318,15 +1318,6 @@ namespace DefineEnum
 		Legend = 4,
 	}
 
-	public enum CloudResultCode
-	{
-		SaveSuccess,
-		SaveFailed,
-		LoadSuccess,
-		LoadFailed,
-		LessPlayTime,
-	}
-
 	public enum NET_ERROR
 	{
 		OK = 0,

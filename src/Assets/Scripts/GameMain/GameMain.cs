@@ -98,11 +98,11 @@ public partial class GameMain : SceneBase
 	private IEnumerator MoveToPosition(GameObject MoveObject, Vector2 startPosition, Vector2 endPosition, float mTime, int index)
 	{
 		float StartTime = Time.realtimeSinceStartup;
-		float percent = (float)Util.instance.GetTimePercent((double)StartTime, (double)mTime);
+		float percent = (float)Util.instance.GetTimePercent(StartTime, (double)mTime);
 		Vector2 CulValue = new Vector2(startPosition.x - endPosition.x, startPosition.y - endPosition.y);
 		while ((double)percent < 1.0)
 		{
-			percent = (float)Util.instance.GetTimePercent((double)StartTime, (double)mTime);
+			percent = (float)Util.instance.GetTimePercent(StartTime, (double)mTime);
 			if (MoveObject != null)
 			{
 				MoveObject.transform.position = new Vector2(startPosition.x - CulValue.x * percent, startPosition.y - CulValue.y * percent);

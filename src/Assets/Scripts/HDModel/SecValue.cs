@@ -31,6 +31,7 @@ namespace HDModel
 		}
 
 		public static implicit operator long(SecValueInt64 v) { return v.Value; }
+		public static implicit operator SecValueInt64(long v) { SecValueInt64 s = new SecValueInt64(); s.Value = v; return s; }
 	}
 
 	public class SecValueFloat

@@ -7,6 +7,15 @@ using Object = UnityEngine.Object;
 
 public class ResourceManager
 {
+    //HDSound 에 등록된 소리 번호: 효과음은 SoundType, 배경음은 BGMSoundType
+    public enum SoundDefine
+    {
+        Win = (int)SoundType.GameClear,
+        DungeonCount = (int)SoundType.StartCount,
+        Dungeon = (int)BGMSoundType.NORMAL,
+        InfinityDungeon = (int)BGMSoundType.INFINITE,
+    }
+
     private static ResourceManager pInstance = null;
     public Object GameBonusCoinObject;
     public Object GameBlackObject;

@@ -1227,7 +1227,7 @@ public class EffectManager : MonoBehaviour
         Destroy(effectObject);
     }
 
-    public void Play( EffectType eType, Vector3 pos, Vector3 scale, float completeTime )
+    public void Play( EffectType eType, Vector3 pos, Vector3 scale, float completeTime = 1 )
     {
         if( DataManager.instance.mBatterySaveModeFlag )
         {
