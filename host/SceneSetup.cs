@@ -17,7 +17,12 @@ public static class SceneSetup
 		{ "HDSceneManager.SceneBases", 2 },
 		{ "HDSceneManager.LoadingTweenPos", 2 },
 		{ "HDSceneManager.LoadingBackgrounds", 2 },
+		{ "PopupManager.PopupObjects", 41 },
+		{ "GameMain.mConquerorHeros", 11 },
 	};
+
+	// the scene's objects that the code finds by name
+	static readonly string[] NamedObjects = { "PopupParent", "PopupBackground", "TouchBlocking", "ParticleParent", "IndicatorObject", "DamageEffectPanel" };
 
 	static readonly Assembly Game = typeof(HDSceneManager).Assembly;
 
@@ -31,6 +36,8 @@ public static class SceneSetup
 
 	static HDSceneManager BuildScene()
 	{
+		foreach (string name in NamedObjects)
+			new GameObject(name).isPlaceholder = true;
 		GameObject title = new GameObject("TitleScene");
 		title.SetActive(false);
 		TitleScript titleScript = title.AddComponent<TitleScript>();
