@@ -19,6 +19,7 @@ public static class SceneSetup
 		{ "HDSceneManager.LoadingBackgrounds", 2 },
 		{ "PopupManager.PopupObjects", 41 },
 		{ "GameMain.mConquerorHeros", 11 },
+		{ "vCellList", 6 },
 	};
 
 	// the scene's objects that the code finds by name
@@ -76,7 +77,7 @@ public static class SceneSetup
 
 	static bool IsSerialized(FieldInfo field)
 	{
-		if (field.IsInitOnly || field.IsLiteral || field.IsNotSerialized || field.IsDefined(typeof(HideInInspector), true))
+		if (field.IsInitOnly || field.IsLiteral || field.IsDefined(typeof(NonSerializedAttribute), true) || field.IsDefined(typeof(HideInInspector), true))
 			return false;
 		return field.IsPublic || field.IsDefined(typeof(SerializeField), true);
 	}
@@ -89,7 +90,7 @@ public static class SceneSetup
 		{
 			Type element = type.GetElementType();
 			int size;
-			if (!ArraySizes.TryGetValue(key, out size))
+			if (!ArraySizes.TryGetValue(key, out size) && !ArraySizes.TryGetValue(name, out size))
 				size = DefaultArraySize;
 			Array array = Array.CreateInstance(element, size);
 			if (!element.IsValueType)

@@ -33,7 +33,7 @@ namespace UnityEngine
                 Time.Advance();
                 var list = behaviours.ToArray();
                 foreach (var b in list)
-                    if (Live(b) && !b.started)
+                    if (!b.started && Live(b))
                     {
                         b.started = true;
                         if (Call(b, Magic.Start) is IEnumerator e) StartCoroutine(b, e);
@@ -42,11 +42,11 @@ namespace UnityEngine
                 {
                     Time.fixedTime += Time.fixedDeltaTime;
                     Rigidbody2D.Simulate(Time.fixedDeltaTime);
-                    foreach (var b in list) if (Live(b) && b.started) Call(b, Magic.FixedUpdate);
+                    foreach (var b in list) if (Has(b, Magic.FixedUpdate)) Call(b, Magic.FixedUpdate);
                 }
-                foreach (var b in list) if (Live(b) && b.started) Call(b, Magic.Update);
+                foreach (var b in list) if (Has(b, Magic.Update)) Call(b, Magic.Update);
                 StepRoutines(false);
-                foreach (var b in list) if (Live(b) && b.started) Call(b, Magic.LateUpdate);
+                foreach (var b in list) if (Has(b, Magic.LateUpdate)) Call(b, Magic.LateUpdate);
                 StepRoutines(true);
                 for (int i = 0; i < doomed.Count;)
                 {
@@ -99,9 +99,11 @@ namespace UnityEngine
         internal static void RemoveRoot(GameObject g) => roots.RemoveAll(r => (object)r == g);
 
         static bool Live(MonoBehaviour b) => !b.destroyed && b.awoken && b.enabled && b.gameObject.activeInHierarchy;
+        static bool Has(MonoBehaviour b, Magic m) => b.magic[(int)m] != null && b.started && Live(b);
 
         internal static void Register(MonoBehaviour b, bool wake)
         {
+            b.magic = Methods(b.GetType());
             behaviours.Add(b);
             if (wake) Wake(b);
         }
@@ -233,7 +235,7 @@ namespace UnityEngine
                 if (pos == null) { t.lp = src.transform.position; t.lr = src.transform.rotation; }
             }
             if (pos != null) { t.position = pos.Value; t.rotation = rot.Value; }
-            foreach (var b in map.Values.OfType<MonoBehaviour>()) behaviours.Add(b);
+            foreach (var b in map.Values.OfType<MonoBehaviour>()) { b.magic = Methods(b.GetType()); behaviours.Add(b); }
             if (copy.activeInHierarchy) Propagate(copy, true);
             return map[original];
         }
@@ -381,12 +383,16 @@ namespace UnityEngine
         enum Magic { Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit }
         static readonly Dictionary<Type, MethodInfo[]> magic = new Dictionary<Type, MethodInfo[]>();
 
-        static object Call(MonoBehaviour b, Magic which)
+        static MethodInfo[] Methods(Type type)
         {
-            var type = b.GetType();
             if (!magic.TryGetValue(type, out var ms))
                 magic[type] = ms = Enum.GetNames(typeof(Magic)).Select(n => Method(type, n)).ToArray();
-            var m = ms[(int)which];
+            return ms;
+        }
+
+        static object Call(MonoBehaviour b, Magic which)
+        {
+            var m = b.magic[(int)which];
             if (m == null) return null;
             try { return m.Invoke(b, null); }
             catch (TargetInvocationException e) { LogException(e.InnerException); return null; }

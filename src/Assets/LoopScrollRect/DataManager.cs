@@ -572,7 +572,7 @@ public partial class DataManager : MonoBehaviour
 
     public void UseGold(long gold)
     {
-        sGold.Value += gold;
+        sGold.Value -= gold;
 
         CountUILabel[(int)DefineEnum.CountUIType.Gold].text = string.Format(GoldFormat, sGold.Value);
 
