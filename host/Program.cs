@@ -2,6 +2,7 @@
 //   tap Type.Method [args]   (Type[i].Method: the i-th active one in hierarchy order)
 //   wait SECONDS
 //   show
+//   key KEY                  (a device key, such as Escape for Android's back key)
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,6 +37,10 @@ public static class Program
 			case "wait":
 				Engine.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
 				return "";
+			case "key":
+				Input.Release((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+				Engine.Frame();
+				return "";
 			case "show":
 				return Show();
 			case "tap":
@@ -49,12 +54,21 @@ public static class Program
 	/// The screen: the texts of the active labels, with their paths.
 	public static string Show()
 	{
+		// the copies of one label in an array (Labels0, Labels1 ...) showing the same text print once
 		StringBuilder text = new StringBuilder();
+		string last = null;
 		foreach (GameObject go in SceneSetup.ActiveObjects())
 		{
 			foreach (UILabel label in go.GetComponents<UILabel>())
-				if (label.enabled && !string.IsNullOrEmpty(label.text))
-					text.Append(SceneSetup.PathOf(go.transform)).Append(": ").Append(label.text.Replace("\n", " ")).Append('\n');
+			{
+				if (!label.enabled || string.IsNullOrEmpty(label.text))
+					continue;
+				string line = SceneSetup.PathOf(go.transform) + ": " + label.text.Replace("\n", " ") + "\n";
+				string copy = (go.transform.parent == null ? "" : SceneSetup.PathOf(go.transform.parent)) + "/" + go.name.TrimEnd("0123456789".ToCharArray()) + ": " + label.text;
+				if (copy != last)
+					text.Append(line);
+				last = copy;
+			}
 		}
 		return text.ToString();
 	}

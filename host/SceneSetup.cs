@@ -20,6 +20,7 @@ public static class SceneSetup
 		{ "PopupManager.PopupObjects", 41 },
 		{ "GameMain.mConquerorHeros", 11 },
 		{ "vCellList", 6 },
+		{ "EquipCharacterScript.mEquipTopSizeCountLabels", 5 },
 	};
 
 	// the scene's objects that the code finds by name
@@ -113,7 +114,7 @@ public static class SceneSetup
 		{
 			if (type.IsAbstract || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour))
 				return null;
-			if (reuse && type.Assembly == Game)
+			if (reuse && type.Assembly == Game && type != typeof(HDLabel)) // a label is each widget's own
 			{
 				Component live = Find(type);
 				if (live != null)

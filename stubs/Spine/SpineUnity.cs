@@ -27,7 +27,7 @@ namespace Spine.Unity
 
 	public class SkeletonRenderer : MonoBehaviour
 	{
-		public SkeletonDataAsset skeletonDataAsset;
+		public SkeletonDataAsset skeletonDataAsset = new SkeletonDataAsset();
 		public string initialSkinName = "default";
 		Skeleton m_skeleton;
 

@@ -13,7 +13,9 @@ namespace UnityEngine
         static string Root => Environment.GetEnvironmentVariable("UNITY_RESOURCES") is string s && s != ""
             ? s : Path.Combine(AppContext.BaseDirectory, "Resources");
 
-        public static Object Load(string path) => Load(path, typeof(Object));
+        // a blank asset of the type that its folder holds: Spine's skeleton data and atlases, else a prefab
+        public static Object Load(string path) => Load(path, !path.StartsWith("Spine/") ? typeof(Object)
+            : path.EndsWith("_Atlas") ? typeof(Spine.Unity.AtlasAsset) : typeof(Spine.Unity.SkeletonDataAsset));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type type)
         {

@@ -189,7 +189,7 @@ namespace UnityEngine
             {
                 var parts = name.TrimStart('/').Split(new[] { '/' }, 2);
                 var r = roots.Find(g => g.name == parts[0] && g.self && !g.destroyed);
-                var t = r == null ? null : parts.Length == 1 ? r.transform : r.transform.Find(parts[1]);
+                var t = r == null ? null : parts.Length == 1 ? r.transform : r.transform.Find(parts[1], false);
                 return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
             }
             return roots.ToArray().Where(g => g.self && !g.destroyed).SelectMany(g => g.Tree(false)).FirstOrDefault(g => g.name == name);

@@ -26,7 +26,7 @@ namespace UnityEngine
 
         public static string persistentDataPath => Dir(Path.Combine(DataDir, "persistent"));
         public static string temporaryCachePath => Dir(Path.Combine(DataDir, "cache"));
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static string identifier => "com.example.game";
         public static int targetFrameRate { get; set; } = -1;
@@ -38,10 +38,8 @@ namespace UnityEngine
             get
             {
                 var c = CultureInfo.CurrentUICulture;
-                switch (c.TwoLetterISOLanguageName)
-                {
-                    case "zh": return c.Name.Contains("Hant") || c.Name.EndsWith("TW") || c.Name.EndsWith("HK") ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
-                }
+                if (c.TwoLetterISOLanguageName == "zh")
+                    return c.Name.Contains("Hant") || c.Name.EndsWith("TW") || c.Name.EndsWith("HK") ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
                 return Enum.TryParse(c.Parent.EnglishName.Split(' ')[0], out SystemLanguage l) ? l : SystemLanguage.Unknown;
             }
         }
@@ -55,7 +53,11 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static bool GetKeyUp(KeyCode key) => false;
+        static KeyCode releasedKey;
+        static int releasedFrame = -1;
+        // the host's key press: the key is released in the next frame
+        public static void Release(KeyCode key) { releasedKey = key; releasedFrame = Time.frameCount + 1; }
+        public static bool GetKeyUp(KeyCode key) => key == releasedKey && Time.frameCount == releasedFrame;
     }
 
     public static class PlayerPrefs

@@ -64,13 +64,14 @@ namespace UnityEngine
             if (was != gameObject.activeInHierarchy) Engine.Propagate(gameObject, !was);
         }
 
-        public Transform Find(string n)
+        public Transform Find(string n) => Find(n, true);
+        internal Transform Find(string n, bool make)
         {
             var t = this;
             foreach (var part in n.Split('/'))
             {
                 var c = t.children.Find(x => x.gameObject.name == part);
-                if (c == null && t.gameObject.isPlaceholder)
+                if (c == null && make && t.gameObject.isPlaceholder)
                 {
                     c = new GameObject(part) { isPlaceholder = true }.transform;
                     c.SetParent(t, false);

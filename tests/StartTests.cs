@@ -1,0 +1,92 @@
+// The start: the title signs in against the server stand-in, a tap enters the game; the sign-in's answers.
+using DormeBex;
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+	static string Text(string key)
+	{
+		return HDTextLanguage.TextManager.instance.GetText(key);
+	}
+
+	static SelectPopup OpenSelectPopup()
+	{
+		return PopupManager.instance.GetPopup<SelectPopup>(DefineEnum.PopupType.SelectPopup);
+	}
+
+	[Fact]
+	public void TitleSignsInAndATapEntersTheGame()
+	{
+		Game.Start();
+		Game.Run("wait 3");
+		TitleScript title = Game.Find<TitleScript>();
+		Assert.True(title.mTouchBoxObject.activeSelf);
+		Assert.False(string.IsNullOrEmpty(DataManager.instance.UniqueID));
+
+		Game.Run("tap TitleScript.TouchNextScene", "wait 3");
+		Assert.Null(Game.Find<TitleScript>());
+		Assert.NotNull(Game.Find<GameMain>());
+		Assert.Contains("GameScene/mWaveLabel: 1", Game.Run("show"));
+	}
+
+	[Fact]
+	public void ServerDownShowsTheNetworkErrorAndItsButtonRetries()
+	{
+		Game.Start(serverUp: false);
+		Game.Run("wait 12");
+		SelectPopup popup = OpenSelectPopup();
+		Assert.NotNull(popup);
+		Assert.Equal(Text("NetworkErrorTitleText"), popup.SelectTitleLabel.text);
+		Assert.False(Game.Find<TitleScript>().mTouchBoxObject.activeSelf);
+
+		_ = Game.Server;
+		Game.Run("tap SelectPopup.ClickYesButton", "wait 12");
+		Assert.True(Game.Find<TitleScript>().mTouchBoxObject.activeSelf);
+	}
+
+	[Fact]
+	public void SignInRefusalsShowTheirPopups()
+	{
+		string dir = Game.Start();
+		Game.Run("wait 3");
+		string uuid = DataManager.instance.UniqueID;
+
+		Game.Server.Blocked.Add(uuid);
+		Game.Start(saveDir: dir);
+		Game.Run("wait 3");
+		Game.Server.Blocked.Remove(uuid);
+		Assert.True(DataManager.instance.IsAbusingUser);
+		Assert.Equal(Text("BlockTitleText"), OpenSelectPopup().SelectTitleLabel.text);
+		Assert.False(Game.Find<TitleScript>().mTouchBoxObject.activeSelf);
+
+		Game.Server.MinVersion = "9.0.0";
+		Game.Start(saveDir: dir);
+		Game.Run("wait 3");
+		Game.Server.MinVersion = null;
+		Assert.Equal(Text("NeedUpdateTitleText"), OpenSelectPopup().SelectTitleLabel.text);
+		Assert.False(Game.Find<TitleScript>().mTouchBoxObject.activeSelf);
+
+		Game.Server.LatestVersion = "9.0.0";
+		Game.Start(saveDir: dir);
+		Game.Run("wait 3");
+		Game.Server.LatestVersion = null;
+		Assert.Equal(Text("NeedUpdateTitleText"), OpenSelectPopup().SelectTitleLabel.text);
+		Assert.True(Game.Find<TitleScript>().mTouchBoxObject.activeSelf);
+	}
+
+	[Fact]
+	public void PauseAndTheBackKey()
+	{
+		Game.EnterGame();
+		Game.Run("tap GameMain.ClickPauseButton", "wait 1");
+		Assert.True(DataManager.instance.m_bGamePause);
+		Game.Run("tap PausePopup.ClickContinue", "wait 1");
+		Assert.False(DataManager.instance.m_bGamePause);
+
+		Game.Run("key Escape", "wait 1", "tap ExitPopup.CancelButtonClick", "wait 1");
+		Assert.False(Engine.QuitRequested);
+		Game.Run("key Escape", "wait 1", "tap ExitPopup.OKButtonClick");
+		Assert.True(Engine.QuitRequested);
+	}
+}
