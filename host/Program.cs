@@ -116,6 +116,8 @@ public static class Program
 	{
 		if (type.IsEnum)
 			return Enum.Parse(type, arg);
+		if (type == typeof(GameObject))
+			return GameObject.Find(arg);
 		return System.Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
 	}
 }

@@ -21,7 +21,18 @@ public static class SceneSetup
 		{ "GameMain.mConquerorHeros", 11 },
 		{ "vCellList", 6 },
 		{ "EquipCharacterScript.mEquipTopSizeCountLabels", 5 },
+		{ "PetTabScript.mPetTopSizeCountLabels", 2 },
+		{ "EventPopup.mDayObjects", 7 },
 	};
+
+	// names the scene gave array elements that the code tells apart by name
+	static readonly Dictionary<string, string[]> ArrayNames = new Dictionary<string, string[]>
+	{
+		{ "GameMain.LockObjects", new[] { "EquipLock", "SkillLock", "ArtifactLock", "RevivalLock", "SpecialDungeonLock", "PetLock" } },
+	};
+
+	// objects the scene held hidden until the code shows them
+	static readonly HashSet<string> Hidden = new HashSet<string> { "GameMain.AdButton" };
 
 	// the scene's objects that the code finds by name
 	static readonly string[] NamedObjects = { "PopupParent", "PopupBackground", "TouchBlocking", "ParticleParent", "IndicatorObject", "DamageEffectPanel" };
@@ -40,6 +51,7 @@ public static class SceneSetup
 	{
 		foreach (string name in NamedObjects)
 			new GameObject(name).isPlaceholder = true;
+		new GameObject("Purchaser").AddComponent<Purchaser>();
 		GameObject title = new GameObject("TitleScene");
 		title.SetActive(false);
 		TitleScript titleScript = title.AddComponent<TitleScript>();
@@ -72,6 +84,8 @@ public static class SceneSetup
 				object value = Placeholder(component, field.FieldType, field.Name, t.Name + "." + field.Name);
 				if (value != null)
 					field.SetValue(component, value);
+				if (Hidden.Contains(t.Name + "." + field.Name))
+					((GameObject)value).SetActive(false);
 			}
 		}
 	}
@@ -95,8 +109,12 @@ public static class SceneSetup
 				size = DefaultArraySize;
 			Array array = Array.CreateInstance(element, size);
 			if (!element.IsValueType)
+			{
+				string[] names;
+				ArrayNames.TryGetValue(key, out names);
 				for (int i = 0; i < size; i++)
-					array.SetValue(NewObject(owner, element, name + i, false), i);
+					array.SetValue(NewObject(owner, element, names != null && i < names.Length ? names[i] : name + i, false), i);
+			}
 			return array;
 		}
 		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
@@ -122,7 +140,7 @@ public static class SceneSetup
 			}
 			return Child(owner, name).AddComponent(type);
 		}
-		if (typeof(UnityEngine.Object).IsAssignableFrom(type) || type.IsDefined(typeof(SerializableAttribute), false))
+		if (typeof(UnityEngine.Object).IsAssignableFrom(type) || (type.IsDefined(typeof(SerializableAttribute), false) && type.Namespace != "System.Collections.Generic")) // Unity keeps no Dictionary
 		{
 			if (!type.IsAbstract && !type.IsInterface && type.GetConstructor(Type.EmptyTypes) != null)
 				return Activator.CreateInstance(type);

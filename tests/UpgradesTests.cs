@@ -1,25 +1,85 @@
-using System;
+// Character and skill upgrades: the character tab (CharacterCellObject), the skill tab (SkillCellObject), locked contents.
 using DefineEnum;
 using Xunit;
-using Xunit.Abstractions;
 
 public class UpgradesTests
 {
-	readonly ITestOutputHelper output;
-	public UpgradesTests(ITestOutputHelper o) { output = o; }
-
 	[Fact]
-	public void Probe()
+	public void UpgradeTwoStatsAndASkillThenOneThePlayerCannotPay()
 	{
 		Game.EnterGame();
 		DataManager dm = DataManager.instance;
 		dm.StoreAndAchievAddGold(1000);
-		string s = Game.Run("tap GameMain.ClickCharacterStatButton", "wait 1", "tap CharacterCellObject[0].ClickUpgrade", "tap CharacterCellObject[1].ClickUpgrade", "wait 1", "show");
-		output.WriteLine(s);
-		output.WriteLine("gold " + dm.sGold.Value + " att " + dm.vHeroLevel[HeroStatType.Att].Value + " hp " + dm.vHeroLevel[HeroStatType.Hp].Value);
-		dm.sSkillStone[SkillType.WeakPointAttack].Value = 5;
-		s = Game.Run("tap GameMain.ClickSkillStatButton", "wait 1", "tap SkillCellObject[0].ClickUpgrade", "wait 1", "show");
-		output.WriteLine(s);
-		output.WriteLine("stone " + dm.sSkillStone[SkillType.WeakPointAttack].Value + " lv " + dm.vSkillInfo[SkillType.WeakPointAttack].sNowLevel.Value + " best " + dm.sBestWave.Value);
+		dm.sSkillStone[SkillType.WeakPointAttack].Value = 2;
+		string screen = Game.Run("tap GameMain.ClickCharacterStatButton", "tap CharacterCellObject[0].ClickUpgrade",
+			"tap CharacterCellObject[1].ClickUpgrade", "tap GameMain.ClickSkillStatButton", "tap SkillCellObject[0].ClickUpgrade",
+			"tap SkillCellObject[0].ClickUpgrade", "wait 0.2", "show");
+
+		Assert.Equal(2, dm.vHeroLevel[HeroStatType.Att].Value);
+		Assert.Equal(2, dm.vHeroLevel[HeroStatType.Hp].Value);
+		Assert.Equal(980, dm.sGold.Value);
+		Assert.Contains("GameScene/mGoldLabel: 980", screen);
+		Assert.Contains("CharacterTabObject/vCellList0/mLevelLabel: LV.2", screen);
+		Assert.Contains("CharacterTabObject/vCellList0/mCostLabel: 20", screen);
+		Assert.Contains("GameScene/mAbilityLabels0: Attack", screen);
+		Assert.Equal(2, dm.vSkillInfo[SkillType.WeakPointAttack].sNowLevel.Value);
+		Assert.Equal(0, dm.sSkillStone[SkillType.WeakPointAttack].Value);
+		Assert.Contains("mSkillTabObject/vCellList0/mLevelLabel: Lv.2", screen);
+		Assert.Contains("ToastPopup(Clone)/TextLabel: Not enough skill stones.", screen);
+
+		Game.Run("tap GameMain.ClickHideTab");
+		Assert.True(dm.m_bHideFlag);
+		Game.Run("tap GameMain.ClickCharacterStatButton");
+		Assert.False(dm.m_bHideFlag);
+	}
+
+	[Fact]
+	public void StatCostsSumTheLevelsAndAnUnpaidOrMaxedUpgradeChangesNothing()
+	{
+		Game.EnterGame();
+		DataManager dm = DataManager.instance;
+		Assert.Equal(10 + 20 + 30 + 40 + 50, dm.GetHowManyGoldStatUpgrade(HeroStatType.Att, 5));
+		Assert.Equal(3, dm.GetHowManyStatUpgradeToGold(HeroStatType.Att, 60 + 39));
+
+		dm.StoreAndAchievAddGold(149);
+		Game.Run("tap GameMain.ClickCharacterStatButton", "tap CharacterTabScript.Up10", "tap CharacterCellObject[0].ClickUpgrade");
+		Assert.Equal(1, dm.vHeroLevel[HeroStatType.Att].Value);
+		Assert.Equal(149, dm.sGold.Value);
+		dm.StoreAndAchievAddGold(1);
+		Game.Run("tap CharacterCellObject[0].ClickUpgrade");
+		Assert.Equal(6, dm.vHeroLevel[HeroStatType.Att].Value);
+		Assert.Equal(0, dm.sGold.Value);
+
+		Game.Run("tap CharacterTabScript.UpMax", "tap CharacterCellObject[1].ClickUpgrade");
+		Assert.Equal(1, dm.vHeroLevel[HeroStatType.Hp].Value);
+
+		dm.StoreAndAchievAddGold(100000);
+		dm.vHeroLevel[HeroStatType.Dex].Value = 30;
+		string screen = Game.Run("tap CharacterTabScript.Up1", "tap CharacterCellObject[3].ClickUpgrade", "wait 0.2", "show");
+		Assert.Equal(30, dm.vHeroLevel[HeroStatType.Dex].Value);
+		Assert.Equal(100000, dm.sGold.Value);
+		Assert.Contains("TextLabel: Max입니다.", screen);
+	}
+
+	[Fact]
+	public void LockedContentsOpenAtTheirStageOrWhenBought()
+	{
+		Game.EnterGame();
+		DataManager dm = DataManager.instance;
+		GameMain gm = Game.Find<GameMain>();
+		string screen = Game.Run("tap GameMain.ClickLockButton RevivalLock", "wait 0.2", "show");
+		Assert.Contains("50", screen.Substring(screen.IndexOf("ToastPopup")));
+		Assert.False(Game.Find<SkillTabScript>().vCellList[1].mUpgradeButton.activeSelf);
+
+		dm.sBestWave.Value = 17;
+		gm.ContentsLockCheck();
+		dm.LockContentsBuy(LockOpenType.Artifact);
+		bool[] locked = { false, false, false, true, true, false };
+		for (int i = 0; i < locked.Length; i++)
+			Assert.Equal(locked[i], gm.LockObjects[i].activeSelf);
+		Assert.True(dm.LockOpenStageFlag[(int)LockOpenType.Pet]);
+
+		Game.Run("tap GameMain.ClickSkillStatButton");
+		Assert.True(Game.Find<SkillTabScript>().vCellList[1].mUpgradeButton.activeSelf);
 	}
 }

@@ -13,7 +13,7 @@ namespace Spine
 	public class Skeleton
 	{
 		public readonly SkeletonData data;
-		public float r = 1, g = 1, b = 1, a = 1;
+		public float r = 1, g = 1, b = 1;
 		public string Skin { get; private set; }
 		readonly Dictionary<string, Slot> m_slots = new Dictionary<string, Slot>();
 

@@ -87,7 +87,6 @@ namespace UnityEngine
         public Material() { }
         public Material(Shader shader) { this.shader = shader; }
     }
-    public class AudioClip : Object { }
     public class RuntimeAnimatorController : Object { }
 
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }

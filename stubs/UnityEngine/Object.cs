@@ -16,7 +16,6 @@ namespace UnityEngine
         public override bool Equals(object o) => o is Object u ? this == u : o == null && !this;
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         public override string ToString() => name + " (" + GetType().FullName + ")";
-        public int GetInstanceID() => GetHashCode();
 
         public static Object Instantiate(Object original) => Engine.Clone(original, null, null, null, true);
         public static Object Instantiate(Object original, Transform parent) => Engine.Clone(original, null, null, parent, false);
@@ -37,7 +36,6 @@ namespace UnityEngine
         }
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) => Engine.Find(type).FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object => Engine.Find(typeof(T)).Cast<T>().ToArray();
     }
 
     public sealed class GameObject : Object
@@ -122,14 +120,6 @@ namespace UnityEngine
             Tree(includeInactive).SelectMany(g => g.components).OfType<T>().ToArray();
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) =>
             Tree(includeInactive).SelectMany(g => g.components).Where(type.IsInstanceOfType).ToArray();
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transform; t != null; t = t.parent)
-                foreach (var c in t.gameObject.components) if (c is T r) return r;
-            return default;
-        }
-
-        public bool CompareTag(string t) => tag == t;
         public static GameObject Find(string name) => Engine.FindGameObject(name);
     }
 
@@ -139,13 +129,11 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-        public bool CompareTag(string t) => gameObject.tag == t;
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -156,6 +144,5 @@ namespace UnityEngine
             get => m_Enabled;
             set { if (m_Enabled == value) return; m_Enabled = value; if (this is MonoBehaviour b) Engine.EnabledChanged(b); }
         }
-        public bool isActiveAndEnabled => m_Enabled && gameObject.activeInHierarchy;
     }
 }

@@ -16,12 +16,9 @@ namespace UnityEngine
         byte[] data = new byte[0];
         string failure;
 
-        public string url { get; }
-
         public WWW(string url) : this(url, null, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            this.url = url;
             var req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
             if (postData != null) req.Content = new ByteArrayContent(postData);
             if (headers != null)

@@ -358,7 +358,7 @@ public partial class DataManager : MonoBehaviour
         vMailList = new List<MailObject>();
 
         /* ---------- 임시 ---------- */
-        LockOpenStageFlag = new bool[(int)GameMode.Count];
+        LockOpenStageFlag = new bool[(int)DefineEnum.LockContents.Count];
         LockContentsBuyStoreFlag = new bool[(int)DefineEnum.LockContents.Count];
 
         for (int countNum = 0; countNum < LockOpenStageFlag.Length; countNum++)

@@ -431,6 +431,7 @@ public partial class DataManager : MonoBehaviour {
 
 	public void StartAchievementPop(string comment) {
 		if(!this.AchievementPopFlag) {
+			this.GM.StartCoroutine(this.GM.StartAchievementPop(comment));
 			return;
 		}
 	}
