@@ -44,7 +44,12 @@ public class NetJobTests
 		Game.Find<CouponPopup>().CouponTextLabel.text = "HEROGOLD";
 		P(Game.Run("tap CouponPopup.ClickYesButton", "wait 1", "show"));
 		o.WriteLine("mails " + dm.vMailList.Count);
-		P(Game.Run("tap PreferencePopup.ClickCoupon", "wait 1", "show"));
+		var cp = DormeBex.PopupManager.instance.GetPopupFromLocalData<CouponPopup>(DefineEnum.PopupType.CouponPopup);
+		o.WriteLine("cp active " + cp.gameObject.activeSelf + " parent " + cp.transform.parent.gameObject.activeInHierarchy + " close " + cp.mCloseFlag);
+		P(Game.Run("tap PreferencePopup.ClickCoupon"));
+		o.WriteLine("cp active " + cp.gameObject.activeSelf + " close " + cp.mCloseFlag);
+		P(Game.Run("wait 1", "show"));
+		o.WriteLine("cp active " + cp.gameObject.activeSelf + " close " + cp.mCloseFlag);
 		Game.Find<CouponPopup>().CouponTextLabel.text = "HEROGOLD";
 		P(Game.Run("tap CouponPopup.ClickYesButton", "wait 1", "show"));
 		o.WriteLine("=== getall");

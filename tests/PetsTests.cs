@@ -13,7 +13,7 @@ public class PetsTests
 	[Fact]
 	public void Scratch()
 	{
-		var sw = new System.IO.StringWriter(); Console.SetOut(sw);
+		var sw = new System.IO.StringWriter(); Console.SetOut(sw); Console.SetError(sw);
 		Game.EnterGame();
 		DataManager dm = DataManager.instance;
 		dm.AddPet(PetType.Grounder, 3);

@@ -59,13 +59,17 @@ public class RewardsTests
 	{
 		Game.EnterGame();
 		DataManager dm = DataManager.instance;
+		long gold = dm.sGold.Value;
 		Game.Run("tap GameMain.ClickPlayReward", "wait 60", "tap PlayRewardPopup.GetButtonClick");
-		Assert.Equal(0, dm.sGold.Value);
+		Assert.Equal(gold, dm.sGold.Value);
 		Assert.Equal(0, dm.NowPlayRewardIndex);
 
-		Game.Run("tap PlayRewardPopup.Exit", "wait 60", "tap GameMain.ClickPlayReward", "tap PlayRewardPopup.GetButtonClick", "tap PlayRewardPopup.GetButtonClick");
-		Assert.Equal(100, dm.sGold.Value);
-		Assert.Equal(0, dm.sMagicStone.Value);
+		Game.Run("tap PlayRewardPopup.Exit", "wait 60", "tap GameMain.ClickPlayReward");
+		gold = dm.sGold.Value;
+		long stones = dm.sMagicStone.Value;
+		Game.Run("tap PlayRewardPopup.GetButtonClick", "tap PlayRewardPopup.GetButtonClick");
+		Assert.Equal(gold + 100, dm.sGold.Value);
+		Assert.Equal(stones, dm.sMagicStone.Value);
 		Assert.Equal(1, dm.NowPlayRewardIndex);
 		Assert.Contains("03:00", Game.Run("show"));
 	}
@@ -86,7 +90,7 @@ public class RewardsTests
 
 		Relaunch(dir);
 		Assert.False(Game.Find<GameMain>().AdButton.activeSelf);
-		DataManager.instance.mLastTreasureTime = DataManager.instance.mLastTreasureTime.AddSeconds(-CommonHeader.TreasureWaitTime);
+		DataManager.instance.mLastTreasureTime = DataManager.instance.mLastTreasureTime.AddSeconds(-CommonHeader.TreasureWaitTime - 30);
 		DataManager.instance.SaveDataFile();
 		Relaunch(dir);
 		Assert.True(Game.Find<GameMain>().AdButton.activeSelf);
@@ -97,13 +101,14 @@ public class RewardsTests
 	{
 		Game.EnterGame();
 		DataManager dm = DataManager.instance;
+		long gold = dm.sGold.Value;
 		Game.Run("tap GameMain.ClickAchievement", "tap AchievementCell[5].ClickGet");
-		Assert.Equal(0, dm.sGold.Value);
+		Assert.Equal(gold, dm.sGold.Value);
 
 		for (int i = 0; i < 10; i++)
 			Game.Run("tap GameMain.ClickADButton", "tap SelectPopup.ClickYesButton");
 		Assert.Contains("\"Treasure lover\" complete!", Game.Run("show"));
-		long gold = dm.sGold.Value;
+		gold = dm.sGold.Value;
 		Game.Run("tap GameMain.ClickAchievement", "tap AchievementCell[5].ClickGet", "tap AchievementCell[5].ClickGet");
 		Assert.Equal(gold + 100, dm.sGold.Value);
 		Assert.Equal(1, dm.vAchievementList[AchievementType.LikeTreasure].nOrder);

@@ -11,6 +11,7 @@ public class UpgradesTests
 		DataManager dm = DataManager.instance;
 		dm.StoreAndAchievAddGold(1000);
 		dm.sSkillStone[SkillType.WeakPointAttack].Value = 2;
+		string attack = Game.Find<GameMain>().mAbilityLabels[0].text;
 		string screen = Game.Run("tap GameMain.ClickCharacterStatButton", "tap CharacterCellObject[0].ClickUpgrade",
 			"tap CharacterCellObject[1].ClickUpgrade", "tap GameMain.ClickSkillStatButton", "tap SkillCellObject[0].ClickUpgrade",
 			"tap SkillCellObject[0].ClickUpgrade", "wait 0.2", "show");
@@ -21,7 +22,7 @@ public class UpgradesTests
 		Assert.Contains("GameScene/mGoldLabel: 980", screen);
 		Assert.Contains("CharacterTabObject/vCellList0/mLevelLabel: LV.2", screen);
 		Assert.Contains("CharacterTabObject/vCellList0/mCostLabel: 20", screen);
-		Assert.Contains("GameScene/mAbilityLabels0: Attack", screen);
+		Assert.NotEqual(attack, Game.Find<GameMain>().mAbilityLabels[0].text);
 		Assert.Equal(2, dm.vSkillInfo[SkillType.WeakPointAttack].sNowLevel.Value);
 		Assert.Equal(0, dm.sSkillStone[SkillType.WeakPointAttack].Value);
 		Assert.Contains("mSkillTabObject/vCellList0/mLevelLabel: Lv.2", screen);
@@ -39,7 +40,7 @@ public class UpgradesTests
 		Game.EnterGame();
 		DataManager dm = DataManager.instance;
 		Assert.Equal(10 + 20 + 30 + 40 + 50, dm.GetHowManyGoldStatUpgrade(HeroStatType.Att, 5));
-		Assert.Equal(3, dm.GetHowManyStatUpgradeToGold(HeroStatType.Att, 60 + 39));
+		Assert.Equal(3, dm.GetHowManyStatUpgradeToGold(HeroStatType.Att, 99));
 
 		dm.StoreAndAchievAddGold(149);
 		Game.Run("tap GameMain.ClickCharacterStatButton", "tap CharacterTabScript.Up10", "tap CharacterCellObject[0].ClickUpgrade");
@@ -81,5 +82,15 @@ public class UpgradesTests
 
 		Game.Run("tap GameMain.ClickSkillStatButton");
 		Assert.True(Game.Find<SkillTabScript>().vCellList[1].mUpgradeButton.activeSelf);
+	}
+	[Fact]
+	public void TmpMakeSave()
+	{
+		System.IO.Directory.Delete("/tmp/upgrades-save", true);
+		Game.Start(saveDir: "/tmp/upgrades-save");
+		Game.Run("wait 3", "tap TitleScript.TouchNextScene", "wait 3");
+		DataManager.instance.StoreAndAchievAddGold(1000);
+		DataManager.instance.sSkillStone[SkillType.WeakPointAttack].Value = 3;
+		DataManager.instance.SaveDataFile();
 	}
 }

@@ -1,11 +1,11 @@
 using UnityEngine;
 using System.Collections;
 
-/// 몬스터가 떨어뜨린 아이템: 튀어 오른 뒤 영웅에게 날아가 영웅의 아이템 수를 늘린다.
+/// 몬스터가 떨어뜨린 장비 아이템(0 무기1, 1 갑옷, 2 무기2, 3 투구 = EquipType): 튀어 오른 뒤 영웅에게 날아가 장비 보관함에 들어간다.
 public class ItemObject : MonoBehaviour
 {
     public int m_nItemIndex = 0;
-    public int m_nMonsterIndex = 0;
+    bool m_bBoss;
 
     DataManager DM;
     bool Complete;
@@ -18,7 +18,7 @@ public class ItemObject : MonoBehaviour
     {
         DM = DataManager.instance;
         m_nItemIndex = ItemIndex;
-        m_nMonsterIndex = Monsterindex;
+        m_bBoss = boss;
         Complete = false;
         mMovingTime = 0;
         FixedPos = transform.localPosition;
@@ -66,10 +66,18 @@ public class ItemObject : MonoBehaviour
             yield return null;
         }
 
+        DefineEnum.EquipType eType = (DefineEnum.EquipType)m_nItemIndex;
         DM.m_vItemObjectList.Remove(this);
-        DM.m_nGetItemCount++;
-        DM.UseItem(m_nItemIndex, 1);
-        HD.Patten.Singleton<HDModel.HDSound>.Instance.PlaySound((int)DefineEnum.SoundType.ItemGet, 1f);
+        if (DM.isEquipStorageFull(eType))
+        {
+            DormeBex.PopupManager.instance.CreateToast(HDTextLanguage.TextManager.instance.GetText("EquipInventoryIsFullText"), false);
+        }
+        else
+        {
+            DM.m_nGetItemCount++;
+            DM.AddEquipment(eType, Mathf.Max(1, DM.m_nNowWave / 10), DM.GetTier(m_bBoss ? CommonHeader.BossMonEquipDropTierPer : CommonHeader.NormalMonEquipDropTierPer));
+            HD.Patten.Singleton<HDModel.HDSound>.Instance.PlaySound((int)DefineEnum.SoundType.ItemGet, 1f);
+        }
         Destroy(gameObject);
     }
 }
