@@ -230,6 +230,8 @@ public partial class DataManager : MonoBehaviour
         mLastTreasureTime = Io(mLastTreasureTime);
         IoArray(AdLimitTimeDate, Io);
         IoEach(vRankingRefreshLimitTime, Io);
+        IoEach(mMyRankingInfo.vScoreList, Io);
+        IoEach(mMyRankingInfo.vNowRankingList, Io);
 
         //계정, 설정, 플래그
         UniqueID = Io(UniqueID);

@@ -8,7 +8,7 @@ public class PetsTests
 {
 	readonly ITestOutputHelper o;
 	public PetsTests(ITestOutputHelper o) { this.o = o; }
-	void P(string s) { o.WriteLine(string.Join("\n", s.Split('\n').Where(l => l.Contains("Pet") || l.Contains("Exception") || l.Contains("Error") || l.Contains("Toast") || l.Contains("Popup") && !l.Contains("PopupObjects38")))); }
+	void P(string s) { o.WriteLine(string.Join("\n", s.Split('\n').Where(l => (l.Contains("Pet") || l.Contains("Toast") || l.Contains("Popup")) && !l.Contains("PopupObjects38") && !l.Contains("StoreTab") && !l.Contains("mRevival")))); }
 
 	[Fact]
 	public void Scratch()
@@ -19,19 +19,27 @@ public class PetsTests
 		dm.AddPet(PetType.Grounder, 3);
 		dm.AddPet(PetType.Grounder, 5);
 		dm.AddPet(PetType.Flyer, 2);
-		dm.addPetStone(PetType.Grounder, 100);
-		o.WriteLine("== open");
-		P(Game.Run("tap GameMain.ClickPetButton", "wait 1", "show"));
-		o.WriteLine("== levelup");
-		P(Game.Run("tap PetTabScript.ClickLevelUp", "wait 1", "show"));
-		o.WriteLine("== type2");
-		P(Game.Run("tap PetTabScript.ClickPetType2", "wait 1", "show"));
-		o.WriteLine("== type1 + info cell");
-		P(Game.Run("tap PetTabScript.ClickPetType1", "wait 1", "tap PetCell[0].ClickInfomation", "wait 1", "show"));
-		o.WriteLine("== popup install");
-		P(Game.Run("tap PetInfoPopup.ClickInstall", "wait 1", "show"));
-		var pp = Game.Find<PetInfoPopup>(); o.WriteLine("popup " + (pp==null? "none" : pp.gameObject.activeSelf + " close " + pp.mCloseFlag + " del " + pp.m_bDeletePossibleFlag));
+		Func<string> st = () => " stones G=" + dm.sPetStone[PetType.Grounder].Value + " F=" + dm.sPetStone[PetType.Flyer].Value + " magic=" + dm.sMagicStone.Value + " nG=" + dm.vPetStorage[PetType.Grounder].Count + " nF=" + dm.vPetStorage[PetType.Flyer].Count + " size=" + dm.vPetStorageSize[PetType.Grounder];
+		o.WriteLine("== open + levelup lacking");
+		P(Game.Run("tap GameMain.ClickPetButton", "wait 1", "tap PetTabScript.ClickLevelUp", "wait 0.5", "show"));
+		o.WriteLine("== lock cell0, disassemble cell0" + st());
+		P(Game.Run("tap PetCell[0].ClickLock", "tap PetCell[0].ClickDisassambel", "wait 0.5", "show"));
+		o.WriteLine("== unlock, disassemble cell0" + st());
+		P(Game.Run("tap PetCell[0].ClickLock", "tap PetCell[0].ClickDisassambel", "wait 0.5", "show"));
+		o.WriteLine("== 2x no magic" + st());
+		P(Game.Run("tap PetDisassamblePopup.Click2XDisassamble", "wait 0.5", "show"));
+		o.WriteLine("== disassemble" + st());
+		P(Game.Run("tap PetDisassamblePopup.ClickDisassamble", "wait 2", "show"));
+		o.WriteLine("== after" + st());
+		o.WriteLine("== tab info (use slot), disassemble refused" + st());
+		P(Game.Run("tap PetTabScript.ClickInfomation", "wait 1", "tap PetInfoPopup.ClickDisassamble", "wait 0.5", "show"));
+		o.WriteLine("== change ability without magic" + st());
+		dm.sMagicStone.Value = 500;
+		P(Game.Run("tap PetInfoPopup.ClickChangeAbility", "wait 0.5", "show"));
+		o.WriteLine("== change ability with magic" + st());
+		P(Game.Run("tap PetInfoPopup.ClickInstall", "tap PetInfoPopup.CloseButton", "wait 2", "tap PetCell[0].ClickInfomation", "wait 1", "tap PetInfoPopup.ClickDisassamble", "wait 1", "tap PetDisassamblePopup.Click2XDisassamble", "wait 2", "show"));
+		o.WriteLine("== after 2x" + st());
+		P(Game.Run("tap PetTabScript.ClickInventoryPlus", "wait 1", "show"));
 		o.WriteLine(sw.ToString());
-		o.WriteLine("use " + dm.vPetUseStorage[PetType.Grounder].Grade + " storage " + dm.vPetStorage[PetType.Grounder].Count);
 	}
 }

@@ -84,9 +84,13 @@ public class StartTests
 		Game.Run("tap PausePopup.ClickContinue", "wait 1");
 		Assert.False(DataManager.instance.m_bGamePause);
 
-		Game.Run("key Escape", "wait 1", "tap ExitPopup.CancelButtonClick", "wait 1");
+		// the back key hides the continue button, closes the popup on top (the day's event), then asks to exit
+		Game.Run("key Escape", "wait 2", "key Escape", "wait 2", "key Escape", "wait 2");
+		Assert.NotNull(Game.Find<ExitPopup>());
+		Game.Run("tap ExitPopup.CancelButtonClick", "wait 2");
+		Assert.Null(Game.Find<ExitPopup>());
 		Assert.False(Engine.QuitRequested);
-		Game.Run("key Escape", "wait 1", "tap ExitPopup.OKButtonClick");
+		Game.Run("key Escape", "wait 2", "tap ExitPopup.OKButtonClick");
 		Assert.True(Engine.QuitRequested);
 	}
 }

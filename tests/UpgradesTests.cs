@@ -83,14 +83,4 @@ public class UpgradesTests
 		Game.Run("tap GameMain.ClickSkillStatButton");
 		Assert.True(Game.Find<SkillTabScript>().vCellList[1].mUpgradeButton.activeSelf);
 	}
-	[Fact]
-	public void TmpMakeSave()
-	{
-		System.IO.Directory.Delete("/tmp/upgrades-save", true);
-		Game.Start(saveDir: "/tmp/upgrades-save");
-		Game.Run("wait 3", "tap TitleScript.TouchNextScene", "wait 3");
-		DataManager.instance.StoreAndAchievAddGold(1000);
-		DataManager.instance.sSkillStone[SkillType.WeakPointAttack].Value = 3;
-		DataManager.instance.SaveDataFile();
-	}
 }

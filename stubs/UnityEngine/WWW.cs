@@ -43,8 +43,10 @@ namespace UnityEngine
             catch (Exception e) { failure = e.InnerException?.Message ?? e.Message; }
         }
 
-        // The frames run faster than real time, so a poll waits (within the client's timeout) for the answer.
-        public bool isDone => task.IsCompleted || task.Wait(http.Timeout + TimeSpan.FromSeconds(1));
+        // The frames run faster than real time, so a poll waits (within the client's timeout) for the answer;
+        // as in Unity, an answer comes no sooner than the frame after the request.
+        readonly int frame = Time.frameCount;
+        public bool isDone => Time.frameCount != frame && (task.IsCompleted || task.Wait(http.Timeout + TimeSpan.FromSeconds(1)));
         public string error => isDone ? failure : null;
         public byte[] bytes => isDone ? data : new byte[0];
         public string text => isDone ? new StreamReader(new MemoryStream(data), Encoding.UTF8, true).ReadToEnd() : "";

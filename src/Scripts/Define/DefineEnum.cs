@@ -568,7 +568,6 @@ namespace DefineEnum
 		Boss,
 		Infinite,
 		Gold,
-		Count,
 		Normal = Single,
 		MainDungeon = Single,
 	}
