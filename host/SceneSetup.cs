@@ -52,6 +52,7 @@ public static class SceneSetup
 		foreach (string name in NamedObjects)
 			new GameObject(name).isPlaceholder = true;
 		new GameObject("Purchaser").AddComponent<Purchaser>();
+		new GameObject("PopupManager").AddComponent<DormeBex.PopupManager>(); // a scene object: a reload brings fresh popups
 		GameObject title = new GameObject("TitleScene");
 		title.SetActive(false);
 		TitleScript titleScript = title.AddComponent<TitleScript>();

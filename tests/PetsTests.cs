@@ -31,6 +31,7 @@ public class PetsTests
 		o.WriteLine("== disassemble" + st());
 		P(Game.Run("tap PetDisassamblePopup.ClickDisassamble", "wait 2", "show"));
 		o.WriteLine("== after" + st());
+		var tab = Game.Find<PetTabScript>(); var l1 = tab.mPetTopSizeCountLabels[1]; o.WriteLine("L1 " + l1.gameObject.activeInHierarchy + " '" + l1.text + "' en=" + l1.GetUILabel().enabled + " path " + SceneSetup.PathOf(l1.transform) + " inShow=" + Program.Show().Contains("mPetTopSizeCountLabels1") + " walk=" + SceneSetup.ActiveObjects().Contains(l1.gameObject) + " comps=" + l1.gameObject.GetComponents<UILabel>().Length + " enabledL=" + l1.gameObject.GetComponent<UILabel>().enabled + " t=" + l1.gameObject.GetComponent<UILabel>().text + " same=" + ReferenceEquals(l1.GetUILabel(), l1.gameObject.GetComponent<UILabel>())); o.WriteLine(Program.Show().Split((char)10).Where(x => x.Contains("mPetTab")).Aggregate("", (a, b) => a + b + "|"));
 		o.WriteLine("== tab info (use slot), disassemble refused" + st());
 		P(Game.Run("tap PetTabScript.ClickInfomation", "wait 1", "tap PetInfoPopup.ClickDisassamble", "wait 0.5", "show"));
 		o.WriteLine("== change ability without magic" + st());

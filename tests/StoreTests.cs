@@ -55,4 +55,90 @@ public class StoreTests
 		Assert.Equal(string.Format(Text("StoreBuyMagicStoneText"), 100), Toast(screen));
 		Assert.Equal(1, Game.Find<MagicStoneCell>().mCellIndex);
 	}
+
+	[Fact]
+	public void ItemsAndCostumesAreRefusedBelowTheirPriceAndSoldAtIt()
+	{
+		Game.EnterGame();
+		DM.AddMagicStone(29);
+		long tickets = DM.sBossTicket.Value;
+		string screen = Game.Run("tap EventPopup.ClosePopup", "tap GameMain.ClickStoreButton", "tap StoreTabScript.ClickStore2",
+			"tap ItemStoreCell[2].ClickBuy", "wait 0.2", "show");
+		Assert.Equal(Text("MagicStoneLack"), Toast(screen));
+		Assert.Equal(29, DM.sMagicStone.Value);
+		Assert.Equal(tickets, DM.sBossTicket.Value);
+		DM.AddMagicStone(1);
+		Game.Run("tap ItemStoreCell[2].ClickBuy");
+		Assert.Equal(0, DM.sMagicStone.Value);
+		Assert.Equal(tickets + 1, DM.sBossTicket.Value);
+
+		DM.AddMagicStone(99);
+		screen = Game.Run("tap StoreTabScript.ClickStore5", "tap CostumeCell[1].ClickBuyFromMagicStone", "wait 0.2", "show");
+		Assert.Equal(Text("MagicStoneLack"), Toast(screen));
+		Assert.False(DM.vCostumeInfo[1].bBuyFlag);
+		DM.AddMagicStone(1);
+		Game.Run("tap CostumeCell[1].ClickBuyFromMagicStone", "tap CostumeCell[1].ClickUse");
+		Assert.Equal(0, DM.sMagicStone.Value);
+		Assert.True(DM.vCostumeInfo[1].bBuyFlag && DM.vCostumeInfo[1].bUseFlag);
+		Assert.False(DM.vCostumeInfo[0].bUseFlag);
+
+		DM.sBlackGold.Value = 499;
+		screen = Game.Run("tap CostumeCell[2].ClickBuyFromBlackGold", "wait 0.2", "show");
+		Assert.Equal(Text("ArtifactBlackGoldLack"), Toast(screen));
+		DM.sBlackGold.Value = 500;
+		Game.Run("tap CostumeCell[2].ClickBuyFromBlackGold");
+		Assert.True(DM.vCostumeInfo[2].bBuyFlag);
+		Assert.Equal(0, DM.sBlackGold.Value);
+	}
+
+	[Fact]
+	public void TheAdGivesItsBuffAndAGambleBoxOpensItsPopup()
+	{
+		Game.EnterGame();
+		DM.AddMagicStone(100);
+		Game.Run("tap EventPopup.ClosePopup", "tap GameMain.ClickStoreButton", "tap StoreTabScript.ClickStore2", "tap ItemStoreCell[1].ClickAd", "wait 16");
+		Assert.Equal(1800, DM.vBuffData[StoreBuffType.Gold].longTime);
+		Assert.Equal(100, DM.sMagicStone.Value);
+
+		Game.Run("tap ItemStoreCell[5].ClickBuy", "wait 1");
+		Assert.Equal(0, DM.sMagicStone.Value);
+		Assert.NotNull(Game.Find<GamblePopup>());
+	}
+
+	[Fact]
+	public void TheBlackMarketOpensAtWave100SellsEachRowOnceAndRefreshesForItsCost()
+	{
+		Game.EnterGame();
+		string screen = Game.Run("tap EventPopup.ClosePopup", "tap GameMain.ClickStoreButton", "tap StoreTabScript.ClickStore6", "wait 0.2", "show");
+		Assert.Equal(string.Format(Text("WaveLockMessageText"), 100), Toast(screen));
+		Assert.True(Game.Find<SubTabBlackMarket>().mLockObject.activeSelf);
+
+		DM.sBestWave.Value = 100;
+		DM.vBlackMarketCostInfo[4].eBuyType = BlackMarketBuyType.BlackGold;
+		DM.vBlackMarketCostInfo[4].sCost.Value = 70;
+		DM.vBlackMarketCostInfo[5].eBuyType = BlackMarketBuyType.MagicStone;
+		DM.vBlackMarketCostInfo[5].sCost.Value = 200;
+		DM.sBlackGold.Value = 69;
+		DM.AddMagicStone(250);
+		long gold = DM.sGold.Value;
+		screen = Game.Run("tap StoreTabScript.ClickStore6", "tap BlackMarketCell[2].ClickRow1BuyFromBlackGold", "wait 0.2", "show");
+		Assert.False(Game.Find<SubTabBlackMarket>().mLockObject.activeSelf);
+		Assert.Equal(Text("ArtifactBlackGoldLack"), Toast(screen));
+		DM.sBlackGold.Value = 70;
+		Game.Run("tap BlackMarketCell[2].ClickRow1BuyFromBlackGold", "tap BlackMarketCell[2].ClickRow2BuyFromMagicStone");
+		Assert.Equal(0, DM.sBlackGold.Value);
+		Assert.Equal(gold + DM.BlackMarketGold.Value, DM.sGold.Value);
+		Assert.Equal(50, DM.sMagicStone.Value);
+		Assert.True(DM.vBlackMarketBuyFlag[4] && DM.vBlackMarketBuyFlag[5]);
+		Assert.False(Game.Find<SubTabBlackMarket>().vCellList[2].BlackGoldButton[0].activeSelf);
+
+		Game.Run("tap SubTabBlackMarket.ClickRefresh", "tap SelectPopup.ClickYesButton");
+		Assert.Equal(0, DM.sMagicStone.Value);
+		Assert.False(DM.vBlackMarketBuyFlag[4]);
+		DM.BlackMarketRefreshRemainTime = HDTime.Time;
+		Game.Run("tap SubTabBlackMarket.ClickRefresh");
+		Assert.True(DM.BlackMarketRefreshRemainTime > HDTime.Time.AddSeconds(CommonHeader.BMRefreshPossibleTime - 5));
+		screen = Game.Run("tap SubTabBlackMarket.ClickRefresh", "tap SelectPopup.ClickYesButton", "wait 0.2", "show");
+		Assert.Equal(Text("MagicStoneLack"), Toast(screen));
+	}
 }
