@@ -20,6 +20,8 @@ public static class SceneSetup
 		{ "PopupManager.PopupObjects", 41 },
 		{ "GameMain.mConquerorHeros", 11 },
 		{ "vCellList", 6 },
+		{ "SubTabBlackMarket.vCellList", 4 },
+		{ "ArtifactCell.ArtifactObjects", 4 },
 		{ "EquipCharacterScript.mEquipTopSizeCountLabels", 5 },
 		{ "PetTabScript.mPetTopSizeCountLabels", 2 },
 		{ "EventPopup.mDayObjects", 7 },

@@ -242,6 +242,7 @@ public partial class DataManager : MonoBehaviour
         m_bSoundFlag = Io(m_bSoundFlag);
         m_bPushNotificationFlag = Io(m_bPushNotificationFlag);
         BatterySaveModeActiveFlag = Io(BatterySaveModeActiveFlag);
+        BatterySaveModeTimeType = (BSMTimeType)Io((int)BatterySaveModeTimeType);
         GameSpeedBackup = Io(GameSpeedBackup);
         if (mSaveReader != null)
             GameSpeed = GameSpeedBackup;

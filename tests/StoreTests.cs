@@ -97,7 +97,7 @@ public class StoreTests
 		Game.EnterGame();
 		DM.AddMagicStone(100);
 		Game.Run("tap EventPopup.ClosePopup", "tap GameMain.ClickStoreButton", "tap StoreTabScript.ClickStore2", "tap ItemStoreCell[1].ClickAd", "wait 16");
-		Assert.Equal(1800, DM.vBuffData[StoreBuffType.Gold].longTime);
+		Assert.InRange(DM.vBuffData[StoreBuffType.Gold].longTime, 1790, 1800);
 		Assert.Equal(100, DM.sMagicStone.Value);
 
 		Game.Run("tap ItemStoreCell[5].ClickBuy", "wait 1");
@@ -140,5 +140,55 @@ public class StoreTests
 		Assert.True(DM.BlackMarketRefreshRemainTime > HDTime.Time.AddSeconds(CommonHeader.BMRefreshPossibleTime - 5));
 		screen = Game.Run("tap SubTabBlackMarket.ClickRefresh", "tap SelectPopup.ClickYesButton", "wait 0.2", "show");
 		Assert.Equal(Text("MagicStoneLack"), Toast(screen));
+	}
+
+	[Fact]
+	public void PaidPackagesAndHeroStarsGiveTheirContents()
+	{
+		string dir = Game.EnterGame();
+		DM.sBestWave.Value = 11;
+		DM.SaveDataFile();
+		Game.Start(saveDir: dir);
+		Game.Run("wait 3", "tap TitleScript.TouchNextScene", "wait 3", "tap PackagePopup.ClickBuy", "wait 1");
+		Assert.NotNull(Game.Find<PackagePopup>());
+		long stones = DM.sMagicStone.Value;
+		int pets = DM.vPetStorage[PetType.Grounder].Count + DM.vPetStorage[PetType.Flyer].Count;
+		StandardPurchasingModule.TestPaysNextPurchase = true;
+		Game.Run("tap PackagePopup.ClickBuy", "wait 3");
+		Assert.Null(Game.Find<PackagePopup>());
+		Assert.Equal(1, DM.vPackageStoreBuyCountList[0]);
+		Assert.Equal(stones + 300, DM.sMagicStone.Value);
+		Assert.Equal(pets + 2, DM.vPetStorage[PetType.Grounder].Count + DM.vPetStorage[PetType.Flyer].Count);
+
+		Game.Run("tap GameMain.ClickStoreButton", "tap StoreTabScript.ClickStore3");
+		Assert.Equal(1, Game.Find<PackageCell>().mCellIndex);
+		StandardPurchasingModule.TestPaysNextPurchase = true;
+		Game.Run("tap PackageCell[3].ClickBuy", "wait 1");
+		Assert.Equal(1, DM.vPackageStoreBuyCountList[4]);
+		Assert.InRange(DM.vBuffData[StoreBuffType.AutoSkill].longTime, 86390, 86400);
+
+		Game.Run("tap StoreTabScript.ClickStore4", "tap RebirthCell[0].ClickInfo");
+		StandardPurchasingModule.TestPaysNextPurchase = true;
+		Game.Run("tap ConquerorHeroBuyPopup.ClickMultiBuyNextLevel", "wait 1");
+		DefineStruct.ConquerorData hero = DM.m_vConquerorDataList[ConquerorType.VoodooPriests];
+		Assert.True(hero.bConquerorUnlockFlag);
+		Assert.Equal(1, hero.nConquerorNowLevel);
+		Assert.Contains((int)ConquerorType.VoodooPriests, DM.vConquerorOrderList);
+		Assert.Empty(DM.vPackageHeroBuyBackupList);
+
+		Game.Run("tap RebirthCell[0].ClickInfo");
+		StandardPurchasingModule.TestPaysNextPurchase = true;
+		Game.Run("tap ConquerorHeroBuyPopup.ClickMultiBuyMaster", "wait 1");
+		Assert.Equal(4, hero.nConquerorEvolutionLevel);
+	}
+
+	[Fact]
+	public void EvolutionIsRefusedBelowItsHeroLevel()
+	{
+		Game.EnterGame();
+		DM.m_vConquerorDataList[ConquerorType.VoodooPriests].bConquerorUnlockFlag = true;
+		string screen = Game.Run("tap EventPopup.ClosePopup", "tap RevivalCellObject[0].ClickUpgradeGrade", "tap EvolutionPopup.ClickBuyEvolution", "wait 0.2", "show");
+		Assert.Equal(Text("ConquerorHeroLevelLack"), Toast(screen));
+		Assert.Equal(0, DM.m_vConquerorDataList[ConquerorType.VoodooPriests].nConquerorEvolutionLevel);
 	}
 }

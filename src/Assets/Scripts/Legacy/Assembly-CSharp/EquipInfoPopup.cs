@@ -128,7 +128,7 @@ public class EquipInfoPopup : PopupBase
 		case DefineEnum.EquipType.WeaponR:
 			sb.Remove(0, sb.Length);
 			sb.Append("weapon");
-			sb.Append((equipmentInfo.Grade - 1) % 17 + 1);
+			sb.Append((equipmentInfo.Grade - 1) % 170 + 1);
 			mNameLabel.ForceText(string.Format(TextManager.instance.GetText("WeaponName"), (equipmentInfo.Grade - 1) % 170 + 1));
 			mEquipSprite.spriteName = sb.ToString();
 			HDUtil.PerfectRectSetting(mTierSprite, mEquipSprite, 0.2f);
@@ -149,7 +149,7 @@ public class EquipInfoPopup : PopupBase
 			break;
 		case DefineEnum.EquipType.Knife:
 			sb.Remove(0, sb.Length);
-			sb.Append((equipmentInfo.Grade - 1) % 17 + 1);
+			sb.Append((equipmentInfo.Grade - 1) % 100 + 1);
 			mEquipSprite.spriteName = sb.ToString();
 			mNameLabel.ForceText(string.Format(TextManager.instance.GetText("Knife"), (equipmentInfo.Grade - 1) % 100 + 1));
 			HDUtil.PerfectRectSetting(mTierSprite, mEquipSprite, 0.2f);
