@@ -33,8 +33,20 @@ public static class SceneSetup
 		{ "GameMain.LockObjects", new[] { "EquipLock", "SkillLock", "ArtifactLock", "RevivalLock", "SpecialDungeonLock", "PetLock" } },
 	};
 
+	// values the scene gave serialized fields
+	static readonly Dictionary<string, object> Values = new Dictionary<string, object> { { "GameMain.AutoNextFlag", false } };
+
+	// widgets the scene laid out at its design size (720 x 1280)
+	static readonly Dictionary<string, Vector2> WidgetSizes = new Dictionary<string, Vector2>
+	{
+		{ "TitleScript.ScreenRect", new Vector2(720, 1280) },
+	};
+
 	// objects the scene held hidden until the code shows them
 	static readonly HashSet<string> Hidden = new HashSet<string> { "GameMain.AdButton" };
+
+	// fields the scene left empty for the code to set
+	static readonly HashSet<string> Unset = new HashSet<string> { "GamblePackagePopup.artifactPopup" };
 
 	// the scene's objects that the code finds by name
 	static readonly string[] NamedObjects = { "PopupParent", "PopupBackground", "TouchBlocking", "ParticleParent", "IndicatorObject", "DamageEffectPanel" };
@@ -61,6 +73,9 @@ public static class SceneSetup
 		GameObject game = new GameObject("GameScene");
 		game.SetActive(false);
 		GameMain gameMain = game.AddComponent<GameMain>();
+		GameObject attackButton = new GameObject("AttackButton"); // a scene button of its own, not a field of GameMain
+		attackButton.transform.SetParent(game.transform, false);
+		attackButton.AddComponent<AttackButtonScript>();
 
 		GameObject root = new GameObject("HDSceneManager");
 		root.SetActive(false);
@@ -82,15 +97,30 @@ public static class SceneSetup
 		{
 			foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (!IsSerialized(field) || field.GetValue(component) != null)
+				object set;
+				if (Values.TryGetValue(t.Name + "." + field.Name, out set))
+					field.SetValue(component, set);
+				if (!IsSerialized(field) || field.GetValue(component) != null || Unset.Contains(t.Name + "." + field.Name))
 					continue;
 				object value = Placeholder(component, field.FieldType, field.Name, t.Name + "." + field.Name);
 				if (value != null)
 					field.SetValue(component, value);
 				if (Hidden.Contains(t.Name + "." + field.Name))
 					((GameObject)value).SetActive(false);
+				Vector2 size;
+				if (WidgetSizes.TryGetValue(t.Name + "." + field.Name, out size))
+				{
+					((UIWidget)value).width = (int)size.x;
+					((UIWidget)value).height = (int)size.y;
+				}
 			}
 		}
+		// a scroll list's cells stand under its grid
+		FieldInfo grid = type.GetField("mScrollGrid"), cells = type.GetField("vCellList");
+		if (grid != null && cells != null && grid.GetValue(component) is UIGrid g && cells.GetValue(component) is Component[] list)
+			foreach (Component cell in list)
+				if (cell != null && cell.transform.parent == component.transform)
+					cell.transform.SetParent(g.transform, false);
 	}
 
 	static bool IsSerialized(FieldInfo field)

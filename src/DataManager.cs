@@ -305,7 +305,7 @@ public partial class DataManager : MonoBehaviour
     /// </summary>
     public void  useRebirthPoint(long point)
     {
-        sRebirthPoint.Value += point;
+        sRebirthPoint.Value -= point;
         sRebirthPoint.Used += point;
 
         if (GM.RebornPointLabel != null)

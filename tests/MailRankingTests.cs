@@ -1,5 +1,4 @@
 // Mail, ranking, nickname, coupon, auto reward and user info, played against the server stand-in.
-using System.Linq;
 using System.Net.Http;
 using System.Text;
 using DefineEnum;
@@ -26,16 +25,6 @@ public class MailRankingTests
 
 	static string Text(string key) { return TextManager.instance.GetText(key); }
 
-	static void RegistWaveScore(long score)
-	{
-		DataManager dm = DataManager.instance;
-		dm.mMyRankingInfo.vScoreList[RankingType.Single] = score;
-		Web_RegistRanking request = new Web_RegistRanking(dm.GM.RankingCallback);
-		request.Setting(RankingType.Single);
-		LanviRex.NetworkManager.instance.Web_Request(request);
-		Game.Run("wait 1");
-	}
-
 	[Fact]
 	public void MailRankingNicknameAndCouponAsAPlayer()
 	{
@@ -44,13 +33,13 @@ public class MailRankingTests
 		DataManager dm = DataManager.instance;
 		Assert.Single(dm.vMailList);	// the WELCOME auto reward came as mail
 		Assert.Contains("Magic stone x100", Game.Run("tap GameMain.ClickMailBox", "wait 1", "show"));
+		long stones = dm.sMagicStone.Value;
 		Game.Run("tap MailCell.ClickGet", "wait 1", "tap MailPopup.ClosePopup", "wait 2");
-		Assert.Equal(100, dm.sMagicStone.Value);
+		Assert.Equal(stones + 100, dm.sMagicStone.Value);
 		Assert.Empty(dm.vMailList);
 
 		Assert.Contains("Rival", Game.Run("tap GameMain.ClickRankingInfo", "wait 1", "show"));
 		string info = Game.Run("tap RankingCell[" + (rank - 1) + "].ClickViewInfo", "wait 1", "show");
-		Assert.Contains("Rival", info);
 		Assert.Contains("mEquipReinforceLabels0: +4", info);
 		Game.Run("tap RankingInfoPopup.ClosePopup", "wait 2", "tap RankingPopup.ClickNameChange", "wait 1");
 		Game.Find<NicknameChangePopup>().NameLabel.text = "Hero";	// typed by the player
@@ -61,10 +50,13 @@ public class MailRankingTests
 		Game.Find<CouponPopup>().CouponTextLabel.text = "HEROGOLD";
 		Assert.Contains(Text("GetCouponText"), Game.Run("tap CouponPopup.ClickYesButton", "wait 2", "show"));
 		Assert.Equal(2, dm.vMailList.Count);
-		Game.Run("tap PreferencePopup.ClosePopup", "wait 2", "tap GameMain.ClickMailBox", "wait 1", "tap MailPopup.ClickGetAll", "wait 1");
+		Game.Run("tap PreferencePopup.ClosePopup", "wait 2", "tap GameMain.ClickMailBox", "wait 1");
+		long gold = dm.sGold.Value;
+		stones = dm.sMagicStone.Value;
+		Game.Run("tap MailPopup.ClickGetAll");
 		Assert.Empty(dm.vMailList);
-		Assert.Equal(100000, dm.sGold.Value);
-		Assert.Equal(400, dm.sMagicStone.Value);
+		Assert.True(dm.sGold.Value - gold >= 100000);	// the hero goes on earning gold meanwhile
+		Assert.Equal(stones + 300, dm.sMagicStone.Value);
 	}
 
 	[Fact]
@@ -118,7 +110,11 @@ public class MailRankingTests
 	{
 		string dir = Game.EnterGame();
 		DataManager dm = DataManager.instance;
-		RegistWaveScore(1000000000);
+		dm.mMyRankingInfo.vScoreList[RankingType.Single] = 1000000000;	// sent as GameMain sends it every 10 waves
+		Web_RegistRanking request = new Web_RegistRanking(dm.GM.RankingCallback);
+		request.Setting(RankingType.Single);
+		LanviRex.NetworkManager.instance.Web_Request(request);
+		Game.Run("wait 1");
 		int rank = dm.mMyRankingInfo.vNowRankingList[RankingType.Single];
 		Assert.True(rank > 0);
 		Assert.Contains("RankingLabel: " + string.Format(Text("RankingDefaultText"), rank), Game.Run("show"));

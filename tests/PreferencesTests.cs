@@ -51,11 +51,11 @@ public class PreferencesTests
 		{
 			CultureInfo.CurrentUICulture = new CultureInfo("ja-JP");
 			Game.Start();
-			Game.Run("wait 3");
+			Text("Common_Okay");
 			Assert.Equal(HDCountryCode.JP, DataManager.instance.m_eCountryCode);
 			CultureInfo.CurrentUICulture = new CultureInfo("zh-CN");
 			Game.Start();
-			Game.Run("wait 3");
+			Text("Common_Okay");
 			Assert.Equal(HDCountryCode.US, DataManager.instance.m_eCountryCode);
 		}
 		finally
@@ -94,11 +94,11 @@ public class PreferencesTests
 	public void CloudLoadWithoutASaveFailsAndKeepsTheGame()
 	{
 		Game.EnterGame();
-		DataManager.instance.sGold.Value = 55;
+		DataManager.instance.vHeroLevel[HeroStatType.Hp].Value = 7;
 		Game.Run("tap GameMain.PreferencesOpen", "tap PreferencePopup.ClickLoadData", "wait 3");
 		Assert.Contains(Text("LoadFailedText"), Game.Run("show"));
 		Assert.False(Engine.QuitRequested);
-		Assert.Equal(55, DataManager.instance.sGold.Value);
+		Assert.Equal(7, DataManager.instance.vHeroLevel[HeroStatType.Hp].Value);
 	}
 
 	[Fact]
@@ -126,15 +126,16 @@ public class PreferencesTests
 		dm.vHeroLevel[HeroStatType.Hp].Value = 3000;
 		dm.HeroStatRefresh(true);
 		dm.m_nNowWave = 99;
-		Game.Run("tap EventPopup.DeleteMethod", "wait 2", "tap GameMain.ClickNormalGameStart", "wait 20");
-		Assert.Contains(Text("FirstReviewCommonText"), Game.Run("show"));
+		Game.Run("tap EventPopup.DeleteMethod", "wait 20");
+		string screen = Game.Run("show");
+		Assert.Contains(Text("FirstReviewCommonText"), screen);
+		Assert.Contains("OkayMultiLabel: Yes, I love it!", screen);
 		Game.Run("tap ReviewPopup.ClickYesButton", "tap ReviewPopup.ClickNoButton", "wait 2");
 		Assert.False(PopupManager.instance.IsOpened(PopupType.ReviewPopup));
 		Assert.False(dm.mReviewFlag);
 
 		dm.m_nNowWave = 199;
-		for (int i = 0; i < 8; i++) { Game.Run("wait 3"); System.Console.WriteLine("DBG " + dm.m_eGameState + " wave " + dm.m_nNowWave + " popups " + PopupManager.instance.PopupOpenCount() + " auto " + dm.GM.AutoNextFlag); }
-		Game.Run("tap ReviewPopup.ClickNoButton");
+		Game.Run("wait 20", "tap ReviewPopup.ClickNoButton");
 		Assert.Contains(Text("ThirdReviewTitleText"), Game.Run("show"));
 		Game.Run("tap ReviewPopup.ClickYesButton", "wait 2");
 		Assert.True(dm.mReviewFlag);

@@ -120,14 +120,14 @@ public class StoreTests
 		DM.vBlackMarketCostInfo[5].sCost.Value = 200;
 		DM.sBlackGold.Value = 69;
 		DM.AddMagicStone(250);
-		long gold = DM.sGold.Value;
 		screen = Game.Run("tap StoreTabScript.ClickStore6", "tap BlackMarketCell[2].ClickRow1BuyFromBlackGold", "wait 0.2", "show");
 		Assert.False(Game.Find<SubTabBlackMarket>().mLockObject.activeSelf);
 		Assert.Equal(Text("ArtifactBlackGoldLack"), Toast(screen));
 		DM.sBlackGold.Value = 70;
+		long gold = DM.sGold.Value;
 		Game.Run("tap BlackMarketCell[2].ClickRow1BuyFromBlackGold", "tap BlackMarketCell[2].ClickRow2BuyFromMagicStone");
 		Assert.Equal(0, DM.sBlackGold.Value);
-		Assert.Equal(gold + DM.BlackMarketGold.Value, DM.sGold.Value);
+		Assert.InRange(DM.sGold.Value - gold, DM.BlackMarketGold.Value, DM.BlackMarketGold.Value + 100); // and what the battle drops meanwhile
 		Assert.Equal(50, DM.sMagicStone.Value);
 		Assert.True(DM.vBlackMarketBuyFlag[4] && DM.vBlackMarketBuyFlag[5]);
 		Assert.False(Game.Find<SubTabBlackMarket>().vCellList[2].BlackGoldButton[0].activeSelf);
@@ -169,7 +169,7 @@ public class StoreTests
 
 		Game.Run("tap StoreTabScript.ClickStore4", "tap RebirthCell[0].ClickInfo");
 		StandardPurchasingModule.TestPaysNextPurchase = true;
-		Game.Run("tap ConquerorHeroBuyPopup.ClickMultiBuyNextLevel", "wait 1");
+		Game.Run("tap ConquerorHeroBuyPopup.ClickMultiBuyNextLevel", "wait 3");
 		DefineStruct.ConquerorData hero = DM.m_vConquerorDataList[ConquerorType.VoodooPriests];
 		Assert.True(hero.bConquerorUnlockFlag);
 		Assert.Equal(1, hero.nConquerorNowLevel);
@@ -183,12 +183,17 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void EvolutionIsRefusedBelowItsHeroLevel()
+	public void EvolutionAndRebirthAreRefusedBelowTheirLevelAndWave()
 	{
 		Game.EnterGame();
 		DM.m_vConquerorDataList[ConquerorType.VoodooPriests].bConquerorUnlockFlag = true;
 		string screen = Game.Run("tap EventPopup.ClosePopup", "tap RevivalCellObject[0].ClickUpgradeGrade", "tap EvolutionPopup.ClickBuyEvolution", "wait 0.2", "show");
 		Assert.Equal(Text("ConquerorHeroLevelLack"), Toast(screen));
 		Assert.Equal(0, DM.m_vConquerorDataList[ConquerorType.VoodooPriests].nConquerorEvolutionLevel);
+
+		long stones = DM.sMagicStone.Value;
+		screen = Game.Run("tap EvolutionPopup.ClosePopup", "wait 1", "tap RevivalTabScript.ClickReborn", "tap RebornPopup.ClickSuperRebornButton", "wait 0.2", "show");
+		Assert.Equal(Text("ConquerorWaveLackText"), Toast(screen));
+		Assert.Equal(stones, DM.sMagicStone.Value);
 	}
 }

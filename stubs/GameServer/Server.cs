@@ -29,6 +29,7 @@ namespace GameServer
             { "WELCOME", new Dictionary<string, long> { { "MagicStone", 100 } } },
             { "HEROGOLD", new Dictionary<string, long> { { "Gold", 100000 }, { "MagicStone", 300 } } },
             { "TICKETS", new Dictionary<string, long> { { "BossTicket", 3 }, { "GoldTicket", 3 }, { "InfiniteTicket", 3 } } },
+            { "BOXES", new Dictionary<string, long> { { "Artifact", 10 }, { "GamblePetF", 1 } } },
         };
         // Coupons every player gets once through sign/autoreward.
         static readonly string[] AutoRewards = { "WELCOME" };

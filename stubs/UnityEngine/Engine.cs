@@ -108,7 +108,7 @@ namespace UnityEngine
             if (wake) Wake(b);
         }
 
-        static void Wake(MonoBehaviour b)
+        internal static void Wake(MonoBehaviour b)
         {
             if (b.awoken) return;
             b.awoken = true;

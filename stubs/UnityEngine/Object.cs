@@ -87,8 +87,9 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             components.Add(c);
+            if (c is MonoBehaviour b) Engine.Register(b, false); // in the frame loop before what its fields bring
             Engine.ComponentAdded?.Invoke(c);
-            if (c is MonoBehaviour b) Engine.Register(b, activeInHierarchy);
+            if (c is MonoBehaviour w && activeInHierarchy) Engine.Wake(w);
             return c;
         }
 

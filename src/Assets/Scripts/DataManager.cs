@@ -698,17 +698,17 @@ public partial class DataManager : MonoBehaviour
         switch (gameType)
         {
             case DefineEnum.GameMode.Boss:
-                sBossTicket.Value += count;
+                sBossTicket.Value -= count;
                 sBossTicket.Used += count;
                 AddAchievementCount(DefineEnum.AchievementType.BossDungeonPlayCount, 1);
                 break;
             case DefineEnum.GameMode.Infinite:
-                sInfiniteTicket.Value += count;
+                sInfiniteTicket.Value -= count;
                 sInfiniteTicket.Used += count;
                 AddAchievementCount(DefineEnum.AchievementType.InfiniteDungeonPlayCount, 1);
                 break;
             case DefineEnum.GameMode.Gold:
-                sGoldTicket.Value += count;
+                sGoldTicket.Value -= count;
                 sGoldTicket.Used += count;
                 if (sGoldTicket.Value < CommonHeader.GoldTicketMax)
                 {
