@@ -1,5 +1,8 @@
 using System;
 using DefineEnum;
+using DormeBex;
+using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 public class GambleTests
@@ -10,11 +13,12 @@ public class GambleTests
 	public void Explore()
 	{
 		Game.EnterGame();
-		Game.Run("tap EventPopup.ClosePopup", "tap GameMain.PreferencesOpen", "wait 1", "tap PreferencePopup.ClickCoupon", "wait 1");
-		Game.Find<CouponPopup>().CouponTextLabel.text = "BOXES";
-		Console.WriteLine("A>>" + Game.Run("tap CouponPopup.ClickYesButton", "wait 2", "tap PreferencePopup.ClosePopup", "wait 2", "tap GameMain.ClickMailBox", "wait 1", "show"));
-		Console.WriteLine("B>>" + Game.Run("tap MailCell[2].ClickGet", "wait 2", "tap GamblePackagePopup.ClickAllOpen", "wait 1", "show"));
-		Console.WriteLine("C>>" + Game.Run("tap GamblePackagePopup.CloseGamblePopup", "wait 2", "tap MailCell[1].ClickGet", "wait 2", "tap GamblePopup.ClickOpenTouch", "wait 1", "show"));
-		Console.WriteLine("D>>" + Game.Run("tap GamblePopup.ClickItemInfo", "wait 2", "show"));
+		Game.Run("tap EventPopup.ClosePopup", "tap GameMain.ClickStoreButton", "tap StoreTabScript.ClickStore3");
+		SubTabPackage tab = Game.Find<SubTabPackage>();
+		tab.mScrollTrans.localPosition = new Vector3(0, 1000, 0);
+		Console.WriteLine("A>>" + Game.Run("wait 0.1", "show"));
+		foreach (PackageCell c in tab.vCellList) Console.WriteLine("cell " + c.mCellIndex + " " + c.gameObject.activeSelf);
+		StandardPurchasingModule.TestPaysNextPurchase = true;
+		Console.WriteLine("B>>" + Game.Run("tap PackageCell[0].ClickBuy", "wait 3", "tap GamblePackagePopup.ClickAllOpen", "wait 1", "show"));
 	}
 }

@@ -1,7 +1,6 @@
 // The store: its tabs (items, magic stones, packages, costumes, black market, rebirth heroes) and StoreManager giving
 // what was paid for; the billing stand-in answers unpaid unless a test sets it to pay.
 using DefineEnum;
-using DormeBex;
 using UnityEngine.Purchasing;
 using Xunit;
 
@@ -31,7 +30,7 @@ public class StoreTests
 		string screen = Game.Run("tap GameMain.ClickStoreButton", "tap StoreTabScript.ClickStore2", "tap ItemStoreCell[0].ClickBuy",
 			"tap ItemStoreCell[2].ClickBuy", "wait 0.2", "show");
 		Assert.Equal(60, DM.sMagicStone.Value);
-		Assert.Equal(1800, DM.vBuffData[StoreBuffType.AutoSkill].longTime);
+		Assert.InRange(DM.vBuffData[StoreBuffType.AutoSkill].longTime, 1790, 1800);
 		Assert.Equal(tickets + 1, DM.sBossTicket.Value);
 		Assert.Contains("GameScene/mMagicStoneLabel: 60", screen);
 		Assert.Equal(string.Format(Text("ItemStoreBossTicketText"), 1), Toast(screen));

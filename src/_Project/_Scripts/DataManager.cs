@@ -523,6 +523,7 @@ public partial class DataManager : MonoBehaviour
                 }
                 break;
             case DefineEnum.GameMode.Boss:
+                SetGameResult(DefineEnum.GameResultType.WIN);
                 m_eGameState = DefineEnum.GameState.WINCEREMONY;
                 break;
             case DefineEnum.GameMode.Infinite:
@@ -557,6 +558,7 @@ public partial class DataManager : MonoBehaviour
                 {
                     GM.mSPGameTimeLabel.ForceText(string.Format("{0}/{1}", nWaveinDieMonsterCount.Value, mGoldWaveData.Count));
                     GM.mSPTimeSlider.value = (float)nWaveinDieMonsterCount.Value / (float)mGoldWaveData.Count;
+                    SetGameResult(DefineEnum.GameResultType.WIN);
                     m_eGameState = DefineEnum.GameState.WINCEREMONY;
                 }
                 break;
