@@ -38,7 +38,7 @@ public class ArtifactsTests
 		Assert.Equal(1, DM.mArtifactDataList[ArtifactType.ElectricNormalMonAttack].nLevel);
 		Assert.Contains("PopupObjects20/mNameLabel: Electric Charm", screen);
 		Assert.Contains("PopupObjects6/mBlackGoldLabel: 50", screen);
-		Assert.Contains("PopupObjects6/vCellList2/ArtifactObjects0/LevelLabel: Lv.1", screen);
+		Assert.Contains("PopupObjects6/mScrollGrid/vCellList2/ArtifactObjects0/LevelLabel: Lv.1", screen);
 		Assert.Single(screen.Split('\n'), l => l.Contains("ArtifactObjects"));
 
 		screen = Game.Run("tap GamblePopup.CloseGamblePopup", "wait 2", "tap ArtifactObject[8].ClickArtifact", "wait 1", "show");

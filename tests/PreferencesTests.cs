@@ -28,17 +28,18 @@ public class PreferencesTests
 		Assert.Null(Singleton<HDSound>.Instance.NowBGM);
 		Assert.True(Game.Find<PreferencePopup>().BGMOffLabelObject.activeSelf);
 
-		Game.Run("tap PreferencePopup.ClickLanguage", "tap LanguagePopup.ClickChangeLangauge2", "wait 3", "tap TitleScript.TouchNextScene", "wait 3");
-		Assert.Contains("ランキングなし", Game.Run("show"));
-		Relaunch(dir);
-		Assert.Null(Singleton<HDSound>.Instance.NowBGM);
-		Game.Run("tap GameMain.PreferencesOpen");
+		Game.Run("tap PreferencePopup.ClickLanguage", "tap LanguagePopup.ClickChangeLangauge2", "wait 3", "tap TitleScript.TouchNextScene", "wait 3", "tap GameMain.PreferencesOpen");
+		string screen = Game.Run("show");
+		Assert.Contains("LanguageLabel: 日本語", screen);
+		Assert.Contains("ランキングなし", screen);
 		PreferencePopup popup = Game.Find<PreferencePopup>();
 		Assert.True(popup.SoundOffLabelObject.activeSelf);
 		Assert.True(popup.AutoBSMTimeCheckObjects[(int)BSMTimeType.BSM_3Time].activeSelf);
-		Assert.Contains("LanguageLabel: 日本語", Game.Run("show"));
 
-		Game.Run("tap PreferencePopup.ClickBGM");
+		Relaunch(dir);
+		Assert.Null(Singleton<HDSound>.Instance.NowBGM);
+		Assert.Equal(BSMTimeType.BSM_3Time, DataManager.instance.BatterySaveModeTimeType);
+		Game.Run("tap GameMain.PreferencesOpen", "tap PreferencePopup.ClickBGM");
 		Assert.Equal("NormalBGM.ogg", Singleton<HDSound>.Instance.NowBGM);
 		Assert.Equal(1, PlayerPrefs.GetInt("BGM"));
 	}

@@ -20,12 +20,12 @@ public class UpgradesTests
 		Assert.Equal(2, dm.vHeroLevel[HeroStatType.Hp].Value);
 		Assert.Equal(980, dm.sGold.Value);
 		Assert.Contains("GameScene/mGoldLabel: 980", screen);
-		Assert.Contains("CharacterTabObject/vCellList0/mLevelLabel: LV.2", screen);
-		Assert.Contains("CharacterTabObject/vCellList0/mCostLabel: 20", screen);
+		Assert.Contains("CharacterTabObject/mScrollGrid/vCellList0/mLevelLabel: LV.2", screen);
+		Assert.Contains("CharacterTabObject/mScrollGrid/vCellList0/mCostLabel: 20", screen);
 		Assert.NotEqual(attack, Game.Find<GameMain>().mAbilityLabels[0].text);
 		Assert.Equal(2, dm.vSkillInfo[SkillType.WeakPointAttack].sNowLevel.Value);
 		Assert.Equal(0, dm.sSkillStone[SkillType.WeakPointAttack].Value);
-		Assert.Contains("mSkillTabObject/vCellList0/mLevelLabel: Lv.2", screen);
+		Assert.Contains("mSkillTabObject/mScrollGrid/vCellList0/mLevelLabel: Lv.2", screen);
 		Assert.Contains("ToastPopup(Clone)/TextLabel: Not enough skill stones.", screen);
 
 		Game.Run("tap GameMain.ClickHideTab");

@@ -289,7 +289,7 @@ namespace DefineEnum
 		Angel,
 		Warrior,
 		Max,
-		ALL = Max,
+		ALL = 4,	// the cool-time slots the mode inits clear (GameMain.ConquerorSKillCoolTime)
 		MAX = Max,
 	}
 
