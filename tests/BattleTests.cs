@@ -46,7 +46,7 @@ public class BattleTests
 				if (m.Stat.sHp.Value > 1) m.Stat.sHp.Value = 1;
 			Game.Run("wait 0.1");
 		}
-		Assert.Equal(wave + 1, DM.m_nNowWave);
+		Assert.True(wave + 1 == DM.m_nNowWave, $"DBG state={DM.m_eGameState} res={DM.m_eGameResultType} die={DM.m_nWaveinDieMonsterCount} created={DM.m_nMonsterCreatedIndex} t={DM.m_fWaveStartTime} mons={DM.MonsterManager.Count} alive={DM.MonsterManager.FindAll(m => m.Stat.sHp.Value > 0).Count} hero={DM.mHeroObject.Stat.CharacterState} speed={DM.CommonSpeed} popups={DormeBex.PopupManager.instance.PopupOpenCount()} gs={DM.GameSpeed} ts={UnityEngine.Time.timeScale} pause={DM.m_bGamePause} bsm={DM.mBatterySaveModeFlag}");
 	}
 
 	static void HeroDies()

@@ -115,7 +115,7 @@ public class CommonHeader
 	public const int GoldMagicStonePer = 30;
 
 	//탐험: 종류별 (빠른, 보통, 긴) 획득 장비 수 최소, 최대
-	public static readonly int[,] ExploreEquipGetCount = { { 1, 2 }, { 2, 4 }, { 4, 8 } };
+	public static readonly int[,] ExploreEquipGetCount = { { 1, 2 }, { 2, 4 }, { 3, 6 } };
 
 	//암시장 (상품 8칸)
 	public static readonly int[] BMBlackGoldBasicCost = { 50, 50, 50, 50, 100, 200, 100, 100 };

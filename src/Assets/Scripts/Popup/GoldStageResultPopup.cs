@@ -76,7 +76,7 @@ public class GoldStageResultPopup : DormeBex.PopupBase
         }
         else
         {
-            float clearPer = (float)(DM.mGoldWaveData.Count - DM.m_nWaveinDieMonsterCount) / DM.mGoldWaveData.Count;
+            float clearPer = (float)DM.m_nWaveinDieMonsterCount / DM.mGoldWaveData.Count;
 
             if (clearPer < CommonHeader.GoldStageStar[1])
             {
