@@ -19,12 +19,17 @@ public static class SceneSetup
 		{ "HDSceneManager.LoadingBackgrounds", 2 },
 		{ "PopupManager.PopupObjects", 41 },
 		{ "GameMain.mConquerorHeros", 11 },
+		{ "SubHeroMissileObject.mControllerList", 11 }, // one per ConquerorType
 		{ "vCellList", 6 },
 		{ "SubTabBlackMarket.vCellList", 4 },
 		{ "ArtifactCell.ArtifactObjects", 4 },
 		{ "EquipCharacterScript.mEquipTopSizeCountLabels", 5 },
 		{ "PetTabScript.mPetTopSizeCountLabels", 2 },
 		{ "EventPopup.mDayObjects", 7 },
+		// the explore pack's k-th parent holds k + 1 boxes
+		{ "ProductParents0/ExplorePackParent.EquipBakcground", 1 }, { "ProductParents1/ExplorePackParent.EquipBakcground", 2 },
+		{ "ProductParents2/ExplorePackParent.EquipBakcground", 3 }, { "ProductParents3/ExplorePackParent.EquipBakcground", 4 },
+		{ "ProductParents4/ExplorePackParent.EquipBakcground", 5 }, { "ProductParents5/ExplorePackParent.EquipBakcground", 6 },
 	};
 
 	// names the scene gave array elements that the code tells apart by name
@@ -34,7 +39,7 @@ public static class SceneSetup
 	};
 
 	// values the scene gave serialized fields
-	static readonly Dictionary<string, object> Values = new Dictionary<string, object> { { "GameMain.AutoNextFlag", false } };
+	static readonly Dictionary<string, object> Values = new Dictionary<string, object> { { "GameMain.AutoNextFlag", true } };
 
 	// widgets the scene laid out at its design size (720 x 1280)
 	static readonly Dictionary<string, Vector2> WidgetSizes = new Dictionary<string, Vector2>
@@ -138,7 +143,7 @@ public static class SceneSetup
 		{
 			Type element = type.GetElementType();
 			int size;
-			if (!ArraySizes.TryGetValue(key, out size) && !ArraySizes.TryGetValue(name, out size))
+			if (!ArraySizes.TryGetValue(owner.name + "/" + key, out size) && !ArraySizes.TryGetValue(key, out size) && !ArraySizes.TryGetValue(name, out size))
 				size = DefaultArraySize;
 			Array array = Array.CreateInstance(element, size);
 			if (!element.IsValueType)

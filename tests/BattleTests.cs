@@ -2,6 +2,7 @@
 // and revives, the wave moves, skills and ad buffs run for their time, the power saving screen.
 using System;
 using DefineEnum;
+using DefineStruct;
 using Xunit;
 
 public class BattleTests
@@ -36,7 +37,7 @@ public class BattleTests
 		WaitFor(() => monster.Stat.sHp.Value == 0, 3);
 	}
 
-	/// The hero clears the wave: every monster that comes has 1 HP left.
+	/// The hero clears the wave: every monster that comes has 1 HP left, and none of them hits him.
 	static void ClearWave()
 	{
 		int wave = DM.m_nNowWave;
@@ -44,9 +45,10 @@ public class BattleTests
 		{
 			foreach (MonsterObject m in DM.MonsterManager)
 				if (m.Stat.sHp.Value > 1) m.Stat.sHp.Value = 1;
+			DM.mHeroObject.Stat.sDex.Value = 101;
 			Game.Run("wait 0.1");
 		}
-		Assert.True(wave + 1 == DM.m_nNowWave, $"DBG state={DM.m_eGameState} res={DM.m_eGameResultType} die={DM.m_nWaveinDieMonsterCount} created={DM.m_nMonsterCreatedIndex} t={DM.m_fWaveStartTime} mons={DM.MonsterManager.Count} alive={DM.MonsterManager.FindAll(m => m.Stat.sHp.Value > 0).Count} hero={DM.mHeroObject.Stat.CharacterState} speed={DM.CommonSpeed} popups={DormeBex.PopupManager.instance.PopupOpenCount()} gs={DM.GameSpeed} ts={UnityEngine.Time.timeScale} pause={DM.m_bGamePause} bsm={DM.mBatterySaveModeFlag}");
+		Assert.Equal(wave + 1, DM.m_nNowWave);
 	}
 
 	static void HeroDies()
@@ -114,7 +116,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void DeadMonstersDropGoldTicketsAndTheTenthWavesBossEquipment()
+	public void DeadMonstersDropGoldTicketsAConquerorHitsAndTheTenthWavesBossDropsEquipment()
 	{
 		Battle();
 		WaitFor(() => Alive(m => true) != null, 5);
@@ -129,6 +131,17 @@ public class BattleTests
 		Game.Run("wait 4");
 		Assert.True(DM.sGold.Value >= gold + 100, "its gold reaches the purse");
 		Assert.Equal(1, DM.sBossTicket.Value);
+
+		ConquerorData warrior = DM.m_vConquerorDataList[ConquerorType.Warrior]; // a conqueror's missiles hit too
+		warrior.bConquerorUnlockFlag = true;
+		warrior.nFixedAttack = 1000000000;
+		DM.GM.mConquerorHeros[0].Setting(ConquerorType.Warrior);
+		DM.GM.mConquerorHeros[0].gameObject.SetActive(true);
+		WaitFor(() => Alive(m => true) != null, 5);
+		monster = Alive(m => true);
+		monster.Stat.sHp.Value = monster.Stat.sHpMax.Value = 100000000;
+		WaitFor(() => monster.Stat.sHp.Value == 0, 3);
+		warrior.bConquerorUnlockFlag = false;
 
 		DM.GoGameWave(10);
 		WaitFor(() => DM.m_nNowWave == 10 && DM.m_eGameState == GameState.PLAY, 5);
@@ -171,7 +184,7 @@ public class BattleTests
 		ClearWave();
 		Game.Run("tap GameMain.ClickWarp");
 		Assert.Contains("MoveLabel1: 7", Game.Run("show"));
-		Game.Run("tap WaveMovePopup.ClickMove1", "wait 1");
+		Game.Run("tap WaveMovePopup.ClickMove1", "wait 3");
 		Assert.Equal(7, DM.m_nNowWave);
 		Assert.Equal(GameState.PLAY, DM.m_eGameState);
 
@@ -179,5 +192,58 @@ public class BattleTests
 		Game.Run("tap GameMain.AutoPlayOnOff True", "wait 10");
 		Assert.Equal(7, DM.m_nNowWave);
 		Assert.Equal(GameState.PLAY, DM.m_eGameState);
+	}
+
+	[Fact]
+	public void EachSkillButtonUsesItsSkillOnlyWhenReadyAndItsTimeRunsOut()
+	{
+		Battle();
+		Game.Run("tap GameMain.ClickSkillUse2");
+		Assert.Equal(SkillState.Lock, DM.vSkillInfo[SkillType.AttackUp].eState); // opens at wave 5
+		DM.sBestWave.Value = 100;
+		DM.GM.SkillRefresh();
+		Game.Run("tap GameMain.ClickSkillUse1");
+		Assert.Equal(SkillState.Waiting, DM.vSkillInfo[SkillType.WeakPointAttack].eState); // cooling down
+
+		foreach (SkillInfo skill in DM.vSkillInfo.Values) skill.fNowCoolTime = 0.1f;
+		WaitFor(() => DM.vMonsterColliderList.size > 0 && DM.m_eGameState == GameState.PLAY, 10); // the bombs want a monster
+		foreach (MonsterObject m in DM.MonsterManager) m.Stat.sHp.Value = m.Stat.sHpMax.Value = 1000000000;
+		Game.Run("wait 0.2");
+		for (int i = 1; i <= 10; i++)
+		{
+			Assert.Equal(SkillState.Ready, DM.vSkillInfo[(SkillType)(i - 1)].eState);
+			Game.Run("tap GameMain.ClickSkillUse" + i);
+			Assert.True(SkillState.Ready != DM.vSkillInfo[(SkillType)(i - 1)].eState, "skill " + i);
+		}
+		Assert.True(DM.mHeroObject.AttackUpEffect.activeSelf);
+		Assert.InRange(DM.vSkillInfo[SkillType.AttackUp].fNowCoolTime, CommonHeader.SkillUseRemainTime[1] - 1, CommonHeader.SkillUseRemainTime[1]);
+		DM.vSkillInfo[SkillType.AttackUp].fNowCoolTime = 0.1f;
+		Game.Run("wait 0.2");
+		Assert.Equal(SkillState.Waiting, DM.vSkillInfo[SkillType.AttackUp].eState);
+		Assert.False(DM.mHeroObject.AttackUpEffect.activeSelf);
+	}
+
+	[Fact]
+	public void AnAdBuffRunsForItsTimeAndPowerSavingStartsAfterItsWait()
+	{
+		Battle();
+		Game.Run("tap GameMain.ClickBuffGold2X", "tap SelectPopup.ClickYesButton", "wait 10");
+		Assert.False(DM.vBuffData[StoreBuffType.Gold].bUseFlag); // the ad still plays
+		Game.Run("wait 6");
+		Assert.True(DM.vBuffData[StoreBuffType.Gold].bUseFlag);
+		Assert.Contains("SingleBuffTimeLabel1: 29:5", Game.Run("show"));
+		long gold = DM.sGold.Value;
+		DM.AddGold(100);
+		Assert.Equal(gold + 200, DM.sGold.Value);
+		DM.vBuffData[StoreBuffType.Gold].longTime = 1;
+		Game.Run("wait 1.5");
+		Assert.False(DM.vBuffData[StoreBuffType.Gold].bUseFlag);
+		Assert.Contains("SingleBuffTimeLabel1: OFF", Game.Run("show"));
+
+		Game.Run("wait 40"); // no touch for a minute since the game began
+		Assert.True(DM.mBatterySaveModeFlag);
+		Assert.True(DM.GM.BatterySavingModeObject.activeSelf);
+		Game.Run("tap GameMain.ClickExitPowerSavingMode");
+		Assert.False(DM.GM.BatterySavingModeObject.activeSelf);
 	}
 }

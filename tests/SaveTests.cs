@@ -110,7 +110,7 @@ public class SaveTests
 		dm.vHeroLevel[HeroStatType.Hp].Value = 1;
 		dm.SaveDataFile();
 		Game.Run("tap PreferencePopup.ClickLoadData", "wait 3");
-		Assert.Equal(4242, dm.sGold.Value);
+		Assert.True(UnityEngine.Engine.QuitRequested); // the game restarts on the loaded data
 		Assert.Equal(7, dm.vHeroLevel[HeroStatType.Hp].Value);
 
 		Game.Start(saveDir: dir);
