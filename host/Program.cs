@@ -23,6 +23,7 @@ public static class Program
 			if (output.Length > 0)
 				Console.Write(output);
 		}
+		Application.Quit(); // the player closes the app: the game's quit handlers run (GameMain saves)
 		return 0;
 	}
 
