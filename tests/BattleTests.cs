@@ -64,7 +64,7 @@ public class BattleTests
 		Battle();
 		Game.Run("tap AttackButtonScript.OnPress True");
 		Assert.Equal(GameTouchState.Attack, DM.m_eGameTouchState);
-		Game.Run("tap AttackButtonScript.OnPress False", "wait 30");
+		Game.Run("tap AttackButtonScript.OnPress False", "wait 25");
 		string screen = Game.Run("show");
 		Assert.DoesNotMatch("GameScene/mWaveLabel: 1\n", screen);
 		Assert.DoesNotMatch("GameScene/mGoldLabel: 0\n", screen);
@@ -142,10 +142,11 @@ public class BattleTests
 		monster.Stat.sHp.Value = monster.Stat.sHpMax.Value = 100000000;
 		WaitFor(() => monster.Stat.sHp.Value == 0, 3);
 		warrior.bConquerorUnlockFlag = false;
+		DM.sBestWave.Value = 1; // no equipment from common monsters (they drop some from wave 5)
 
 		DM.GoGameWave(10);
 		WaitFor(() => DM.m_nNowWave == 10 && DM.m_eGameState == GameState.PLAY, 5);
-		WaitFor(() => Alive(m => m.bBossMonsterFlag) != null, 15);
+		WaitFor(() => (DM.mHeroObject.Stat.sDex.Value = 101) > 0 && Alive(m => m.bBossMonsterFlag) != null, 15); // the hero evades all
 		MonsterObject boss = Alive(m => m.bBossMonsterFlag);
 		int equipment = 0;
 		foreach (var list in DM.vEquipStorage.Values) equipment += list.Count;
@@ -240,7 +241,9 @@ public class BattleTests
 		Assert.False(DM.vBuffData[StoreBuffType.Gold].bUseFlag);
 		Assert.Contains("SingleBuffTimeLabel1: OFF", Game.Run("show"));
 
-		Game.Run("wait 40"); // no touch for a minute since the game began
+		Game.Run("wait 30");
+		Assert.False(DM.mBatterySaveModeFlag);
+		Game.Run("wait 12"); // a minute since the game began
 		Assert.True(DM.mBatterySaveModeFlag);
 		Assert.True(DM.GM.BatterySavingModeObject.activeSelf);
 		Game.Run("tap GameMain.ClickExitPowerSavingMode");

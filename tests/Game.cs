@@ -52,6 +52,15 @@ public static class Game
 		return saveDir;
 	}
 
+	/// The player turns auto play off and the running wave ends: no monster comes and no coin lands until a start.
+	public static void Idle()
+	{
+		Run("tap GameMain.AutoPlayOnOff False");
+		for (int i = 0; i < 300 && DataManager.instance.m_eGameState != DefineEnum.GameState.WAIT; i++)
+			Run("wait 0.1");
+		Run("wait 3");
+	}
+
 	public static string Run(params string[] lines)
 	{
 		return string.Concat(lines.Select(Program.Command));

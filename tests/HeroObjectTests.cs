@@ -8,13 +8,11 @@ public class HeroObjectTests
 	static DataManager StartBattle()
 	{
 		Game.EnterGame();
-		DormeBex.PopupManager.instance.CloseAllPopup();
-		Game.Run("tap GameMain.ClickNormalGameStart");
+		DormeBex.PopupManager.instance.CloseAllPopup(); // the wave has started on its own (auto play)
 		DataManager DM = DataManager.instance;
-		for (int i = 0; i < 100 && DM.MonsterManager.Count == 0; i++)
+		for (int i = 0; i < 100 && !DM.MonsterManager.Exists(m => m.Stat.sHp.Value > 0 && m.gameObject.activeInHierarchy); i++)
 			Game.Run("wait 0.1");
-		Assert.True(DM.MonsterManager.Count > 0, "a monster comes");
-		Game.Run("wait 0.1");
+		Assert.True(DM.MonsterManager.Exists(m => m.Stat.sHp.Value > 0 && m.gameObject.activeInHierarchy), "a monster comes");
 		return DM;
 	}
 
@@ -22,7 +20,7 @@ public class HeroObjectTests
 	public void HeroAttackLowersMonsterHpAndDeadMonsterDropsGold()
 	{
 		DataManager DM = StartBattle();
-		MonsterObject monster = DM.MonsterManager[DM.MonsterManager.Count - 1];
+		MonsterObject monster = DM.MonsterManager.FindLast(m => m.Stat.sHp.Value > 0 && m.gameObject.activeInHierarchy);
 		monster.Stat.sDex.Value = 0;
 		monster.Stat.sHp.Value = monster.Stat.sHpMax.Value = 1000000;
 		long hp = monster.Stat.sHp.Value;

@@ -147,6 +147,7 @@ public class PreferencesTests
 	public void EventPagesBannerAndTestButtons()
 	{
 		string dir = Game.EnterGame();
+		Game.Idle();
 		DataManager dm = DataManager.instance;
 		Game.Run("tap EventPopup.ClickNextProductPage");
 		Assert.Contains("DayLabels0: Day 8", Game.Run("show"));

@@ -5,6 +5,14 @@ using Xunit;
 
 public class RewardsTests
 {
+	static void BetweenWaves()
+	{
+		DormeBex.PopupManager.instance.CloseAllPopup(); // an open popup holds the wave's end
+		for (int i = 0; i < 300 && DataManager.instance.m_eGameState != GameState.WAIT; i++)
+			Game.Run("wait 0.1");
+		Game.Run("wait 1");
+	}
+
 	static void Relaunch(string dir)
 	{
 		Game.Start(saveDir: dir);
@@ -15,6 +23,7 @@ public class RewardsTests
 	public void PlayerTakesTheDayPlayTimeAndTreasureRewards()
 	{
 		Game.EnterGame();
+		Game.Idle();
 		DataManager dm = DataManager.instance;
 		Game.Run("tap DayObject.ClickGetButton");
 		Assert.Contains(dm.vMailList, m => m.mProductType == MailProductType.Gold && m.mProductValue.Value == 1000);
@@ -58,9 +67,11 @@ public class RewardsTests
 	public void PlayRewardIsPaidOnlyAfterItsPlayTime()
 	{
 		Game.EnterGame();
+		Game.Idle();
 		DataManager dm = DataManager.instance;
+		dm.PlayRewardTime = 0; // the play time counts from here, at the game's speed (x1.2)
 		long gold = dm.sGold.Value;
-		Game.Run("tap GameMain.ClickPlayReward", "wait 60", "tap PlayRewardPopup.GetButtonClick");
+		Game.Run("tap GameMain.ClickPlayReward", "wait 45", "tap PlayRewardPopup.GetButtonClick");
 		Assert.Equal(gold, dm.sGold.Value);
 		Assert.Equal(0, dm.NowPlayRewardIndex);
 
@@ -83,6 +94,7 @@ public class RewardsTests
 		DataManager.instance.SaveDataFile();
 
 		Relaunch(dir);
+		BetweenWaves(); // the button shows while no wave runs (auto play starts one at once)
 		Assert.True(Game.Find<GameMain>().AdButton.activeSelf);
 		Game.Run("tap GameMain.ClickADButton", "tap SelectPopup.ClickYesButton");
 		Assert.False(Game.Find<GameMain>().AdButton.activeSelf);
@@ -93,6 +105,7 @@ public class RewardsTests
 		DataManager.instance.mLastTreasureTime = DataManager.instance.mLastTreasureTime.AddSeconds(-CommonHeader.TreasureWaitTime - 30);
 		DataManager.instance.SaveDataFile();
 		Relaunch(dir);
+		BetweenWaves();
 		Assert.True(Game.Find<GameMain>().AdButton.activeSelf);
 	}
 
@@ -100,6 +113,7 @@ public class RewardsTests
 	public void AchievementPaysOnceWhenFinished()
 	{
 		Game.EnterGame();
+		Game.Idle();
 		DataManager dm = DataManager.instance;
 		long gold = dm.sGold.Value;
 		Game.Run("tap GameMain.ClickAchievement", "tap AchievementCell[5].ClickGet");

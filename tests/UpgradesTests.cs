@@ -8,8 +8,9 @@ public class UpgradesTests
 	public void UpgradeTwoStatsAndASkillThenOneThePlayerCannotPay()
 	{
 		Game.EnterGame();
+		Game.Idle();
 		DataManager dm = DataManager.instance;
-		dm.StoreAndAchievAddGold(1000);
+		dm.StoreAndAchievAddGold(1000 - dm.sGold.Value); // a purse of 1000 (the battle has paid some)
 		dm.sSkillStone[SkillType.WeakPointAttack].Value = 2;
 		string attack = Game.Find<GameMain>().mAbilityLabels[0].text;
 		string screen = Game.Run("tap GameMain.ClickCharacterStatButton", "tap CharacterCellObject[0].ClickUpgrade",
@@ -38,7 +39,9 @@ public class UpgradesTests
 	public void StatCostsSumTheLevelsAndAnUnpaidOrMaxedUpgradeChangesNothing()
 	{
 		Game.EnterGame();
+		Game.Idle();
 		DataManager dm = DataManager.instance;
+		dm.sGold.Value = 0; // an empty purse (the battle has paid some)
 		Assert.Equal(10 + 20 + 30 + 40 + 50, dm.GetHowManyGoldStatUpgrade(HeroStatType.Att, 5));
 		Assert.Equal(3, dm.GetHowManyStatUpgradeToGold(HeroStatType.Att, 99));
 
