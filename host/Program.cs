@@ -3,6 +3,9 @@
 //   wait SECONDS
 //   show
 //   key KEY                  (a device key, such as Escape for Android's back key)
+//   type Type.Field TEXT     (the player types TEXT into the label that field holds)
+//   drag Type.Field DY       (the player drags that scroll view up by DY)
+//   background, foreground   (the player leaves the app and comes back)
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,6 +51,24 @@ public static class Program
 				string result = Tap(words[1], words.Skip(2).ToArray());
 				Engine.Frame();
 				return result;
+			case "type":
+				Component label = Member(words[1]) as Component;
+				if (label == null)
+					return "type: no active " + words[1] + "\n";
+				label.GetComponent<UILabel>().text = string.Join(" ", words.Skip(2)); // as the scene's input writes into its label
+				Engine.Frame();
+				return "";
+			case "drag":
+				UIScrollView view = Member(words[1]) as UIScrollView;
+				if (view == null)
+					return "drag: no active " + words[1] + "\n";
+				view.MoveRelative(new Vector3(0f, float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), 0f));
+				Engine.Frame();
+				return "";
+			case "background":
+			case "foreground":
+				Engine.Pause(words[0] == "background");
+				return "";
 		}
 		return "unknown command: " + words[0] + "\n";
 	}
@@ -74,11 +95,9 @@ public static class Program
 		return text.ToString();
 	}
 
-	/// Calls a handler on a live active object, as a button wired in the scene would.
-	public static string Tap(string target, string[] args)
+	/// The live active object that Type or Type[i] names (the i-th in hierarchy order), or null.
+	static Component Live(string typeName)
 	{
-		int dot = target.LastIndexOf('.');
-		string typeName = target.Substring(0, dot), method = target.Substring(dot + 1);
 		int index = 0;
 		int bracket = typeName.IndexOf('[');
 		if (bracket >= 0)
@@ -91,9 +110,26 @@ public static class Program
 			foreach (Component c in go.GetComponents(typeof(Component)))
 				if (c != null && (c.GetType().Name == typeName || c.GetType().FullName == typeName))
 					found.Add(c);
-		if (index >= found.Count)
+		return index < found.Count ? found[index] : null;
+	}
+
+	/// The value of a live active object's field: Type.Field.
+	static object Member(string target)
+	{
+		int dot = target.LastIndexOf('.');
+		Component component = dot < 0 ? null : Live(target.Substring(0, dot));
+		FieldInfo field = component == null ? null : component.GetType().GetField(target.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		return field == null ? null : field.GetValue(component);
+	}
+
+	/// Calls a handler on a live active object, as a button wired in the scene would.
+	public static string Tap(string target, string[] args)
+	{
+		int dot = target.LastIndexOf('.');
+		string method = target.Substring(dot + 1);
+		Component component = Live(target.Substring(0, dot));
+		if (component == null)
 			return "tap: no active " + target + "\n";
-		Component component = found[index];
 		MethodInfo info = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 			.FirstOrDefault(m => m.Name == method && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length);
 		if (info == null)

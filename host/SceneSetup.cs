@@ -53,6 +53,12 @@ public static class SceneSetup
 	// fields the scene left empty for the code to set
 	static readonly HashSet<string> Unset = new HashSet<string> { "GamblePackagePopup.artifactPopup" };
 
+	// toggles of one group, each showing its owner's object of that field while set (NGUI's UIToggledObjects)
+	static readonly Dictionary<string, string[]> ToggledObjects = new Dictionary<string, string[]>
+	{
+		{ "StoreTabScript.StoreToggles", new[] { "mSubTabMagicStone", "mSubTabItem", "mSubTabPackage", "mSubTabRebirth", "mSubTabCostume", "mSubTabBlackMarket" } },
+	};
+
 	// the scene's objects that the code finds by name
 	static readonly string[] NamedObjects = { "PopupParent", "PopupBackground", "TouchBlocking", "ParticleParent", "IndicatorObject", "DamageEffectPanel" };
 
@@ -107,7 +113,9 @@ public static class SceneSetup
 					field.SetValue(component, set);
 				if (!IsSerialized(field) || field.GetValue(component) != null || Unset.Contains(t.Name + "." + field.Name))
 					continue;
-				object value = Placeholder(component, field.FieldType, field.Name, t.Name + "." + field.Name);
+				object value = (field.Name == "mScrollPanel" || field.Name == "mScrollView") && type.GetField("mScrollTrans")?.GetValue(component) is Transform scroll
+					? scroll.gameObject.AddComponent(field.FieldType) // a scroll list's panel and view stand on its scroll object
+					: Placeholder(component, field.FieldType, field.Name, t.Name + "." + field.Name);
 				if (value != null)
 					field.SetValue(component, value);
 				if (Hidden.Contains(t.Name + "." + field.Name))
@@ -118,6 +126,17 @@ public static class SceneSetup
 					((UIWidget)value).width = (int)size.x;
 					((UIWidget)value).height = (int)size.y;
 				}
+			}
+		}
+		foreach (KeyValuePair<string, string[]> toggled in ToggledObjects.Where(p => p.Key.StartsWith(type.Name + ".")))
+		{
+			UIToggle[] toggles = (UIToggle[])type.GetField(toggled.Key.Substring(type.Name.Length + 1)).GetValue(component);
+			for (int i = 0; i < toggled.Value.Length; i++)
+			{
+				GameObject shown = ((Component)type.GetField(toggled.Value[i]).GetValue(component)).gameObject;
+				shown.SetActive(false);
+				toggles[i].group = 1;
+				toggles[i].gameObject.AddComponent<UIToggledObjects>().activate.Add(shown);
 			}
 		}
 		// a scroll list's cells stand under its grid

@@ -41,7 +41,7 @@ public class GambleTests
 		Assert.Contains("PopupObjects20/mMoreBuySaleCostLabel: [s]500[/s]→400", screen);
 
 		Game.Run("tap GamblePopup.CloseGamblePopup", "wait 2", "tap GameMain.PreferencesOpen", "wait 1", "tap PreferencePopup.ClickCoupon", "wait 1");
-		Game.Find<CouponPopup>().CouponTextLabel.text = "BOXES";	// typed by the player
+		Game.Run("type CouponPopup.CouponTextLabel BOXES");	// typed by the player
 		Game.Run("tap CouponPopup.ClickYesButton", "wait 2", "tap PreferencePopup.ClosePopup", "wait 2", "tap GameMain.ClickMailBox", "wait 1");
 		int levels = ArtifactLevels();
 		screen = Game.Run("tap MailCell[1].ClickGet", "wait 2", "tap GamblePackagePopup.ClickAllOpen", "wait 1", "show");

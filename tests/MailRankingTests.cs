@@ -42,12 +42,12 @@ public class MailRankingTests
 		string info = Game.Run("tap RankingCell[" + (rank - 1) + "].ClickViewInfo", "wait 1", "show");
 		Assert.Contains("mEquipReinforceLabels0: +4", info);
 		Game.Run("tap RankingInfoPopup.ClosePopup", "wait 2", "tap RankingPopup.ClickNameChange", "wait 1");
-		Game.Find<NicknameChangePopup>().NameLabel.text = "Hero";	// typed by the player
+		Game.Run("type NicknameChangePopup.NameLabel Hero");	// typed by the player
 		Assert.Contains(Text("NicknameChangePopup_CompleteText"), Game.Run("tap NicknameChangePopup.ClickYesButton", "wait 1", "show"));
 		Assert.Equal("Hero", Game.Server.Nick(dm.UniqueID));
 
 		Game.Run("tap RankingPopup.ClosePopup", "wait 2", "tap GameMain.PreferencesOpen", "wait 1", "tap PreferencePopup.ClickCoupon", "wait 1");
-		Game.Find<CouponPopup>().CouponTextLabel.text = "HEROGOLD";
+		Game.Run("type CouponPopup.CouponTextLabel HEROGOLD");
 		Assert.Contains(Text("GetCouponText"), Game.Run("tap CouponPopup.ClickYesButton", "wait 2", "show"));
 		Assert.Equal(2, dm.vMailList.Count);
 		Game.Run("tap PreferencePopup.ClosePopup", "wait 2", "tap GameMain.ClickMailBox", "wait 1");
@@ -65,9 +65,9 @@ public class MailRankingTests
 		Game.EnterGame();
 		DataManager dm = DataManager.instance;
 		Game.Run("tap GameMain.PreferencesOpen", "wait 1", "tap PreferencePopup.ClickCoupon", "wait 1");
-		Game.Find<CouponPopup>().CouponTextLabel.text = "WELCOME";	// already given by the auto reward
+		Game.Run("type CouponPopup.CouponTextLabel WELCOME");	// already given by the auto reward
 		Assert.Contains(Text("CouponNotText"), Game.Run("tap CouponPopup.ClickYesButton", "wait 1", "show"));
-		Game.Find<CouponPopup>().CouponTextLabel.text = "NOSUCHCODE";
+		Game.Run("type CouponPopup.CouponTextLabel NOSUCHCODE");
 		Game.Run("tap CouponPopup.ClickYesButton", "wait 1");
 		Assert.NotNull(Game.Find<CouponPopup>());	// refused: the popup stays open
 		Assert.Single(dm.vMailList);
@@ -82,7 +82,7 @@ public class MailRankingTests
 		Game.Run("tap GameMain.ClickRankingInfo", "wait 1", "tap RankingPopup.ClickNameChange", "wait 1");
 		Assert.Contains(Text("NicknameChangePopup_SameText"), Game.Run("tap NicknameChangePopup.ClickYesButton", "wait 1", "show"));
 		Assert.Null(Game.Server.Nick(dm.UniqueID));
-		Game.Find<NicknameChangePopup>().NameLabel.text = "Taken";
+		Game.Run("type NicknameChangePopup.NameLabel Taken");
 		Assert.DoesNotContain(Text("NicknameChangePopup_CompleteText"), Game.Run("tap NicknameChangePopup.ClickYesButton", "wait 1", "show"));
 		Assert.Null(Game.Server.Nick(dm.UniqueID));
 		Assert.NotNull(Game.Find<NicknameChangePopup>());

@@ -127,4 +127,18 @@ public class RewardsTests
 		Assert.Equal(gold + 100, dm.sGold.Value);
 		Assert.Equal(1, dm.vAchievementList[AchievementType.LikeTreasure].nOrder);
 	}
+
+	[Fact]
+	public void TheSeventhAchievementIsPaidAfterADrag()
+	{
+		Game.EnterGame();
+		Game.Run("tap EventPopup.ClosePopup", "wait 61");
+		Game.Idle();
+		DataManager dm = DataManager.instance;
+		long gold = dm.sGold.Value;
+		Assert.Contains("vCellList0/mTitleLabel: Veteran", Game.Run("tap GameMain.ClickAchievement", "drag AchievementPopup.mScrollView 100", "show"));
+		Game.Run("tap AchievementCell[0].ClickGet");
+		Assert.Equal(gold + 100, dm.sGold.Value);
+		Assert.Equal(1, dm.vAchievementList[AchievementType.TotalPlayTime].nOrder);
+	}
 }

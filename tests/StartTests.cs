@@ -1,4 +1,5 @@
 // The start: the title signs in against the server stand-in, a tap enters the game; the sign-in's answers.
+using Assets.SimpleAndroidNotifications;
 using DormeBex;
 using UnityEngine;
 using Xunit;
@@ -18,6 +19,9 @@ public class StartTests
 	[Fact]
 	public void TitleSignsInAndATapEntersTheGame()
 	{
+		System.IO.TextWriter console = System.Console.Out;
+		System.IO.StringWriter log = new System.IO.StringWriter();
+		System.Console.SetOut(log);
 		Game.Start();
 		Game.Run("wait 3");
 		TitleScript title = Game.Find<TitleScript>();
@@ -25,6 +29,8 @@ public class StartTests
 		Assert.False(string.IsNullOrEmpty(DataManager.instance.UniqueID));
 
 		Game.Run("tap TitleScript.TouchNextScene", "wait 3");
+		System.Console.SetOut(console);
+		Assert.DoesNotContain("Exception", log.ToString());	// a new player's first start
 		Assert.Null(Game.Find<TitleScript>());
 		Assert.NotNull(Game.Find<GameMain>());
 		Assert.Contains("GameScene/mWaveLabel: 1", Game.Run("show"));
@@ -92,5 +98,30 @@ public class StartTests
 		Assert.False(Engine.QuitRequested);
 		Game.Run("key Escape", "wait 2", "tap ExitPopup.OKButtonClick");
 		Assert.True(Engine.QuitRequested);
+	}
+
+	[Fact]
+	public void LeavingTheAppAndComingBack()
+	{
+		Game.EnterGame();
+		Game.Run("tap EventPopup.ClosePopup", "wait 5");
+		DataManager dm = DataManager.instance;
+		int pushes = NotificationManager.Scheduled.Count, actions = dm.sActionCount.Value;
+		Game.Run("background", "wait 600");
+		Assert.True(dm.m_bGamePause);
+		Assert.Equal(pushes + 1, NotificationManager.Scheduled.Count);
+
+		// the clock is verified again: the game signs in, then goes on once the continue button is tapped
+		Game.Run("foreground", "wait 3");
+		Assert.True(Game.Find<GameMain>().ContinueButton.activeSelf);
+		Assert.Equal(actions + 1, dm.sActionCount.Value);
+		int wave = dm.m_nNowWave;
+		Game.Run("tap GameMain.ContinueEndProcess", "wait 60");
+		Assert.True(dm.m_nNowWave > wave);
+
+		// back from the billing's dialog the clock stayed loaded: the time away is paid and the pushes are cancelled
+		Game.Run("tap GameMain.ClickStoreButton", "tap StoreTabScript.ClickStore1", "tap MagicStoneCell[0].ClickBuy", "background", "wait 600", "foreground");
+		Assert.Empty(NotificationManager.Scheduled);
+		Assert.Equal(actions + 1, dm.sActionCount.Value);
 	}
 }

@@ -110,7 +110,9 @@ public class StoreTests
 		Game.EnterGame();
 		string screen = Game.Run("tap EventPopup.ClosePopup", "tap GameMain.ClickStoreButton", "tap StoreTabScript.ClickStore6", "wait 0.2", "show");
 		Assert.Equal(string.Format(Text("WaveLockMessageText"), 100), Toast(screen));
-		Assert.True(Game.Find<SubTabBlackMarket>().mLockObject.activeSelf);
+		SubTabBlackMarket market = Game.Find<StoreTabScript>().mSubTabBlackMarket;
+		Assert.True(market.mLockObject.activeSelf);
+		Assert.False(market.gameObject.activeSelf);	// its toggle is not set
 
 		DM.sBestWave.Value = 100;
 		DM.vBlackMarketCostInfo[4].eBuyType = BlackMarketBuyType.BlackGold;
@@ -120,7 +122,9 @@ public class StoreTests
 		DM.sBlackGold.Value = 69;
 		DM.AddMagicStone(250);
 		screen = Game.Run("tap StoreTabScript.ClickStore6", "tap BlackMarketCell[2].ClickRow1BuyFromBlackGold", "wait 0.2", "show");
-		Assert.False(Game.Find<SubTabBlackMarket>().mLockObject.activeSelf);
+		Assert.False(market.mLockObject.activeSelf);
+		Assert.False(Game.Find<StoreTabScript>().mSubTabItem.gameObject.activeSelf);
+		Assert.Contains("mSubTabBlackMarket/mScrollGrid/vCellList3/TitleLabels", screen);	// its four rows
 		Assert.Equal(Text("ArtifactBlackGoldLack"), Toast(screen));
 		DM.sBlackGold.Value = 70;
 		long gold = DM.sGold.Value;
@@ -194,5 +198,17 @@ public class StoreTests
 		screen = Game.Run("tap EvolutionPopup.ClosePopup", "wait 1", "tap RevivalTabScript.ClickReborn", "tap RebornPopup.ClickSuperRebornButton", "wait 0.2", "show");
 		Assert.Equal(Text("ConquerorWaveLackText"), Toast(screen));
 		Assert.Equal(stones, DM.sMagicStone.Value);
+	}
+
+	[Fact]
+	public void ADragBringsTheSeventhProductIn()
+	{
+		Game.EnterGame();
+		DM.AddMagicStone(150);
+		string screen = Game.Run("tap EventPopup.ClosePopup", "tap GameMain.ClickStoreButton", "tap StoreTabScript.ClickStore2", "drag SubTabItem.mScrollView 500", "show");
+		Assert.Contains("mSubTabItem/mScrollGrid/vCellList0/ProductTitleLabel: " + Text("MailEquipWLGambleText"), screen);
+		Game.Run("tap ItemStoreCell[0].ClickBuy", "wait 2", "tap GamblePopup.ClickOpenTouch", "wait 1");
+		Assert.Equal(0, DM.sMagicStone.Value);
+		Assert.Equal(EquipType.WeaponL, DM.mGambleEquipInfo.Type);
 	}
 }

@@ -412,6 +412,7 @@ public partial class GameMain : SceneBase
 			o = JsonMapper.ToObject(strResult);
 			if(o.Keys.Contains("result")) /// 반환된 응답 데이터가 올바른 경우에는 result 키가 포함되어 있음
 			{
+				DataManager.instance.mBackgroundCheck = false;
 				switch(int.Parse(o["result"].ToString()))
 				{
 				case 0: // 서버 정상

@@ -1,4 +1,5 @@
 // Replacement for NGUI (Tasharen), written from the game's callers.
+using System.Collections.Generic;
 using UnityEngine;
 
 // The game's grids are one-column scroll lists: active children go down by cellHeight, in child order.
@@ -49,7 +50,15 @@ public class UIScrollView : MonoBehaviour
 		if (mPanel != null) mPanel.clipOffset = mStartClip;
 	}
 
-	// Bounds and the spring only serve dragging, which the host does not do.
+	// A drag moves the view and its panel's clip the other way, so the content scrolls under the clip.
+	public void MoveRelative(Vector3 relative)
+	{
+		Init();
+		transform.localPosition += relative;
+		if (mPanel != null) mPanel.clipOffset -= new Vector2(relative.x, relative.y);
+	}
+
+	// Bounds and the spring keep a drag within the content; the host's drag is not held back.
 	public void UpdateBounds() { }
 	public void DisableSpring() { }
 }
@@ -74,11 +83,32 @@ public class UIButton : MonoBehaviour
 	}
 }
 
+// Setting a toggle of a group clears the others of its group; its UIToggledObjects show while it is set.
 public class UIToggle : MonoBehaviour
 {
+	static readonly List<UIToggle> list = new List<UIToggle>();
+	public int group;
 	public bool value;
 
-	public void Set(bool state, bool notify = true) { value = state; }
+	void OnEnable() { list.Add(this); }
+	void OnDisable() { list.Remove(this); }
+
+	public void Set(bool state, bool notify = true)
+	{
+		if (state && group != 0)
+			foreach (UIToggle other in list.ToArray())
+				if (other != this && other != null && other.group == group && other.value) other.Set(false, notify);
+		value = state;
+		if (notify)
+			foreach (UIToggledObjects objects in GetComponents<UIToggledObjects>()) objects.Toggle(state);
+	}
+}
+
+public class UIToggledObjects : MonoBehaviour
+{
+	public List<GameObject> activate = new List<GameObject>();
+
+	public void Toggle(bool state) { foreach (GameObject go in activate) go.SetActive(state); }
 }
 
 public class UISlider : MonoBehaviour

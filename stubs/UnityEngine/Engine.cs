@@ -14,6 +14,7 @@ namespace UnityEngine
         public static Action<Component> ComponentAdded;
         public static Action<string> SceneLoader;
         public static bool QuitRequested { get; private set; }
+        public static bool Paused { get; private set; }
         public static IEnumerable<GameObject> Roots => roots.Where(g => !g.destroyed).ToArray();
 
         static readonly List<GameObject> roots = new List<GameObject>();
@@ -65,6 +66,7 @@ namespace UnityEngine
 
         public static void Run(float seconds)
         {
+            if (Paused) { Time.Away(seconds); return; } // in the background no frame runs, the real time goes on
             for (int n = (int)Math.Ceiling(seconds / FrameTime - 1e-3); n > 0 && !QuitRequested; n--) Frame();
         }
 
@@ -74,7 +76,7 @@ namespace UnityEngine
             foreach (var b in behaviours) b.destroyed = true;
             roots.Clear(); behaviours.Clear(); routines.Clear(); doomed.Clear();
             pendingScene = null; pendingOp = null;
-            QuitRequested = quitNotified = false;
+            QuitRequested = quitNotified = Paused = false;
             Resources.Clear();
             Rigidbody2D.all.Clear();
             PlayerPrefs.Unload();
@@ -92,6 +94,19 @@ namespace UnityEngine
             if (quitNotified) return;
             quitNotified = true;
             foreach (var b in behaviours.ToArray()) if (!b.destroyed && b.awoken) Call(b, Magic.OnApplicationQuit);
+        }
+
+        /// The app goes to the background (true) or comes back (false): OnApplicationPause to the awake behaviours.
+        public static void Pause(bool pause)
+        {
+            if (Paused == pause) return;
+            Paused = pause;
+            foreach (var b in behaviours.ToArray())
+            {
+                var m = b.destroyed || !b.awoken ? null : Method(b.GetType(), "OnApplicationPause", typeof(bool));
+                try { m?.Invoke(b, new object[] { pause }); }
+                catch (TargetInvocationException e) { LogException(e.InnerException); }
+            }
         }
 
         // ---- objects and their life cycle
@@ -398,11 +413,11 @@ namespace UnityEngine
             catch (TargetInvocationException e) { LogException(e.InnerException); return null; }
         }
 
-        static MethodInfo Method(Type t, string name)
+        static MethodInfo Method(Type t, string name, params Type[] args)
         {
             for (; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
-                var m = t.GetMethod(name, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                var m = t.GetMethod(name, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args, null);
                 if (m != null) return m;
             }
             return null;
@@ -432,6 +447,8 @@ namespace UnityEngine
             t += deltaTime;
             ut += unscaledDeltaTime;
         }
+
+        internal static void Away(double seconds) => ut += seconds;
 
         internal static void Reset()
         {
