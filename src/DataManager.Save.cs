@@ -10,7 +10,8 @@ public partial class DataManager : MonoBehaviour
 {
     #region SaveData
     //저장 파일 포맷 버전 (버전 다음에 총 플레이 시간이 온다)
-    private const long SaveDataFormatVersion = 1;
+    //2: 랭킹 갱신 제한 시간(vRankingRefreshLimitTime)을 저장하지 않는다
+    private const long SaveDataFormatVersion = 2;
 
     private BinaryWriter mSaveWriter;
     private BinaryReader mSaveReader;
@@ -229,7 +230,10 @@ public partial class DataManager : MonoBehaviour
         mLastGetInfiniteTicketTime = Io(mLastGetInfiniteTicketTime);
         mLastTreasureTime = Io(mLastTreasureTime);
         IoArray(AdLimitTimeDate, Io);
-        IoEach(vRankingRefreshLimitTime, Io);
+        //랭킹 갱신 시간은 저장하지 않는다: 목록은 RankingPopup 에만 있어 시작 후 처음 열 때 받아와야 한다
+        //버전 1 저장에 있던 값은 읽고 버린다
+        if (mSaveReader != null && SaveDataFileVersion < 2)
+            IoEach(new Dictionary<int, long>(vRankingRefreshLimitTime), Io);
         IoEach(mMyRankingInfo.vScoreList, Io);
         IoEach(mMyRankingInfo.vNowRankingList, Io);
 

@@ -167,4 +167,36 @@ public class EquipmentTests
 		Game.Run("tap EquipCharacterScript.ClickEquipType3", "tap EquipCell[0].ClickInfomation", "wait 1");
 		Assert.Equal("weapon20", Game.Find<EquipInfoPopup>().mEquipSprite.spriteName);
 	}
+
+	[Fact]
+	public void SlotsOfFortyItemsAndPetsSortShowTheirRowsAndDisassemble()
+	{
+		Game.EnterGame();
+		DM.vEquipStorageSize[EquipType.WeaponL] = DM.vPetStorageSize[PetType.Grounder] = 40;
+		for (int i = 0; i < 40; i++)	// abilities 10..29 twice over: List.Sort throws on this order if the comparison never answers 1
+		{
+			EquipmentInfo item = Add(EquipType.WeaponL, 1, 0);
+			item.sAbility.Value = 10 + i % 20;
+			DM.EquipStatRefresh(item);
+			PetInfo pet = DM.AddPet(PetType.Grounder, 1);
+			pet.sSpecialAbility.Value = 10 + i % 20;
+			DM.PetStatRefresh(pet);
+		}
+		Game.Run("tap GameMain.ClickEquipmentButton", "wait 0.5");
+		long[] abilities = DM.vEquipStorage[EquipType.WeaponL].Select(e => e.sFixedAbility.Value).ToArray();
+		Assert.Equal(abilities.OrderByDescending(a => a), abilities);
+		Assert.Equal("Attack +29", DM.GM.mEquipTabObject.vCellList[0].mAbilityLabel.text);
+		Game.Run("tap EquipCell[0].ClickDisassambel", "wait 1", "tap EquipDisassamblePopup.ClickDisassamble", "wait 2");
+		Assert.Equal(39, DM.vEquipStorage[EquipType.WeaponL].Count);
+		Assert.True(DM.sEquipStone[EquipType.WeaponL].Value > 0);
+		Assert.Null(Game.Find<EquipDisassamblePopup>());
+
+		Game.Run("tap GameMain.ClickPetButton", "wait 0.5");
+		float[] specials = DM.vPetStorage[PetType.Grounder].Select(p => p.sFixedSpecialAbility.Value).ToArray();
+		Assert.Equal(specials.OrderByDescending(a => a), specials);
+		Assert.NotNull(Game.Find<PetCell>());
+		Game.Run("tap PetCell[0].ClickDisassambel", "tap PetDisassamblePopup.ClickDisassamble", "wait 2");
+		Assert.Equal(39, DM.vPetStorage[PetType.Grounder].Count);
+		Assert.True(DM.sPetStone[PetType.Grounder].Value > 0);
+	}
 }

@@ -130,4 +130,17 @@ public class MailRankingTests
 		Assert.Contains("RankingLabel: " + string.Format(Text("RankingDefaultText"), rank), Game.Run("show"));
 		Assert.Single(DataManager.instance.vMailList);	// the auto reward gives WELCOME only once
 	}
+
+	[Fact]
+	public void TheRankingReopenedRightAfterARestartListsItsRows()
+	{
+		string dir = Game.EnterGame();
+		Rival("Comeback", 1900000000, null);
+		Assert.Contains("Comeback", Game.Run("tap GameMain.ClickRankingInfo", "wait 1", "show"));
+		DataManager.instance.SaveDataFile();
+
+		Game.Start(saveDir: dir);
+		Game.Run("wait 3", "tap TitleScript.TouchNextScene", "wait 3");
+		Assert.Contains("Comeback", Game.Run("tap GameMain.ClickRankingInfo", "wait 1", "show"));
+	}
 }

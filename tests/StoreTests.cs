@@ -156,7 +156,7 @@ public class StoreTests
 		Game.Run("tap PackagePopup.ClickBuy", "wait 3");
 		Assert.Null(Game.Find<PackagePopup>());
 		Assert.Equal(1, DM.vPackageStoreBuyCountList[0]);
-		Assert.Equal(stones + 300, DM.sMagicStone.Value);
+		Assert.Equal(stones + CommonHeader.PackageMagicstone1, DM.sMagicStone.Value);
 		Assert.Equal(pets + 2, DM.vPetStorage[PetType.Grounder].Count + DM.vPetStorage[PetType.Flyer].Count);
 
 		Game.Run("tap GameMain.ClickStoreButton", "tap StoreTabScript.ClickStore3");
@@ -194,5 +194,24 @@ public class StoreTests
 		screen = Game.Run("tap EvolutionPopup.ClosePopup", "wait 1", "tap RevivalTabScript.ClickReborn", "tap RebornPopup.ClickSuperRebornButton", "wait 0.2", "show");
 		Assert.Equal(Text("ConquerorWaveLackText"), Toast(screen));
 		Assert.Equal(stones, DM.sMagicStone.Value);
+	}
+
+	[Fact]
+	public void TheBattlePackageGivesWhatItsPopupSays()
+	{
+		string dir = Game.EnterGame();
+		DM.sBestWave.Value = 11;
+		DM.vPackageStoreBuyCountList[0] = 1;	// the pet package was bought: the battle package's popup comes next
+		DM.SaveDataFile();
+		Game.Start(saveDir: dir);
+		Game.Run("wait 3", "tap TitleScript.TouchNextScene", "wait 3");
+		PackagePopup popup = Game.Find<PackagePopup>();
+		string grade = popup.EquipGradeLabel.text, stoneCount = popup.MagicStoneCountLabel.text;
+		long stones = DM.sMagicStone.Value;
+		StandardPurchasingModule.TestPaysNextPurchase = true;
+		Game.Run("tap PackagePopup.ClickBuy", "wait 3");
+		Assert.Equal(string.Format(Text("PackagePopupMagicStoneValueText"), DM.sMagicStone.Value - stones), stoneCount);
+		for (int t = 0; t < 5; t++)
+			Assert.Equal(grade, string.Format(Text("PackagePopupEquipGradeText"), Assert.Single(DM.vEquipStorage[(EquipType)t]).Grade));
 	}
 }

@@ -757,6 +757,8 @@ public partial class DataManager : MonoBehaviour
 
                 if (u1.sFixedSpecialAbility.Value > u2.sFixedSpecialAbility.Value)
                     return -1;
+                else if (u1.sFixedSpecialAbility.Value < u2.sFixedSpecialAbility.Value)
+                    return 1;
 
                 return 0;
             });

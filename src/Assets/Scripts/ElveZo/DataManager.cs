@@ -393,6 +393,10 @@ public partial class DataManager : MonoBehaviour
 			{
 				return -1;
 			}
+			if (u1.sFixedAbility.Value < u2.sFixedAbility.Value)
+			{
+				return 1;
+			}
 			return 0;
 		});
 	}
