@@ -223,11 +223,18 @@ public class StoreTests
 		Game.Run("wait 3", "tap TitleScript.TouchNextScene", "wait 3");
 		PackagePopup popup = Game.Find<PackagePopup>();
 		string grade = popup.EquipGradeLabel.text, stoneCount = popup.MagicStoneCountLabel.text;
+		Game.Idle();	// no drop lands meanwhile
 		long stones = DM.sMagicStone.Value;
+		int[] counts = new int[5];
+		for (int t = 0; t < 5; t++)
+			counts[t] = DM.vEquipStorage[(EquipType)t].Count;
 		StandardPurchasingModule.TestPaysNextPurchase = true;
 		Game.Run("tap PackagePopup.ClickBuy", "wait 3");
 		Assert.Equal(string.Format(Text("PackagePopupMagicStoneValueText"), DM.sMagicStone.Value - stones), stoneCount);
 		for (int t = 0; t < 5; t++)
-			Assert.Equal(grade, string.Format(Text("PackagePopupEquipGradeText"), Assert.Single(DM.vEquipStorage[(EquipType)t]).Grade));
+		{
+			Assert.Equal(counts[t] + 1, DM.vEquipStorage[(EquipType)t].Count);
+			Assert.Contains(DM.vEquipStorage[(EquipType)t], e => string.Format(Text("PackagePopupEquipGradeText"), e.Grade) == grade);
+		}
 	}
 }
