@@ -114,6 +114,7 @@ public class BlackMarketCell : MonoBehaviour
                 Comment2Label2[0].gameObject.SetActive(true);
                 Comment2Label2[1].gameObject.SetActive(false);
                 CommentLabel[0].gameObject.SetActive(false);
+                CommentLabel[1].gameObject.SetActive(true);
 
                 PetAbilitySetting();
                 switch( DM.BlackMarketPet.ePetType)
@@ -198,6 +199,8 @@ public class BlackMarketCell : MonoBehaviour
                 Comment2Label2[1].gameObject.SetActive(false);
                 TitleLabels[1].ForceText(HDTextLanguage.TextManager.instance.GetText("Common_RebirthPoint"));
 
+                CommentLabel[0].gameObject.SetActive(true);
+                CommentLabel[1].gameObject.SetActive(true);
                 CommentLabel[0].ForceText( string.Format(CommonHeader.numberFormat, DM.BlackMarketGold.Value));
                 CommentLabel[1].ForceText(string.Format(CommonHeader.numberFormat, DM.BlackMarketRebirthPoint.Value));
                 break;
@@ -244,6 +247,8 @@ public class BlackMarketCell : MonoBehaviour
                         TitleLabels[0].ForceText(HDTextLanguage.TextManager.instance.GetText("Common_InfiniteTicket"));
                         break;
                 }
+                CommentLabel[0].gameObject.SetActive(true);
+                CommentLabel[1].gameObject.SetActive(true);
                 CommentLabel[0].ForceText(string.Format(CommonHeader.numberFormat, DM.BlackMarketTicket.Value));
          
 
