@@ -132,11 +132,11 @@ public partial class DataManager : MonoBehaviour
                     if (vSkillInfo[DefineEnum.SkillType.KnifeOfAnger].eState == DefineEnum.SkillState.Remaining)
                     {
                         int nPetSkill = 0;
-                        if (vPetUseStorage[DefineEnum.PetType.Grounder].eAbilityType == DefineEnum.PetAbilityType.KnifeAtt)
+                        if (vPetUseStorage[DefineEnum.PetType.Grounder].SkillType == DefineEnum.SkillType.KnifeOfAnger)
                         {
                             nPetSkill += (int)vPetUseStorage[DefineEnum.PetType.Grounder].sFixedsSkillLevel.Value;
                         }
-                        if (vPetUseStorage[DefineEnum.PetType.Flyer].eAbilityType == DefineEnum.PetAbilityType.KnifeAtt)
+                        if (vPetUseStorage[DefineEnum.PetType.Flyer].SkillType == DefineEnum.SkillType.KnifeOfAnger)
                         {
                             nPetSkill += (int)vPetUseStorage[DefineEnum.PetType.Flyer].sFixedsSkillLevel.Value;
                         }
