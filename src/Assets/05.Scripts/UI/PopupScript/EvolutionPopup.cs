@@ -123,7 +123,7 @@ public class EvolutionPopup : PopupBase
             CostLabel.ForceText(string.Format(CommonHeader.GoldFormat, cInfo.nEvolutionCost[cData.nConquerorEvolutionLevel]));
             LevelLabel.ForceText(string.Format("Lv.{0}", cInfo.nEvolutionPossibleLevel[cData.nConquerorEvolutionLevel]));
 
-            LessLevelObject.SetActive((cData.nConquerorNowLevel + 1 < cInfo.nEvolutionPossibleLevel[cData.nConquerorEvolutionLevel]));
+            LessLevelObject.SetActive((cData.nConquerorNowLevel < cInfo.nEvolutionPossibleLevel[cData.nConquerorEvolutionLevel]));
         }
     }
 
