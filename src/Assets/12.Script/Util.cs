@@ -301,7 +301,7 @@ public class Util : MonoBehaviour
 
         try
         {
-            binaryWriter.Write(System.Text.Encoding.UTF8.GetBytes(Contents));
+            binaryWriter.Write(Contents);
         }
         catch (Exception e)
         {
