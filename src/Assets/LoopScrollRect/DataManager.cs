@@ -721,7 +721,7 @@ public partial class DataManager : MonoBehaviour
         _info.Grade = BlackMarketPet.Grade;
         _info.nSpriteIndex = BlackMarketPet.nSpriteIndex;
 
-        DefineStruct.PetLocalData _readData = mPetData.GetData(_info.ePetType, (int)BlackMarketPet.SkillType); //텍스트 포함된 종류 데이터 읽어오기
+        DefineStruct.PetLocalData _readData = mPetData.GetData(_info.ePetType, _info.nSpriteIndex - 1); //텍스트 포함된 종류 데이터 읽어오기
         _info.SkillType = BlackMarketPet.SkillType;
 
         _info.eAbilityType = BlackMarketPet.eAbilityType;
