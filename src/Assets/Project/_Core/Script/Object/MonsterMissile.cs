@@ -54,7 +54,7 @@ public class MonsterMissile : MonoBehaviour
         {
             MonsterObject.InvincibilityStart();
         }
-		DataManager.instance.AttackHeroToMonsterMissile(m_fDamage, MonsterObject.Invincibility);
+		DataManager.instance.AttackHeroToMonsterMissile(m_fDamage, MonsterObject != null && MonsterObject.Invincibility);
 
 		whileEnd = false;
 
