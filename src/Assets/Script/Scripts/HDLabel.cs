@@ -70,7 +70,7 @@ public class HDLabel : MonoBehaviour {
 		{
 			if(GetComponent<UILabel>() == null)
 			{
-				gameObject.AddComponent<UILabel>();
+				mLabel = gameObject.AddComponent<UILabel>();
 			}
 			else
 			{
@@ -90,7 +90,7 @@ public class HDLabel : MonoBehaviour {
 		{
 			if(GetComponent<UILabel>() == null)
 			{
-				gameObject.AddComponent<UILabel>();
+				mLabel = gameObject.AddComponent<UILabel>();
 			}
 			else
 			{
@@ -110,7 +110,7 @@ public class HDLabel : MonoBehaviour {
 		{
 			if(GetComponent<UILabel>() == null)
 			{
-				gameObject.AddComponent<UILabel>();
+				mLabel = gameObject.AddComponent<UILabel>();
 			}
 			else
 			{
