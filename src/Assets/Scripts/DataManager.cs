@@ -662,7 +662,7 @@ public partial class DataManager : MonoBehaviour
         int ticketIncreaseCnt = (int)(time / CommonHeader.GoldTicketCreateTime);
         float remainTime = time % CommonHeader.GoldTicketCreateTime;
 
-        if (ticketIncreaseCnt > 0)
+        if (ticketIncreaseCnt > 0 || remainTime > 0)
         {
             //소수점땜에 이렇게 하자
             if (sGoldTicket.Value >= CommonHeader.GoldTicketMax)
@@ -687,7 +687,7 @@ public partial class DataManager : MonoBehaviour
                 {
                     remainTime = remainTime - GoldTicketTime;
                     AddTicket(1, DefineEnum.GameMode.Gold);
-                    GoldTicketTime = sGoldTicket.Value < CommonHeader.GoldTicketMax ? GoldTicketTime - remainTime : CommonHeader.GoldTicketCreateTime;
+                    GoldTicketTime = sGoldTicket.Value < CommonHeader.GoldTicketMax ? CommonHeader.GoldTicketCreateTime - remainTime : CommonHeader.GoldTicketCreateTime;
                 }
             }
         }
