@@ -139,9 +139,11 @@ public partial class GameMain : SceneBase
 						AccRankFlag = true;
 					}
 
+					bool NewBestWaveFlag = false;
 					if (DM.m_nNowWave > DM.sBestWave.Value)
 					{
 						DM.sBestWave.Value = DM.m_nNowWave;
+						NewBestWaveFlag = true;
 						if ((DM.sBestWave.Value - 1) % 100 == 0)
 						{
 							DM.mSlack.LogPush("Wave");
@@ -210,7 +212,7 @@ public partial class GameMain : SceneBase
 
 					if(ReTryFlag == false)
                     {
-						if( DM.sBestWave.Value < DM.m_nNowWave)
+						if( NewBestWaveFlag)
                         {
 							if (BossStageFlag)
 							{
