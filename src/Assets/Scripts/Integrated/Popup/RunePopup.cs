@@ -18,7 +18,7 @@ public class RunePopup : PopupBase
     public UILabel AbilityLabel;
     public UIPanel CellPanel;
     public GameObject CellObject;
-    private List<GameObject> CellObjectList;
+    private List<GameObject> CellObjectList = new List<GameObject>();
     public FairyType eFairyType;
     public UILabel[] RuneValueLabel;
     private int[] RuneValue = new int[5];
