@@ -178,9 +178,9 @@ public class ArtifactPopup : PopupBase
 
     public void ClickGambleBlackGold()
     {
-        if (DM.sBlackGold.Value >= CommonHeader.ArtifactBuyBlackgoldCost)
+        if (DM.sBlackGold.Value >= CommonHeader.ArtifactBuyBlackgoldCost * DM.GambleCount)
         {
-            DM.UseBlackGold(CommonHeader.ArtifactBuyBlackgoldCost);
+            DM.UseBlackGold(CommonHeader.ArtifactBuyBlackgoldCost * DM.GambleCount);
             DM.ArtifactGamble();
             GamblePopup mGP = PopupManager.instance.CreatePopup<GamblePopup>(PopupType.GamblePopup);
             mGP.Setting(GambleType.Artifact, true);
@@ -203,9 +203,9 @@ public class ArtifactPopup : PopupBase
 
     public void ClickGambleMagicStone()
     {
-        if (DM.sMagicStone.Value >= CommonHeader.GambleCost[(int)GambleType.Artifact])
+        if (DM.sMagicStone.Value >= (DM.ArtifactSaleFlag ? CommonHeader.ArtifactBuySaleCost : CommonHeader.GambleCost[(int)GambleType.Artifact]))
         {
-            DM.UseMagicStone(CommonHeader.GambleCost[(int)GambleType.Artifact]);
+            DM.UseMagicStone(DM.ArtifactSaleFlag ? CommonHeader.ArtifactBuySaleCost : CommonHeader.GambleCost[(int)GambleType.Artifact]);
             DM.ArtifactGamble();
             GamblePopup mGP = PopupManager.instance.CreatePopup<GamblePopup>(PopupType.GamblePopup);
             mGP.Setting(GambleType.Artifact, false);
