@@ -334,7 +334,7 @@ public class GamblePopup : DormeBex.PopupBase
             case DefineEnum.EquipType.WeaponR:
                 sb.Remove(0, sb.Length);
                 sb.Append("weapon");
-                sb.Append((DM.mGambleEquipInfo.Grade - 1) % 17 + 1);
+                sb.Append((DM.mGambleEquipInfo.Grade - 1) % 170 + 1);
                 mNameLabel.ForceText(string.Format(HDTextLanguage.TextManager.instance.GetText("WeaponName"), (DM.mGambleEquipInfo.Grade - 1) % 170 + 1));
                 EquipSprite.spriteName = sb.ToString();
                 Util.instance.SizeAfterCallback(EquipBakcground.width, EquipBakcground, EquipSprite, 0.2f, DefineEnum.PerfectSizeType.Long);
