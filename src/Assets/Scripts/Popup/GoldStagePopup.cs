@@ -159,6 +159,8 @@ public class GoldStagePopup : DormeBex.PopupBase
         mScrollGrid.cellWidth = mCellSize.x;
         mScrollGrid.cellHeight = mCellSize.y;
 
+        mCellNowIndex = 0;
+
         //스크롤 셀 초기화
         for (int i = 0; i < vCellList.Length; i++)
         {
