@@ -170,6 +170,8 @@ public class MonsterObject : MonoBehaviour
     public void SetUpStat()
     {
         SaveModeOnOff();
+        bFreezeFlag = false;
+        fFreezeMoveSpeedAnimationBackup = 1f;
 
         switch (DM.eGameMode)
         {
@@ -556,7 +558,7 @@ public class MonsterObject : MonoBehaviour
 
             if (Mathf.CeilToInt(mFireTime) != mFireSecDamage)
             {
-                float fRatio = mFireTime - (mFireBackupTime / CommonHeader.mFireBombRemainTime);
+                float fRatio = (mFireTime - mFireBackupTime) / CommonHeader.mFireBombRemainTime;
                 mFireSecDamage = Mathf.CeilToInt(mFireTime);
                 BombDamage((long)(mFireFixDamage * fRatio));
                 mFireBackupTime = mFireTime;
