@@ -211,7 +211,7 @@ public class ExplorePackParent : MonoBehaviour
 		case DefineEnum.EquipType.WeaponR:
 			sb.Remove(0, sb.Length);
 			sb.Append("weapon");
-			sb.Append((mParentPopup.equipList[i].Grade - 1) % 17 + 1);
+			sb.Append((mParentPopup.equipList[i].Grade - 1) % 170 + 1);
 
 			EquipNameLabel[i].ForceText(string.Format(HDTextLanguage.TextManager.instance.GetText("WeaponName"), (mParentPopup.equipList[i].Grade - 1) % 170 + 1));
 
