@@ -297,7 +297,6 @@ public class PreferencePopup : DormeBex.PopupBase
   public void ClickSaveData()
   {
     HDModel.CloudSaveManager.SaveResultCallback = new HDModel.CloudSaveManager.SaveResultCallback_t (DM.CloudSaveDataCallback);
-    TorsaZa.SocialManager.instance.m_bLoginFlag = true;
     if (TorsaZa.SocialManager.instance.m_bLoginFlag == false)
     {
       TorsaZa.SocialManager.instance.Login(DefineEnum.SocialType.GooglePlay);
