@@ -210,6 +210,7 @@ public class SubTabBlackMarket : MonoBehaviour
 
     public void InfoRefresh()
     {
+        mCellNowIndex = 0;
         for (int i = 0; i < vCellList.Length; ++i)
         {
             vCellList[i].gameObject.SetActive(true);
