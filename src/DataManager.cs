@@ -316,8 +316,8 @@ public partial class DataManager : MonoBehaviour
 
     public void  addRebirthPoint(long point)
     {
-        point += (int)(point * GetCostumeStat(CostumeStatType.SpecialRebirthPoint) * 0.01f);
-        point += (int)(point * m_vConquerorDataList[ConquerorType.Knights].fConquerorAbility * 0.01f);
+        point += (long)(point * GetCostumeStat(CostumeStatType.SpecialRebirthPoint) * 0.01f);
+        point += (long)(point * m_vConquerorDataList[ConquerorType.Knights].fConquerorAbility * 0.01f);
 
         sRebirthPoint.Value += point;
         sAccConquerorPoint.Value += point;
