@@ -15,8 +15,7 @@ public class AttackButtonScript : MonoBehaviour
 		{
 			DataManager.instance.m_bAttackButtonFlag = flag;
 
-			if (DataManager.instance.m_eGameTouchState == DefineEnum.GameTouchState.Attack &&
-				DataManager.instance.m_bHealButtonFlag)
+			if (DataManager.instance.m_bHealButtonFlag)
 			{
 				DataManager.instance.m_eGameTouchState = DefineEnum.GameTouchState.Heal;
 			}
