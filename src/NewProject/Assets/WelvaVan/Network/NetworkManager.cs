@@ -40,10 +40,10 @@ namespace LanviRex
                 return;
             }
 
-            StartCoroutine(getNetworkProcess(getURL));
+            StartCoroutine(getNetworkProcess(getURL, del));
         }
 
-        System.Collections.IEnumerator getNetworkProcess(string getURL)
+        System.Collections.IEnumerator getNetworkProcess(string getURL, DirectNetworkCallBack del)
         {
             lastTimeStamp = HDUtil.GetTickCount();
             bool failed = false;
@@ -51,7 +51,7 @@ namespace LanviRex
             {
                 failed = false;
                 lastTimeStamp = HDUtil.GetTickCount();
-                getcurrentHandle = new WWW(getURL);
+                WWW getcurrentHandle = new WWW(getURL);
                 while (getcurrentHandle.isDone == false)
                 {
                     if (HDUtil.GetTickCount() - lastTimeStamp >= timeLimit)
@@ -62,16 +62,16 @@ namespace LanviRex
                     yield return null;
                 }
 
-                if (failed == false)
+                if (failed == false && string.IsNullOrEmpty(getcurrentHandle.error))
                 {
-                    callback(LanviRexCode.NetworkSuccess, getcurrentHandle.text);
+                    del(LanviRexCode.NetworkSuccess, getcurrentHandle.text);
                     yield break;
                 }
 
                 getcurrentHandle.Dispose();
             }
 
-            callback(LanviRexCode.NetworkPoor, string.Empty);
+            del(LanviRexCode.NetworkPoor, string.Empty);
         }
 
         public void Web_Request(NetworkBase requestPacket, bool isForced = false)
