@@ -266,7 +266,7 @@ public class RevivalCellObject : CellBase
     {
         if (mCellIndex != 0)
         {
-            if (DM.m_vConquerorDataList[(DefineEnum.ConquerorType)DM.mConquerorData.GetData(mCellIndex).nConquerorUnlockIndex].nConquerorNowLevel >= DM.mConquerorData.GetData(mCellIndex).nConquerorUnlockLevel)
+            if (DM.mConquerorData.GetData(mCellIndex).nConquerorUnlockIndex == -1 || DM.m_vConquerorDataList[(DefineEnum.ConquerorType)DM.mConquerorData.GetData(mCellIndex).nConquerorUnlockIndex].nConquerorNowLevel >= DM.mConquerorData.GetData(mCellIndex).nConquerorUnlockLevel)
             {
                 if (DM.sRebirthPoint.Value >= DM.mConquerorData.GetData(mCellIndex).nConquerorUnlockPoint)
                 {
