@@ -77,11 +77,13 @@ public class RankingManager : Singleton<RankingManager>
             if (failed)
             {
                 getcurrentHandle.Dispose();
+                vNetworkPool.Remove(vNetworkPool[0]);
             }
 
             else
             {
-                vNetworkPool[0].mCallback(LanviRexCode.NetworkSuccess, getcurrentHandle.text, vNetworkPool[0].nGameType);
+                if (string.IsNullOrEmpty(getcurrentHandle.error))
+                    vNetworkPool[0].mCallback(LanviRexCode.NetworkSuccess, getcurrentHandle.text, vNetworkPool[0].nGameType);
                 vNetworkPool.Remove(vNetworkPool[0]);
             }
         }
