@@ -110,7 +110,7 @@ public class RankingInfoPopup : DormeBex.PopupBase
         else
         {
             Debug.Log("ElneBex ChangeEX");
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < 4; i++)
             {
                 EquipmentChangeEx((EquipType)i, mData.mRankingData.vEquipList[(EquipType)i].Grade);
             }
