@@ -788,7 +788,8 @@ public partial class DataManager : MonoBehaviour
         {
             DefineEnum.HeroStatType type = GetUpgradePossibleLowCostStat();
 
-            CharacterStatLevelUp(type);
+            sGold.Value -= GetHeroStatUpgradeCost(type);
+            CharacterStatLevelUp(type, 1);
             ret = true;
         }
 
@@ -802,22 +803,22 @@ public partial class DataManager : MonoBehaviour
 
     public bool isUpgradePossible()
     {
-        if(sGold.Value >= GetHeroStatToUpgradeCostData(DefineEnum.HeroStatType.Att))
+        if(sGold.Value >= GetHeroStatUpgradeCost(DefineEnum.HeroStatType.Att))
         {
             return true;
         }
 
-        if (sGold.Value >= GetHeroStatToUpgradeCostData(DefineEnum.HeroStatType.Hp))
+        if (sGold.Value >= GetHeroStatUpgradeCost(DefineEnum.HeroStatType.Hp))
         {
             return true;
         }
 
-        if (sGold.Value >= GetHeroStatToUpgradeCostData(DefineEnum.HeroStatType.Def))
+        if (sGold.Value >= GetHeroStatUpgradeCost(DefineEnum.HeroStatType.Def))
         {
             return true;
         }
 
-        if (sGold.Value >= GetHeroStatToUpgradeCostData(DefineEnum.HeroStatType.Heal))
+        if (sGold.Value >= GetHeroStatUpgradeCost(DefineEnum.HeroStatType.Heal))
         {
             return true;
         }
@@ -827,7 +828,7 @@ public partial class DataManager : MonoBehaviour
 
     private DefineEnum.HeroStatType GetUpgradePossibleLowCostStat()
     {
-        long minCost = GetHeroStatToUpgradeCostData(DefineEnum.HeroStatType.Att);
+        long minCost = GetHeroStatUpgradeCost(DefineEnum.HeroStatType.Att);
         DefineEnum.HeroStatType retType = DefineEnum.HeroStatType.Att;
         long CompareValue = 0;
 
@@ -836,7 +837,7 @@ public partial class DataManager : MonoBehaviour
             switch (i)
             {
                 case 0:
-                    CompareValue = GetHeroStatToUpgradeCostData(DefineEnum.HeroStatType.Att);
+                    CompareValue = GetHeroStatUpgradeCost(DefineEnum.HeroStatType.Att);
                     if (minCost > CompareValue)
                     {
                         retType = DefineEnum.HeroStatType.Att;
@@ -844,7 +845,7 @@ public partial class DataManager : MonoBehaviour
                     }
                     break;
                 case 2:
-                    CompareValue = GetHeroStatToUpgradeCostData(DefineEnum.HeroStatType.Hp);
+                    CompareValue = GetHeroStatUpgradeCost(DefineEnum.HeroStatType.Hp);
                     if (minCost > CompareValue)
                     {
                         retType = DefineEnum.HeroStatType.Hp;
@@ -852,7 +853,7 @@ public partial class DataManager : MonoBehaviour
                     }
                     break;
                 case 3:
-                    CompareValue = GetHeroStatToUpgradeCostData(DefineEnum.HeroStatType.Def);
+                    CompareValue = GetHeroStatUpgradeCost(DefineEnum.HeroStatType.Def);
                     if (minCost > CompareValue)
                     {
                         retType = DefineEnum.HeroStatType.Def;
@@ -860,8 +861,8 @@ public partial class DataManager : MonoBehaviour
                     }
                     break;
                 case 5:
-                    CompareValue = GetHeroStatToUpgradeCostData(DefineEnum.HeroStatType.Heal);
-                    if (minCost > GetHeroStatToUpgradeCostData(DefineEnum.HeroStatType.Heal))
+                    CompareValue = GetHeroStatUpgradeCost(DefineEnum.HeroStatType.Heal);
+                    if (minCost > CompareValue)
                     {
                         retType = DefineEnum.HeroStatType.Heal;
                         minCost = CompareValue;
