@@ -861,8 +861,8 @@ public partial class DataManager : MonoBehaviour
     public long  AddSkillStone(DefineEnum.SkillType type, long value)
     {
         long skillStone = value;
-        skillStone += (int)(skillStone * GetCostumeStat(CostumeStatType.SpecialSkillStone) * 0.01f);
-        skillStone += (int)(skillStone * m_vConquerorDataList[ConquerorType.ElfArcher].fConquerorAbility * 0.01f);
+        skillStone += (long)(skillStone * GetCostumeStat(CostumeStatType.SpecialSkillStone) * 0.01f);
+        skillStone += (long)(skillStone * m_vConquerorDataList[ConquerorType.ElfArcher].fConquerorAbility * 0.01f);
         sSkillStone[type] += skillStone;
 
         return skillStone;

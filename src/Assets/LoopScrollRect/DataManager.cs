@@ -619,10 +619,10 @@ public partial class DataManager : MonoBehaviour
 
     public void AddBlackGold(long bg)
     {
-        bg += (int)(bg * GetCostumeStat(DefineEnum.CostumeStatType.SpecialRebirthPoint) * 0.01f);
+        bg += (long)(bg * GetCostumeStat(DefineEnum.CostumeStatType.SpecialRebirthPoint) * 0.01f);
 
         //정복자 영혼
-        bg += (int)(bg * m_vConquerorDataList[DefineEnum.ConquerorType.Necromancer].fConquerorAbility * 0.01f);
+        bg += (long)(bg * m_vConquerorDataList[DefineEnum.ConquerorType.Necromancer].fConquerorAbility * 0.01f);
 
         sBlackGold.Value += bg;
         sBlackGold.Get += bg;
