@@ -227,7 +227,7 @@ public class GambleEquipPopup : PopupBase
             case DefineEnum.EquipType.WeaponR:
                 sb.Remove(0, sb.Length);
                 sb.Append("weapon");
-                sb.Append(((DM.vGambleAllEquipInfo[(DefineEnum.EquipType)i].Grade - 1) % 17) + 1);
+                sb.Append(((DM.vGambleAllEquipInfo[(DefineEnum.EquipType)i].Grade - 1) % 170) + 1);
                 mNameLabel[i].ForceText(HDTextLanguage.TextManager.instance.GetText(sb.ToString()));
                 EquipSprite[i].spriteName = sb.ToString();
 
