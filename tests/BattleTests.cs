@@ -69,6 +69,8 @@ public class BattleTests
 		Assert.DoesNotMatch("GameScene/mWaveLabel: 1\n", screen);
 		Assert.DoesNotMatch("GameScene/mGoldLabel: 0\n", screen);
 		Assert.True(DM.sBestWave.Value >= 2);
+		Assert.Equal(DM.sBestWave.Value, DM.mHighRevivalWave);	// a new best wave also counts for the auto play score
+		Assert.True(DM.NormalStageScore > 0);
 	}
 
 	[Fact]

@@ -39,8 +39,10 @@ public class MailRankingTests
 		Assert.Empty(dm.vMailList);
 
 		Assert.Contains("Rival", Game.Run("tap GameMain.ClickRankingInfo", "wait 1", "show"));
+		string knife = dm.vKnifeStorage.GetStorageObject(0).mKnifeSprite.spriteName;
 		string info = Game.Run("tap RankingCell[" + (rank - 1) + "].ClickViewInfo", "wait 1", "show");
 		Assert.Contains("mEquipReinforceLabels0: +4", info);
+		Assert.Equal(knife, dm.vKnifeStorage.GetStorageObject(0).mKnifeSprite.spriteName);	// the rival's hero is drawn, not the player's knives
 		Game.Run("tap RankingInfoPopup.ClosePopup", "wait 2", "tap RankingPopup.ClickNameChange", "wait 1");
 		Game.Run("type NicknameChangePopup.NameLabel Hero");	// typed by the player
 		Assert.Contains(Text("NicknameChangePopup_CompleteText"), Game.Run("tap NicknameChangePopup.ClickYesButton", "wait 1", "show"));

@@ -123,5 +123,12 @@ public class StartTests
 		Game.Run("tap GameMain.ClickStoreButton", "tap StoreTabScript.ClickStore1", "tap MagicStoneCell[0].ClickBuy", "background", "wait 600", "foreground");
 		Assert.Empty(NotificationManager.Scheduled);
 		Assert.Equal(actions + 1, dm.sActionCount.Value);
+
+		// a time away shorter than a gold ticket's fills the running one and counts down the next
+		dm.sGoldTicket.Value = 3;
+		dm.GoldTicketTime = 100;
+		Game.Run("background", "wait 200", "foreground");
+		Assert.Equal(4, dm.sGoldTicket.Value);
+		Assert.InRange(dm.GoldTicketTime, CommonHeader.GoldTicketCreateTime - 101, CommonHeader.GoldTicketCreateTime - 99);
 	}
 }
