@@ -619,10 +619,10 @@ public partial class DataManager : MonoBehaviour
 
     public void AddBlackGold(long bg)
     {
-        bg += (int)(bg * GetCostumeStat(DefineEnum.CostumeStatType.SpecialRebirthPoint) * 0.01f);
+        bg += (long)(bg * GetCostumeStat(DefineEnum.CostumeStatType.SpecialRebirthPoint) * 0.01f);
 
         //정복자 영혼
-        bg += (int)(bg * m_vConquerorDataList[DefineEnum.ConquerorType.Necromancer].fConquerorAbility * 0.01f);
+        bg += (long)(bg * m_vConquerorDataList[DefineEnum.ConquerorType.Necromancer].fConquerorAbility * 0.01f);
 
         sBlackGold.Value += bg;
         sBlackGold.Get += bg;
@@ -721,7 +721,7 @@ public partial class DataManager : MonoBehaviour
         _info.Grade = BlackMarketPet.Grade;
         _info.nSpriteIndex = BlackMarketPet.nSpriteIndex;
 
-        DefineStruct.PetLocalData _readData = mPetData.GetData(_info.ePetType, (int)BlackMarketPet.SkillType); //텍스트 포함된 종류 데이터 읽어오기
+        DefineStruct.PetLocalData _readData = mPetData.GetData(_info.ePetType, _info.nSpriteIndex - 1); //텍스트 포함된 종류 데이터 읽어오기
         _info.SkillType = BlackMarketPet.SkillType;
 
         _info.eAbilityType = BlackMarketPet.eAbilityType;
