@@ -13,7 +13,6 @@ namespace LanviRex
         const long timeLimit = 5000;
 
         private DirectNetworkCallBack callback;
-        private WWW getcurrentHandle;
         public static NetworkManager instance {
             get {
                 if (_instance == null)
