@@ -136,8 +136,8 @@ public class SubTabBlackMarket : MonoBehaviour
     {
         float scale = DM.BottomSize.x / 720.0f;
         mCellSize = new Vector2(720 * scale, 340 * scale);
-        mScrollGrid.cellWidth = (float)mCellSize.x;
-        mScrollGrid.cellHeight = (float)mCellSize.y;
+        mScrollGrid.cellWidth = mCellSize.x;
+        mScrollGrid.cellHeight = mCellSize.y;
 
         for (int i = 0; i < vCellList.Length; i++)
         {

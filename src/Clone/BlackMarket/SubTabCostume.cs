@@ -81,8 +81,8 @@ public class SubTabCostume : MonoBehaviour
     {
         float scale = DM.BottomSize.x / 720.0f;
         mCellSize = new Vector2(706 * scale, 213 * scale);
-        mScrollGrid.cellWidth = (float)mCellSize.x;
-        mScrollGrid.cellHeight = (float)mCellSize.y;
+        mScrollGrid.cellWidth = mCellSize.x;
+        mScrollGrid.cellHeight = mCellSize.y;
 
         for (int i = 0; i < vCellList.Length; i++)
         {

@@ -331,7 +331,7 @@ public partial class DataManager : MonoBehaviour
     //용병 몬스터 어택
     public void ConquerorAttackMonster(MonsterObject mObject, DefineEnum.ConquerorType type)
     {
-        long TotalDamage = (long)m_vConquerorDataList[type].nFixedAttack;
+        long TotalDamage = m_vConquerorDataList[type].nFixedAttack;
 
         if (UnityEngine.Random.Range(0, 100) < mConquerorData.GetData((int)type).nCriticalPer)
         {

@@ -92,7 +92,7 @@ public class GoldStageResultPopup : DormeBex.PopupBase
                 DM.vGoldStageData[DM.GoldStageIndex - 1] = Star;
             }
 
-            DM.sGoldStageGold.Value = (int)(DM.sGoldStageGold.Value * CommonHeader.GoldStageStarReward[(int)(Star - 1)]);
+            DM.sGoldStageGold.Value = (int)(DM.sGoldStageGold.Value * CommonHeader.GoldStageStarReward[Star - 1]);
 
             GoldLabel.ForceText(string.Format(CommonHeader.numberFormat, DM.sGoldStageGold.Value));
 

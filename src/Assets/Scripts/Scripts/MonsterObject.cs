@@ -1403,7 +1403,7 @@ public class MonsterObject : MonoBehaviour
 
             if (HPFillAmount >= 0)
             {
-                HpSlider.value = (float)HPFillAmount;
+                HpSlider.value = HPFillAmount;
             }
         }
         else
@@ -1412,7 +1412,7 @@ public class MonsterObject : MonoBehaviour
 
             if (HPFillAmount >= 0)
             {
-                HpSlider.value = (float)HPFillAmount;
+                HpSlider.value = HPFillAmount;
             }
         }
     }

@@ -48,8 +48,8 @@ public class CharacterTabScript : MonoBehaviour
         {
             if (mListMaxValue > mCellNowIndex)
             {
-                mScrollRevision = (int)(Mathf.CeilToInt((mScrollTrans.localPosition.y -
-                    ((float)(mCellNowIndex + 2) * mCellSize.y)) / mCellSize.y));
+                mScrollRevision = Mathf.CeilToInt((mScrollTrans.localPosition.y -
+                    ((float)(mCellNowIndex + 2) * mCellSize.y)) / mCellSize.y);
 
                 for (int i = 0; i < mScrollRevision; i++)
                 {
@@ -76,7 +76,7 @@ public class CharacterTabScript : MonoBehaviour
         {
             if (mScrollTrans.localPosition.y < ((mCellNowIndex + 1) * mCellSize.y))
             {
-                mScrollRevision = (int)(Mathf.CeilToInt(((float)((mCellNowIndex + 1) * mCellSize.y) - mScrollTrans.localPosition.y) / mCellSize.y));
+                mScrollRevision = Mathf.CeilToInt(((mCellNowIndex + 1) * mCellSize.y - mScrollTrans.localPosition.y) / mCellSize.y);
 
                 for (int i = 0; i < mScrollRevision; i++)
                 {

@@ -73,9 +73,9 @@ public class NGUICoinObject : MonoBehaviour {
 
             double sin = System.Math.Sin((100 * percent / 100) * System.Math.PI);
             yy = (float)(sin * yy);
-            var xx = (float)yy * fXRand;
+            var xx = yy * fXRand;
 
-            this.transform.localPosition = new Vector3(StartLocation.x + xx, StartLocation.y + (float)yy, StartLocation.z);
+            this.transform.localPosition = new Vector3(StartLocation.x + xx, StartLocation.y + yy, StartLocation.z);
 
             yield return null;
         }

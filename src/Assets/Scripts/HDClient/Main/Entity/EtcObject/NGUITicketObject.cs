@@ -75,9 +75,9 @@ public class NGUITicketObject : MonoBehaviour {
 
             double sin = System.Math.Sin((100 * percent / 100) * System.Math.PI);
             yy = (float)(sin * yy);
-            var xx = (float)yy * fXRand;
+            var xx = yy * fXRand;
 
-            this.transform.localPosition = new Vector3(StartLocation.x + xx, StartLocation.y + (float)yy, StartLocation.z);
+            this.transform.localPosition = new Vector3(StartLocation.x + xx, StartLocation.y + yy, StartLocation.z);
 
             yield return null;
         }
@@ -117,7 +117,7 @@ public class NGUITicketObject : MonoBehaviour {
 
             yield return null;
         }
-        DataManager.instance.AddTicket((int)10, DefineEnum.GameMode.Boss);
+        DataManager.instance.AddTicket(10, DefineEnum.GameMode.Boss);
         Destroy(this.gameObject);
         HDModel.HDSound.Instance.PlaySound((int)DefineEnum.SoundType.Magic_00, 1f);
     }
