@@ -24,14 +24,10 @@ public class EquipDisassamblePopup : PopupBase
 		base.m_TweenPosition = base.GetComponentInChildren<TweenPosition>();
 		base.m_TweenRotation = base.GetComponentInChildren<TweenRotation>();
 		base.m_TweenScale = base.GetComponentInChildren<TweenScale>();
-		TweenAlpha component = base.MainBackgroundSprite.GetComponent<TweenAlpha>();
-		this.m_TweenAlpha = component;
-		TweenAlpha component2 = base.BackgroundSprite.GetComponent<TweenAlpha>();
-		this.m_BackTweenAlpha = component2;
-		UIPanel component3 = base.GetComponent<UIPanel>();
-		base.m_Panel = component3;
-		Transform transform = base.transform;
-		GameObject gameObject = base.BackgroundObject = ((Component)transform.Find("BackgroundPanel")).gameObject;
+		this.m_TweenAlpha = base.MainBackgroundSprite.GetComponent<TweenAlpha>();
+		this.m_BackTweenAlpha = base.BackgroundSprite.GetComponent<TweenAlpha>();
+		base.m_Panel = base.GetComponent<UIPanel>();
+		base.BackgroundObject = base.transform.Find("BackgroundPanel").gameObject;
 		base.SetAppearAnimationType(DefineEnum.PopupAnimationType.Scale1);
 		if (CloseButton != null) {
 			CloseButton.NoButtonFlag = true;

@@ -27,14 +27,10 @@ public class EquipInfoPopup : PopupBase
 		base.m_TweenPosition = base.GetComponentInChildren<TweenPosition>();
 		base.m_TweenRotation = base.GetComponentInChildren<TweenRotation>();
 		base.m_TweenScale = base.GetComponentInChildren<TweenScale>();
-		TweenAlpha component = base.MainBackgroundSprite.GetComponent<TweenAlpha>();
-		this.m_TweenAlpha = component;
-		TweenAlpha component2 = base.BackgroundSprite.GetComponent<TweenAlpha>();
-		this.m_BackTweenAlpha = component2;
-		UIPanel component3 = base.GetComponent<UIPanel>();
-		base.m_Panel = component3;
-		Transform transform = base.transform;
-		GameObject gameObject = base.BackgroundObject = ((Component)transform.Find("BackgroundPanel")).gameObject;
+		this.m_TweenAlpha = base.MainBackgroundSprite.GetComponent<TweenAlpha>();
+		this.m_BackTweenAlpha = base.BackgroundSprite.GetComponent<TweenAlpha>();
+		base.m_Panel = base.GetComponent<UIPanel>();
+		base.BackgroundObject = base.transform.Find("BackgroundPanel").gameObject;
 		base.SetAppearAnimationType(DefineEnum.PopupAnimationType.Scale1);
 		if (CloseButton != null) {
 			CloseButton.NoButtonFlag = true;
@@ -110,7 +106,7 @@ public class EquipInfoPopup : PopupBase
 			mNameLabel.ForceText(string.Format(TextManager.instance.GetText("WeaponName"), (equipmentInfo.Grade - 1) % 170 + 1));
 			mEquipSprite.spriteName = sb.ToString();
 			HDUtil.PerfectRectSetting(mTierSprite, mEquipSprite, 0.2f);
-			((Component)mEquipSprite).transform.localRotation = Quaternion.Euler(0f, 0f, 45f);
+			mEquipSprite.transform.localRotation = Quaternion.Euler(0f, 0f, 45f);
 			mAbilityLabel.ForceText(string.Format(TextManager.instance.GetText("EquipAbilityText1"), equipmentInfo.sFixedAbility.Value));
 			mSpecialAbilityLabel.ForceText(string.Format(TextManager.instance.GetText("EquipSpecialAbilityText1"), equipmentInfo.sFixedSpecialAbility.Value));
 			break;
@@ -121,7 +117,7 @@ public class EquipInfoPopup : PopupBase
 			mNameLabel.ForceText(string.Format(TextManager.instance.GetText("ArmorName"), (equipmentInfo.Grade - 1) % 17 + 1));
 			mEquipSprite.spriteName = sb.ToString();
 			HDUtil.PerfectRectSetting(mTierSprite, mEquipSprite, 0.4f);
-			((Component)mEquipSprite).transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
+			mEquipSprite.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
 			mAbilityLabel.ForceText(string.Format(TextManager.instance.GetText("EquipAbilityText2"), equipmentInfo.sFixedAbility.Value));
 			mSpecialAbilityLabel.ForceText(string.Format(TextManager.instance.GetText("EquipSpecialAbilityText2"), equipmentInfo.sFixedSpecialAbility.Value));
 			break;
@@ -132,7 +128,7 @@ public class EquipInfoPopup : PopupBase
 			mNameLabel.ForceText(string.Format(TextManager.instance.GetText("WeaponName"), (equipmentInfo.Grade - 1) % 170 + 1));
 			mEquipSprite.spriteName = sb.ToString();
 			HDUtil.PerfectRectSetting(mTierSprite, mEquipSprite, 0.2f);
-			((Component)mEquipSprite).transform.localRotation = Quaternion.Euler(0f, 0f, 45f);
+			mEquipSprite.transform.localRotation = Quaternion.Euler(0f, 0f, 45f);
 			mAbilityLabel.ForceText(string.Format(TextManager.instance.GetText("EquipAbilityText3"), equipmentInfo.sFixedAbility.Value));
 			mSpecialAbilityLabel.ForceText(string.Format(TextManager.instance.GetText("EquipSpecialAbilityText3"), equipmentInfo.sFixedSpecialAbility.Value));
 			break;
@@ -143,7 +139,7 @@ public class EquipInfoPopup : PopupBase
 			mNameLabel.ForceText(string.Format(TextManager.instance.GetText("HeadName"), (equipmentInfo.Grade - 1) % 17 + 1));
 			mEquipSprite.spriteName = sb.ToString();
 			HDUtil.PerfectRectSetting(mTierSprite, mEquipSprite, 0.2f);
-			((Component)mEquipSprite).transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
+			mEquipSprite.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
 			mAbilityLabel.ForceText(string.Format(TextManager.instance.GetText("EquipAbilityText4"), equipmentInfo.sFixedAbility.Value));
 			mSpecialAbilityLabel.ForceText(string.Format(TextManager.instance.GetText("EquipSpecialAbilityText4"), equipmentInfo.sFixedSpecialAbility.Value));
 			break;
@@ -153,7 +149,7 @@ public class EquipInfoPopup : PopupBase
 			mEquipSprite.spriteName = sb.ToString();
 			mNameLabel.ForceText(string.Format(TextManager.instance.GetText("Knife"), (equipmentInfo.Grade - 1) % 100 + 1));
 			HDUtil.PerfectRectSetting(mTierSprite, mEquipSprite, 0.2f);
-			((Component)mEquipSprite).transform.localRotation = Quaternion.Euler(0f, 0f, -45f);
+			mEquipSprite.transform.localRotation = Quaternion.Euler(0f, 0f, -45f);
 			mAbilityLabel.ForceText(string.Format(TextManager.instance.GetText("EquipAbilityText5"), equipmentInfo.sFixedAbility.Value));
 			mSpecialAbilityLabel.ForceText(string.Format(TextManager.instance.GetText("EquipSpecialAbilityText5"), equipmentInfo.sFixedSpecialAbility.Value));
 			break;
