@@ -106,7 +106,7 @@ public class CoinObject : MonoBehaviour
                 }
 
                 var currentH = Util.instance.GetSin(180, mCompletePercent, mHeight);
-                X = (DM.mBackMapSpeed[2] + FixedTickMoveX) * CommonDeltaTime * DM.CommonSpeed;
+                X = (DM.mBackMapSpeed[(int)DefineEnum.BackMapIndex.Ground] + FixedTickMoveX) * CommonDeltaTime * DM.CommonSpeed;
                 AccRotate -= CoinRoateVelocity;
 
                 m_transform.localPosition = new Vector3(m_transform.localPosition.x + (ForwardVelocity * CommonDeltaTime) - X, FixedPos.y + (float)currentH, 0);

@@ -333,7 +333,7 @@ public partial class DataManager : MonoBehaviour {
 			this.mMyRankingInfo.vPetList[(DefineEnum.PetType)k] = this.vPetUseStorage[(DefineEnum.PetType)k];
 		}
 		List<Vector2> list = new List<Vector2>();
-		for(int l = 0; l < 34; l++) {
+		for(int l = 0; l < (int)DefineEnum.ArtifactType.MAX; l++) {
 			if(this.mArtifactDataList[(DefineEnum.ArtifactType)l].nLevel > 0) {
 				list.Add(new Vector2((float)l, (float)this.mArtifactDataList[(DefineEnum.ArtifactType)l].nLevel));
 			}
@@ -354,7 +354,7 @@ public partial class DataManager : MonoBehaviour {
 			}
 		}
 		List<DefineStruct.ConquerorData> list2 = new List<DefineStruct.ConquerorData>();
-		for(int l = 0; l < 11; l++) {
+		for(int l = 0; l < (int)DefineEnum.ConquerorType.MAX; l++) {
 			if(this.m_vConquerorDataList[(DefineEnum.ConquerorType)l].bConquerorUnlockFlag) {
 				list2.Add(this.m_vConquerorDataList[(DefineEnum.ConquerorType)l]);
 			}

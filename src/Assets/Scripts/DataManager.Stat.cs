@@ -604,9 +604,9 @@ public partial class DataManager : MonoBehaviour
 
     public void GameUICountLabelInit()
     {
-        CountUILabel[0].text = string.Format(GoldFormat, sGold.Value);
-        CountUILabel[1].text = string.Format(GoldFormat, sMagicStone.Value);
-        CountUILabel[2].text = m_nNowWave.ToString();
+        CountUILabel[(int)DefineEnum.GameCountUIType.GOLD].text = string.Format(GoldFormat, sGold.Value);
+        CountUILabel[(int)DefineEnum.GameCountUIType.MAGICSTONE].text = string.Format(GoldFormat, sMagicStone.Value);
+        CountUILabel[(int)DefineEnum.GameCountUIType.WAVE].text = m_nNowWave.ToString();
     }
 
     public void StorageInitialize()

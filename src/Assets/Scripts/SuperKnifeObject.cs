@@ -52,7 +52,7 @@ public class SuperKnifeObject : MonoBehaviour
         // 게임배속과 공통배속에 따른 속도 변화
         CommonDeltaTime = Time.deltaTime * DataManager.instance.GameSpeed * DataManager.instance.CommonSpeed;
         // 중앙 배경 속도 제외
-        float X = (FixedTickMoveX - DataManager.instance.mBackMapSpeed[2]) * CommonDeltaTime;
+        float X = (FixedTickMoveX - DataManager.instance.mBackMapSpeed[(int)DefineEnum.BackMapIndex.Ground]) * CommonDeltaTime;
         AccRotate += 1000 * CommonDeltaTime;
         m_transform.localPosition = new Vector3(m_transform.localPosition.x + X, m_transform.localPosition.y, m_transform.localPosition.z);
         mSpriteTrans.localRotation = Quaternion.Euler(0, 0, AccRotate);

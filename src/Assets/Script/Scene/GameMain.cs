@@ -510,9 +510,9 @@ public partial class GameMain : SceneBase
 		mWaveLabel.ForceText("0");
 		mGoldStageLabel.ForceText("0");
 		
-		DM.CountUILabel[0] = mGoldLabel;
-		DM.CountUILabel[1] = mMagicStoneLabel;
-		DM.CountUILabel[2] = mWaveLabel;
+		DM.CountUILabel[(int)GameCountUIType.GOLD] = mGoldLabel;
+		DM.CountUILabel[(int)GameCountUIType.MAGICSTONE] = mMagicStoneLabel;
+		DM.CountUILabel[(int)GameCountUIType.WAVE] = mWaveLabel;
 
 		m_fDataSaveTime = Time.realtimeSinceStartup;
 	
@@ -656,7 +656,7 @@ public partial class GameMain : SceneBase
 		//배경속도 초기화
 		DM.mBackMapSpeed[0] = Util.instance.getFieldSize() * CommonHeader.BackMapSpeed[0];
 		DM.mBackMapSpeed[1] = Util.instance.getFieldSize() * CommonHeader.BackMapSpeed[1];
-		DM.mBackMapSpeed[2] = Util.instance.getFieldSize() * CommonHeader.BackMapSpeed[2];
+		DM.mBackMapSpeed[(int)BackMapIndex.Ground] = Util.instance.getFieldSize() * CommonHeader.BackMapSpeed[(int)BackMapIndex.Ground];
 		
 		CommonUIRefresh(UIRefreshType.All);
 
@@ -883,7 +883,7 @@ public partial class GameMain : SceneBase
 			ContentsLockCheck();
 
 
-			for(int i = 0; i < 14; i++)
+			for(int i = 0; i < (int)HeroStatType.Count; i++)
 			{
 				DM.CharUpGoldRefresh((HeroStatType)i);
 			}

@@ -233,7 +233,7 @@ public partial class GameMain : SceneBase
 
 	private void BuffUpdate()
 	{
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < (int)DefineEnum.StoreBuffType.Count; i++)
 		{
 			if (this.DM.vBuffData[(DefineEnum.StoreBuffType)i].bUseFlag)
 			{

@@ -49,7 +49,7 @@ namespace DefineStruct
             vStatInt = new Dictionary<DefineEnum.HeroStatType, HDModel.SecValueInt64>();
             vStatFloat = new Dictionary<DefineEnum.HeroStatType, HDModel.SecValueFloat>();
 
-            for (int i = 0; i < 14; i++)
+            for (int i = 0; i < (int)DefineEnum.HeroStatType.Count; i++)
             {
                 HDModel.SecValueInt64 ValueInt64 = new HDModel.SecValueInt64(5);
                 vStatInt.Add((DefineEnum.HeroStatType)i, ValueInt64);

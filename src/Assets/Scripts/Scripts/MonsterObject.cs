@@ -1256,7 +1256,7 @@ public class MonsterObject : MonoBehaviour
                 mFlyTime += CommonDeltaTime;
                 float Percentreadytime = mFlyTime / FlyReadyAnimationTime;
 
-                X = (DM.mBackMapSpeed[2] + FixedTickMoveX) * CommonDeltaTime * DM.CommonSpeed * 0.8f;
+                X = (DM.mBackMapSpeed[(int)DefineEnum.BackMapIndex.Ground] + FixedTickMoveX) * CommonDeltaTime * DM.CommonSpeed * 0.8f;
                 Monstertransform.localPosition = new Vector3(Monstertransform.localPosition.x - X, Monstertransform.localPosition.y, Monstertransform.localPosition.z);
 
                 if (Percentreadytime >= 1)
@@ -1284,13 +1284,13 @@ public class MonsterObject : MonoBehaviour
                 if (NowDashFlag)
                 {
                     flyTime = 0.25f;
-                    X = (DM.mBackMapSpeed[2] + FixedTickMoveX) * CommonDeltaTime * DM.CommonSpeed;
+                    X = (DM.mBackMapSpeed[(int)DefineEnum.BackMapIndex.Ground] + FixedTickMoveX) * CommonDeltaTime * DM.CommonSpeed;
                     nuckbackheight = 30;
                 }
                 else
                 {
                     flyTime = 0.2f;
-                    X = (DM.mBackMapSpeed[2] + FixedTickMoveX) * CommonDeltaTime * DM.CommonSpeed;
+                    X = (DM.mBackMapSpeed[(int)DefineEnum.BackMapIndex.Ground] + FixedTickMoveX) * CommonDeltaTime * DM.CommonSpeed;
 
                     switch (heroAnimationIndex)
                     {
@@ -1342,12 +1342,12 @@ public class MonsterObject : MonoBehaviour
                 }
                 else
                 {
-                    X = (DM.mBackMapSpeed[2] + FixedTickMoveX) * CommonDeltaTime * DM.CommonSpeed;
+                    X = (DM.mBackMapSpeed[(int)DefineEnum.BackMapIndex.Ground] + FixedTickMoveX) * CommonDeltaTime * DM.CommonSpeed;
                     Monstertransform.localPosition = new Vector3(Monstertransform.localPosition.x - X, Monstertransform.localPosition.y, Monstertransform.localPosition.z);
                 }
                 break;
             case DefineEnum.CharacterState.MOVE:
-                X = (DM.mBackMapSpeed[2] + FixedTickMoveX) * CommonDeltaTime * DM.CommonSpeed;
+                X = (DM.mBackMapSpeed[(int)DefineEnum.BackMapIndex.Ground] + FixedTickMoveX) * CommonDeltaTime * DM.CommonSpeed;
                 Monstertransform.localPosition = new Vector3(Monstertransform.localPosition.x - X, Monstertransform.localPosition.y, Monstertransform.localPosition.z);
 
                 if (Monstertransform.localPosition.x <= -2000)
@@ -1456,12 +1456,12 @@ public class MonsterObject : MonoBehaviour
                         }
                         else if (DM.vBuffData[DefineEnum.StoreBuffType.Equipment].bUseFlag == true)
                         {
-                            if (UnityEngine.Random.Range(0, 100) < (CommonHeader.NormalMonEquipDropPer * CommonHeader.EquipmentBuffAcc) && DM.sBestWave >= CommonHeader.LockOpenStage[0])
+                            if (UnityEngine.Random.Range(0, 100) < (CommonHeader.NormalMonEquipDropPer * CommonHeader.EquipmentBuffAcc) && DM.sBestWave >= CommonHeader.LockOpenStage[(int)DefineEnum.LockOpenType.Equipment])
                             {
                                 DM.CreateEqiup(transform.position, false);
                             }
                         }
-                        else if (UnityEngine.Random.Range(0, 100) < CommonHeader.NormalMonEquipDropPer && DM.sBestWave >= CommonHeader.LockOpenStage[0])
+                        else if (UnityEngine.Random.Range(0, 100) < CommonHeader.NormalMonEquipDropPer && DM.sBestWave >= CommonHeader.LockOpenStage[(int)DefineEnum.LockOpenType.Equipment])
                         {
                             DM.CreateEqiup(transform.position, false);
                         }

@@ -7,7 +7,7 @@ public partial class GameMain : SceneBase {
 		DM.GameUICountLabelInit();
 		DM.PlayRewardInitialize();
 
-		BM.ChangeBackground((DM.m_nNowWave - 1) / 50 % 10);
+		BM.ChangeBackground((DM.m_nNowWave - 1) / CommonHeader.StagePerWorld % 10);
 
 
 		if(DM.eGameMode == DefineEnum.GameMode.Single) {
@@ -256,7 +256,7 @@ public partial class GameMain : SceneBase {
 
 				DM.GameResetDataInit();
 				
-				BM.ChangeBackground((DM.m_nNowWave - 1) / 50 % 10);
+				BM.ChangeBackground((DM.m_nNowWave - 1) / CommonHeader.StagePerWorld % 10);
 				DM.CoinAllDelete();
 				DM.ItemAllDelete();
 

@@ -34,7 +34,7 @@ public class TextData : HDDataFile
     {
         if (!mData.ContainsKey(DefineEnum.HDCountryCode.KR))
         {
-            for(int i = 0; i < 5; ++i)
+            for(int i = 0; i < (int)DefineEnum.HDCountryCode.MAX; ++i)
             {
                 Dictionary<string, string> infoData = new Dictionary<string, string>();
 
@@ -46,7 +46,7 @@ public class TextData : HDDataFile
         
         string original = getString(); //원문 키로 쓰는 한글
 
-        for (int i = 0; i < 5; ++i)
+        for (int i = 0; i < (int)DefineEnum.HDCountryCode.MAX; ++i)
         {
             if (mData[(DefineEnum.HDCountryCode)i].ContainsKey(original))
             {

@@ -625,27 +625,27 @@ public partial class GameMain : SceneBase
 	{
 		if (objects.name.Equals("ArtifactLock"))
 		{
-			PopupManager.instance.CreateToast(string.Format(TextManager.instance.GetText("ContentsLockCommentText"), TextManager.instance.GetText("Common_Artifact"), CommonHeader.LockOpenStage[2]), false);
+			PopupManager.instance.CreateToast(string.Format(TextManager.instance.GetText("ContentsLockCommentText"), TextManager.instance.GetText("Common_Artifact"), CommonHeader.LockOpenStage[(int)DefineEnum.LockOpenType.Artifact]), false);
 		}
 		else if (objects.name.Equals("SpecialDungeonLock"))
 		{
-			PopupManager.instance.CreateToast(string.Format(TextManager.instance.GetText("ContentsLockCommentText"), TextManager.instance.GetText("AdventureText"), CommonHeader.LockOpenStage[4]), false);
+			PopupManager.instance.CreateToast(string.Format(TextManager.instance.GetText("ContentsLockCommentText"), TextManager.instance.GetText("AdventureText"), CommonHeader.LockOpenStage[(int)DefineEnum.LockOpenType.SpecialDungeon]), false);
 		}
 		else if (objects.name.Equals("EquipLock"))
 		{
-			PopupManager.instance.CreateToast(string.Format(TextManager.instance.GetText("ContentsLockCommentText"), TextManager.instance.GetText("TabText_Equipment"), CommonHeader.LockOpenStage[0]), false);
+			PopupManager.instance.CreateToast(string.Format(TextManager.instance.GetText("ContentsLockCommentText"), TextManager.instance.GetText("TabText_Equipment"), CommonHeader.LockOpenStage[(int)DefineEnum.LockOpenType.Equipment]), false);
 		}
 		else if (objects.name.Equals("SkillLock"))
 		{
-			PopupManager.instance.CreateToast(string.Format(TextManager.instance.GetText("ContentsLockCommentText"), TextManager.instance.GetText("TabText_Skill"), CommonHeader.LockOpenStage[1]), false);
+			PopupManager.instance.CreateToast(string.Format(TextManager.instance.GetText("ContentsLockCommentText"), TextManager.instance.GetText("TabText_Skill"), CommonHeader.LockOpenStage[(int)DefineEnum.LockOpenType.Skill]), false);
 		}
 		else if (objects.name.Equals("PetLock"))
 		{
-			PopupManager.instance.CreateToast(string.Format(TextManager.instance.GetText("ContentsLockCommentText"), TextManager.instance.GetText("TabText_Pet"), CommonHeader.LockOpenStage[5]), false);
+			PopupManager.instance.CreateToast(string.Format(TextManager.instance.GetText("ContentsLockCommentText"), TextManager.instance.GetText("TabText_Pet"), CommonHeader.LockOpenStage[(int)DefineEnum.LockOpenType.Pet]), false);
 		}
 		else if (objects.name.Equals("RevivalLock"))
 		{
-			PopupManager.instance.CreateToast(string.Format(TextManager.instance.GetText("ContentsLockCommentText"), TextManager.instance.GetText("TabButtonRebornText"), CommonHeader.LockOpenStage[3]), false);
+			PopupManager.instance.CreateToast(string.Format(TextManager.instance.GetText("ContentsLockCommentText"), TextManager.instance.GetText("TabButtonRebornText"), CommonHeader.LockOpenStage[(int)DefineEnum.LockOpenType.Rebirth]), false);
 		}
 	}
 	

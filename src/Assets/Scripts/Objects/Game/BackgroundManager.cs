@@ -13,7 +13,7 @@ public class BackgroundManager : MonoBehaviour
             vBackSprites[i].transform.localPosition = new Vector3(0, pos.y, pos.z);
         }
 
-        ChangeBackground((DataManager.instance.m_nNowWave - 1) / 50 % 10);
+        ChangeBackground((DataManager.instance.m_nNowWave - 1) / CommonHeader.StagePerWorld % 10);
     }
 
     /// <summary>

@@ -41,7 +41,7 @@ public class ItemObject : MonoBehaviour
             return;
         }
 
-        float X = (DM.mBackMapSpeed[2] + 10 * Util.instance.getFieldSize()) * CommonDeltaTime * DM.CommonSpeed;
+        float X = (DM.mBackMapSpeed[(int)DefineEnum.BackMapIndex.Ground] + 10 * Util.instance.getFieldSize()) * CommonDeltaTime * DM.CommonSpeed;
         transform.localPosition = new Vector3(transform.localPosition.x + ForwardVelocity * CommonDeltaTime - X, FixedPos.y + (float)Util.instance.GetSin(180, percent, mHeight), 0);
     }
 

@@ -247,7 +247,7 @@ public class RebornPopup : PopupBase {
         DM.GM.RebornSprite.GetComponent<TweenAlpha>().Play(true);
         DM.GM.ReborningFlag = false;
         DM.GM.ReborningTouchBlockObject.SetActive(false);
-        for (int i = 0; i < 14; i++) {
+        for (int i = 0; i < (int)DefineEnum.HeroStatType.Count; i++) {
             DM.CharUpGoldRefresh((DefineEnum.HeroStatType)i);
         }
     }
