@@ -173,24 +173,24 @@ public partial class DataManager : MonoBehaviour
         vPetStorage.Clear();
         for (int j = 0; j < (int)DefineEnum.PetType.MAX; j++)
         {
-            List<DefineStruct.PetInfo> InitEquipmentInfoList = new List<DefineStruct.PetInfo>();
-            vPetStorage.Add((DefineEnum.PetType)j, InitEquipmentInfoList);
+            List<DefineStruct.PetInfo> InitPetInfoList = new List<DefineStruct.PetInfo>();
+            vPetStorage.Add((DefineEnum.PetType)j, InitPetInfoList);
         }
 
         vPetUseStorage.Clear();
 
         for (int j = 0; j < (int)DefineEnum.PetType.MAX; j++)
         {
-            DefineStruct.PetInfo InitEquipmentInfo = new DefineStruct.PetInfo();
-            InitEquipmentInfo.ePetType = (DefineEnum.PetType)j;
-            InitEquipmentInfo.UniqueIndex = -1;
-            InitEquipmentInfo.Grade = 0;
-            InitEquipmentInfo.sLevel.Value = 0;
-            InitEquipmentInfo.sSkillLevel.Value = 0;
-            InitEquipmentInfo.sSpecialAbility.Value = 0.0f;
-            InitEquipmentInfo.Lock = false;
+            DefineStruct.PetInfo InitPetInfo = new DefineStruct.PetInfo();
+            InitPetInfo.ePetType = (DefineEnum.PetType)j;
+            InitPetInfo.UniqueIndex = -1;
+            InitPetInfo.Grade = 0;
+            InitPetInfo.sLevel.Value = 0;
+            InitPetInfo.sSkillLevel.Value = 0;
+            InitPetInfo.sSpecialAbility.Value = 0.0f;
+            InitPetInfo.Lock = false;
 
-            vPetUseStorage.Add((DefineEnum.PetType)j, InitEquipmentInfo);
+            vPetUseStorage.Add((DefineEnum.PetType)j, InitPetInfo);
         }
 
         vPetStorageSize.Clear();

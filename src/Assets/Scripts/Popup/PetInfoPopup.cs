@@ -18,7 +18,7 @@ public class PetInfoPopup : DormeBex.PopupBase
     public HDButton CloseButton;
     public DataManager DM;
 
-    int mEquipIndex;
+    int mPetIndex;
     bool mUseSlotFlag;
 
     bool DissAndInstallFlag = false;
@@ -102,7 +102,7 @@ public class PetInfoPopup : DormeBex.PopupBase
         if (ePetType != PetType.Max)
             DM.mNowViewPet = ePetType;
         DefineStruct.PetLocalData data = DM.mPetData.GetData(pet.ePetType, pet.nSpriteIndex - 1);
-        mEquipIndex = index;
+        mPetIndex = index;
         mUseSlotFlag = useslotflag;
         long max = data.sSkillAbilityValue.Max.Value;
 
@@ -248,8 +248,8 @@ public class PetInfoPopup : DormeBex.PopupBase
             }
             else
             {
-                DM.PetStatReset(DM.vPetStorage[DM.mNowViewPet][mEquipIndex]);
-                Setting(mEquipIndex);
+                DM.PetStatReset(DM.vPetStorage[DM.mNowViewPet][mPetIndex]);
+                Setting(mPetIndex);
             }
             DM.GM.mPetTabObject.Refresh(DM.mNowViewPet);
             DM.GM.mPetTabObject.UsePetRefresh();
@@ -265,7 +265,7 @@ public class PetInfoPopup : DormeBex.PopupBase
         if (!mUseSlotFlag)
         {
             PetDisassamblePopup popup = DormeBex.PopupManager.instance.CreatePopup<PetDisassamblePopup>(DefineEnum.PopupType.PetDisassamblePopup);
-            popup.Setting(mEquipIndex);
+            popup.Setting(mPetIndex);
         }
         else
         {
@@ -276,7 +276,7 @@ public class PetInfoPopup : DormeBex.PopupBase
 
     void Disassamble()
     {
-        long nGetValue = DM.DisassamblePet(false, DM.vPetStorage[DM.mNowViewPet][mEquipIndex].UniqueIndex);
+        long nGetValue = DM.DisassamblePet(false, DM.vPetStorage[DM.mNowViewPet][mPetIndex].UniqueIndex);
 		nGetValue += (int)(nGetValue * DM.GetCostumeStat(CostumeStatType.SpecialPetPoint) * 0.01f);
 		DM.addPetStone(DM.mNowViewPet, nGetValue);
 		DormeBex.PopupManager.instance.CreateToast(string.Format(HDTextLanguage.TextManager.instance.GetText("EquipDisassambleGetToastText"), nGetValue));
@@ -291,7 +291,7 @@ public class PetInfoPopup : DormeBex.PopupBase
     {
         if (!mUseSlotFlag)
         {
-            DM.InstallPet(DM.mNowViewPet, DM.vPetStorage[DM.mNowViewPet][mEquipIndex]);
+            DM.InstallPet(DM.mNowViewPet, DM.vPetStorage[DM.mNowViewPet][mPetIndex]);
             DM.GM.mPetTabObject.Refresh(DM.mNowViewPet, true);
             ClosePopup();
         }

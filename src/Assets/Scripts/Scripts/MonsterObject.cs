@@ -1466,8 +1466,8 @@ public class MonsterObject : MonoBehaviour
                             DM.CreateEqiup(transform.position, false);
                         }
 
-                        var coinmore = UnityEngine.Random.Range((int)Stat.mDropGold.Min, (int)Stat.mDropGold.Max);
-                        DM.CreateCoin(transform.position, coinmore);
+                        var dropGold = UnityEngine.Random.Range((int)Stat.mDropGold.Min, (int)Stat.mDropGold.Max);
+                        DM.CreateCoin(transform.position, dropGold);
 
                         if ((HDTime.Time - DM.mLastGetBossTicketTime).TotalSeconds > CommonHeader.BossTicketCreateTime &&
                             DM.sBestWave >= CommonHeader.BossDungeonLimitWave)
@@ -1490,15 +1490,15 @@ public class MonsterObject : MonoBehaviour
                     break;
                 case DefineEnum.GameMode.Gold:
                     {
-                        var coinmore = UnityEngine.Random.Range((int)Stat.mDropGold.Min, (int)Stat.mDropGold.Max);
-                        DM.CreateCoin(transform.position, (int)(coinmore * CommonHeader.GoldStageAcc));
+                        var dropGold = UnityEngine.Random.Range((int)Stat.mDropGold.Min, (int)Stat.mDropGold.Max);
+                        DM.CreateCoin(transform.position, (int)(dropGold * CommonHeader.GoldStageAcc));
                     }
                     break;
                 case DefineEnum.GameMode.Infinite:
                     {
-                        int DropRedCoin = UnityEngine.Random.Range(CommonHeader.InfiniteBlackGoldMinMax[0] + (DM.m_nInfiniteModeStep * CommonHeader.InfiniteBlackGoldAcc),
+                        int DropBlackGold = UnityEngine.Random.Range(CommonHeader.InfiniteBlackGoldMinMax[0] + (DM.m_nInfiniteModeStep * CommonHeader.InfiniteBlackGoldAcc),
                                                                    CommonHeader.InfiniteBlackGoldMinMax[1] + (DM.m_nInfiniteModeStep * CommonHeader.InfiniteBlackGoldAcc));
-                        DM.CreateBlackCoin(transform.position, DropRedCoin);
+                        DM.CreateBlackCoin(transform.position, DropBlackGold);
                         DM.AddIDScore(10 + (DM.m_nInfiniteModeStep * CommonHeader.InfiniteScoreAcc));
                     }
                     break;

@@ -359,25 +359,25 @@ public class PetTabScript : MonoBehaviour {
 
 			DefineEnum.StatUpdateType eupdatetype = (DefineEnum.StatUpdateType)(DefineEnum.StatUpdateType.PetAtt + (int)mPetType);
 			
-			long oldTotalAttack = 0 ;
-			long newTotalUnsave = 0 ;
+			long oldStatValue = 0 ;
+			long newStatValue = 0 ;
 			
 			switch( DM.vPetUseStorage [mPetType].eAbilityType )
 			{
 			case DefineEnum.PetAbilityType.Att:
-				oldTotalAttack = DM.GetStatLongValue( DefineEnum.HeroStatType.Att );
+				oldStatValue = DM.GetStatLongValue( DefineEnum.HeroStatType.Att );
 				break;
 			case DefineEnum.PetAbilityType.Hp:
-				oldTotalAttack = DM.GetStatLongValue( DefineEnum.HeroStatType.Hp );
+				oldStatValue = DM.GetStatLongValue( DefineEnum.HeroStatType.Hp );
 				break;
 			case DefineEnum.PetAbilityType.Def:
-				oldTotalAttack = DM.GetStatLongValue( DefineEnum.HeroStatType.Def );
+				oldStatValue = DM.GetStatLongValue( DefineEnum.HeroStatType.Def );
 				break;
 			case DefineEnum.PetAbilityType.KnifeAtt:
-				oldTotalAttack = DM.GetStatLongValue( DefineEnum.HeroStatType.KnifeAtt );
+				oldStatValue = DM.GetStatLongValue( DefineEnum.HeroStatType.KnifeAtt );
 				break;
 			case DefineEnum.PetAbilityType.BigKnifeAtt:
-				oldTotalAttack = DM.GetStatLongValue( DefineEnum.HeroStatType.BigKnifeAtt );
+				oldStatValue = DM.GetStatLongValue( DefineEnum.HeroStatType.BigKnifeAtt );
 				break;
 			}
 			
@@ -391,22 +391,22 @@ public class PetTabScript : MonoBehaviour {
 			switch( DM.vPetUseStorage [mPetType].eAbilityType )
 			{
 			case DefineEnum.PetAbilityType.Att:
-				newTotalUnsave = DM.GetStatLongValue( DefineEnum.HeroStatType.Att );
+				newStatValue = DM.GetStatLongValue( DefineEnum.HeroStatType.Att );
 				break;
 			case DefineEnum.PetAbilityType.Hp:
-				newTotalUnsave = DM.GetStatLongValue( DefineEnum.HeroStatType.Hp );
+				newStatValue = DM.GetStatLongValue( DefineEnum.HeroStatType.Hp );
 				break;
 			case DefineEnum.PetAbilityType.Def:
-				newTotalUnsave = DM.GetStatLongValue( DefineEnum.HeroStatType.Def );
+				newStatValue = DM.GetStatLongValue( DefineEnum.HeroStatType.Def );
 				break;
 			case DefineEnum.PetAbilityType.KnifeAtt:
-				newTotalUnsave = DM.GetStatLongValue( DefineEnum.HeroStatType.KnifeAtt );
+				newStatValue = DM.GetStatLongValue( DefineEnum.HeroStatType.KnifeAtt );
 				break;
 			case DefineEnum.PetAbilityType.BigKnifeAtt:
-				newTotalUnsave = DM.GetStatLongValue( DefineEnum.HeroStatType.BigKnifeAtt );
+				newStatValue = DM.GetStatLongValue( DefineEnum.HeroStatType.BigKnifeAtt );
 				break;
 			}
-			DM.GM.ShowDPSChange( oldTotalAttack, newTotalUnsave, eupdatetype, DM.vPetUseStorage [mPetType].eAbilityType, 0.0f );
+			DM.GM.ShowDPSChange( oldStatValue, newStatValue, eupdatetype, DM.vPetUseStorage [mPetType].eAbilityType, 0.0f );
 			
 		}else{
 			DormeBex.PopupManager.instance.CreateToast(HDTextLanguage.TextManager.instance.GetText("PetPointLackText"), false);

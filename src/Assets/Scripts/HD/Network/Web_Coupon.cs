@@ -75,11 +75,11 @@ public class Web_Coupon : NetworkBase
             if(nBonusGold != 0)
                 DM.AddMail(DefineEnum.MailProductType.Gold, nBonusGold);
 
-            int nBonusJewel = 0;
+            int nBonusMagicStone = 0;
             if (root.Keys.Contains("MagicStone"))
-                nBonusJewel = int.Parse(root["MagicStone"].ToString());
-            if (nBonusJewel != 0)
-                DM.AddMail(DefineEnum.MailProductType.MagicStone, nBonusJewel);
+                nBonusMagicStone = int.Parse(root["MagicStone"].ToString());
+            if (nBonusMagicStone != 0)
+                DM.AddMail(DefineEnum.MailProductType.MagicStone, nBonusMagicStone);
 
             int nBonusBGold = 0;
             if (root.Keys.Contains("BlackGold"))

@@ -89,14 +89,14 @@ public class EquipInfoPopup : PopupBase
 		mUseSlotFlag = useslotflag;
 		DefineStruct.EquipmentData equipmentData = DM.mEquipData.GetData(equipmentInfo.Type, equipmentInfo.Tier);
 		TierSetting(equipmentInfo.Tier);
-		long num = (long)(equipmentData.sBasicAbility.Max.Value + (equipmentInfo.Grade - 1) * equipmentData.sAccAbility.Max.Value);
-		num += (int)((float)num * ((float)equipmentInfo.sLevel.Value * (float)equipmentData.nLevelAccAbility * 0.01f));
-		float num2 = equipmentData.sBasicSpecialAbility.Max.Value + (equipmentInfo.Grade - 1) * equipmentData.sAccSpecialAbility.Min.Value;
-		num2 = (float)Math.Round(num2, 2);
-		UnityEngine.Debug.Log((object)("MaxFixedAbility : " + num));
-		UnityEngine.Debug.Log((object)("MaxFixedSpecialAbility : " + num2));
-		mAbilityMaxLabel.ForceText(string.Format(TextManager.instance.GetText("EquipAbilityMaxText"), num));
-		mSpecialAbilityMaxLabel.ForceText(string.Format(TextManager.instance.GetText("EquipAbilityMaxFloatText"), num2));
+		long maxFixedAbility = (long)(equipmentData.sBasicAbility.Max.Value + (equipmentInfo.Grade - 1) * equipmentData.sAccAbility.Max.Value);
+		maxFixedAbility += (int)((float)maxFixedAbility * ((float)equipmentInfo.sLevel.Value * (float)equipmentData.nLevelAccAbility * 0.01f));
+		float maxFixedSpecialAbility = equipmentData.sBasicSpecialAbility.Max.Value + (equipmentInfo.Grade - 1) * equipmentData.sAccSpecialAbility.Min.Value;
+		maxFixedSpecialAbility = (float)Math.Round(maxFixedSpecialAbility, 2);
+		UnityEngine.Debug.Log((object)("MaxFixedAbility : " + maxFixedAbility));
+		UnityEngine.Debug.Log((object)("MaxFixedSpecialAbility : " + maxFixedSpecialAbility));
+		mAbilityMaxLabel.ForceText(string.Format(TextManager.instance.GetText("EquipAbilityMaxText"), maxFixedAbility));
+		mSpecialAbilityMaxLabel.ForceText(string.Format(TextManager.instance.GetText("EquipAbilityMaxFloatText"), maxFixedSpecialAbility));
 		switch (DM.mNowViewEquipment)
 		{
 		case DefineEnum.EquipType.WeaponL:
