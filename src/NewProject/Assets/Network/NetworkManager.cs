@@ -12,7 +12,6 @@ namespace LanviRex
         static long lastTimeStamp;
         const long timeLimit = 5000;
 
-        private DirectNetworkCallBack callback;
         public static NetworkManager instance {
             get {
                 if (_instance == null)
@@ -31,11 +30,9 @@ namespace LanviRex
 
         public void DirectWeb_Request(string getURL, DirectNetworkCallBack del)
         {
-            callback = del;
-
             if (Application.internetReachability == NetworkReachability.NotReachable)
             {
-                callback(LanviRexCode.NotReachable, string.Empty);
+                del(LanviRexCode.NotReachable, string.Empty);
                 return;
             }
 
