@@ -203,9 +203,10 @@ public class ArtifactPopup : PopupBase
 
     public void ClickGambleMagicStone()
     {
-        if (DM.sMagicStone.Value >= (DM.ArtifactSaleFlag ? CommonHeader.ArtifactBuySaleCost : CommonHeader.GambleCost[(int)GambleType.Artifact]))
+        int cost = DM.ArtifactSaleFlag ? CommonHeader.ArtifactBuySaleCost : CommonHeader.GambleCost[(int)GambleType.Artifact];
+        if (DM.sMagicStone.Value >= cost)
         {
-            DM.UseMagicStone(DM.ArtifactSaleFlag ? CommonHeader.ArtifactBuySaleCost : CommonHeader.GambleCost[(int)GambleType.Artifact]);
+            DM.UseMagicStone(cost);
             DM.ArtifactGamble();
             GamblePopup mGP = PopupManager.instance.CreatePopup<GamblePopup>(PopupType.GamblePopup);
             mGP.Setting(GambleType.Artifact, false);
