@@ -662,7 +662,7 @@ public partial class DataManager : MonoBehaviour
         int ticketIncreaseCnt = (int)(time / CommonHeader.GoldTicketCreateTime);
         float remainTime = time % CommonHeader.GoldTicketCreateTime;
 
-        if (ticketIncreaseCnt > 0 || remainTime > 0)
+        if (time > 0)
         {
             //소수점땜에 이렇게 하자
             if (sGoldTicket.Value >= CommonHeader.GoldTicketMax)
