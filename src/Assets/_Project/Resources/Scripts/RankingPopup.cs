@@ -210,7 +210,7 @@ public class RankingPopup : PopupBase {
     void TopRankerNetworkCallback(LanviRexCode netCode, string resultString) {
         DM.TouchBlock(false, false);
 
-        if (netCode == LanviRexCode.NetworkPoor || netCode == LanviRexCode.NetworkPoor) {
+        if (netCode == LanviRexCode.NetworkPoor || netCode == LanviRexCode.NotReachable) {
             PopupManager.instance.CreateToast("Network Error", false);
             return;
         }

@@ -131,7 +131,7 @@ public class RankingCell : MonoBehaviour {
     {
         DataManager.instance.TouchBlock(false, false);
 
-        if(netCode == LanviRex.LanviRexCode.NetworkPoor || netCode == LanviRex.LanviRexCode.NetworkPoor)
+        if(netCode == LanviRex.LanviRexCode.NetworkPoor || netCode == LanviRex.LanviRexCode.NotReachable)
         {
             DormeBex.PopupManager.instance.CreateToast("Network Error", false);
             return;
