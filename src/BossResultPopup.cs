@@ -69,7 +69,7 @@ public class BossResultPopup : PopupBase
 	public void Setting ()
 	{
         DataManager.instance.CommonSpeed = 0;
-        TitleLabel.ForceText(HDTextLanguage.TextManager.instance.GetText("BossResultPopup_FailedText"));    
+        TitleLabel.ForceText(HDTextLanguage.TextManager.instance.GetText(DataManager.instance.m_eGameResultType == DefineEnum.GameResultType.WIN ? "BossResultPopup_SuccessText" : "BossResultPopup_FailedText"));    
 
         int starNum = 0;
         int randomNum = Random.Range(0, 10);

@@ -56,6 +56,7 @@ public class DungeonsTests
 		WaitFor(() => Game.Find<BossResultPopup>() != null, 20);
 		Assert.Equal(4, DM.sBossTicket.Value);
 		Assert.Equal(new[] { 3, 0 }, DM.vWorldBossStageData.Values);	// three stars and the next stage opens
+		Assert.Equal(Text("BossResultPopup_SuccessText"), Game.Find<BossResultPopup>().TitleLabel.text);
 		Game.Run("tap BossResultPopup.ClickOkButton", "wait 2");
 		Assert.Equal(GameMode.Single, DM.eGameMode);
 		Assert.Contains("vCellList0/TitleLabel: " + string.Format(Text("BossStageCell_TitleText"), 2), Open("ClickBossDungeon"));
@@ -148,6 +149,7 @@ public class DungeonsTests
 		WaitFor(() => Game.Find<BossResultPopup>() != null, 40);
 		Assert.Equal(GameResultType.LOSE, DM.m_eGameResultType);
 		Assert.Equal(new[] { 1 }, DM.vWorldBossStageData.Values);	// under half the boss's HP taken: one star
+		Assert.Equal(Text("BossResultPopup_FailedText"), Game.Find<BossResultPopup>().TitleLabel.text);
 		Assert.Equal(4, DM.sBossTicket.Value);
 		Game.Run("tap BossResultPopup.ClickOkButton", "wait 2");
 
