@@ -96,7 +96,11 @@ public class DungeonsTests
 		Game.Run("wait 2");
 		Assert.True(cell.GetButton.activeSelf);
 		int equipment = Equipment();
+		DM.vExploreInfo[0].sEquipGrade.Value = 20;	// as sent at best wave 200: knife icons run to 100
+		UnityEngine.Random.InitState(4);	// a knife among what it brings
 		Game.Run("tap ExploreCell[0].ClickGetButton", "wait 2", "tap ExplorePackPopup.ClickAllOpen", "wait 1");
+		ExplorePackPopup pack = Game.Find<ExplorePackPopup>();
+		Assert.Equal("20", pack.ProductParents[pack.equipList.Count - 1].EquipSprite[pack.equipList.FindIndex(e => e.Type == EquipType.Knife)].spriteName);
 		Assert.InRange(Equipment() - equipment, 1, 2);	// a short trip brings one or two
 		Assert.True(Game.Find<ExplorePackPopup>().MoreOkayButton.activeSelf);
 		Assert.False(DM.vExploreInfo[0].bIsExplore);

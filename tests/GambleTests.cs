@@ -81,6 +81,12 @@ public class GambleTests
 		Game.Run("tap GamblePopup.CloseGamblePopup", "wait 2", "tap MailCell[1].ClickGet", "wait 2", "tap GamblePopup.ClickOpenTouch", "wait 1", "tap GamblePopup.ClickMoreButton");
 		Assert.Equal(0, DM.sMagicStone.Value);
 		Assert.Equal(grounders + 2, DM.vPetStorage[PetType.Grounder].Count);
+
+		DM.sBestWave.Value = 200;	// a knife of grade 20: knife icons run to 100
+		DM.AddMail(MailProductType.EquipKGamble, 1);
+		Game.Run("tap GamblePopup.CloseGamblePopup", "wait 2", "tap MailPopup.ClosePopup", "wait 2", "tap GameMain.ClickMailBox", "wait 1",
+			"tap MailCell[1].ClickGet", "wait 2", "tap GamblePopup.ClickOpenTouch", "wait 1");
+		Assert.Equal("20", Game.Find<GamblePopup>().EquipSprite.spriteName);
 	}
 
 	[Fact]
@@ -103,12 +109,16 @@ public class GambleTests
 		DM.AddMagicStone(399);
 		Assert.Equal(Text("MagicStoneLack"), Toast(Game.Run("tap GambleEquipPopup.ClickMoreButton", "wait 0.2", "show")));
 		DM.AddMagicStone(1);
+		DM.sBestWave.Value = 200;	// the next set is of grade 20: knife icons and names run to 100
 		Game.Run("tap GambleEquipPopup.ClickMoreButton");
 		Assert.Equal(0, DM.sMagicStone.Value);
 		Assert.Equal(equips + 5, Equips());
 		for (int i = 0; i < 5; i++)
 			Assert.Equal(DM.vEquipStorage[(EquipType)i].Last(), DM.vGambleAllEquipInfo[(EquipType)i]);
 		Assert.True(equip.AllOpenButton.activeSelf);
+		Game.Run("tap GambleEquipPopup.ClickOpenItem5", "wait 1");
+		Assert.Equal("20", equip.EquipSprite[4].spriteName);
+		Assert.Equal(Text("knife20"), equip.mNameLabel[4].text);
 
 		Game.Run("tap GambleEquipPopup.CloseGamblePopup", "wait 2");
 		DM.PetAllGambel();

@@ -352,7 +352,7 @@ public class GamblePopup : DormeBex.PopupBase
 
             case DefineEnum.EquipType.Knife:
                 sb.Remove(0, sb.Length);
-                sb.Append((DM.mGambleEquipInfo.Grade - 1) % 17 + 1);
+                sb.Append((DM.mGambleEquipInfo.Grade - 1) % 100 + 1);
                 mNameLabel.ForceText(string.Format(HDTextLanguage.TextManager.instance.GetText("Knife"), (DM.mGambleEquipInfo.Grade - 1) % 100 + 1));
                 EquipSprite.spriteName = sb.ToString();
                 Util.instance.SizeAfterCallback(EquipBakcground.width, EquipBakcground, EquipSprite, 0.2f, DefineEnum.PerfectSizeType.Long);

@@ -246,7 +246,7 @@ public class ExplorePackParent : MonoBehaviour
 			
 		case DefineEnum.EquipType.Knife:
 			sb.Remove(0, sb.Length);
-			sb.Append((mParentPopup.equipList[i].Grade - 1) % 17 + 1);
+			sb.Append((mParentPopup.equipList[i].Grade - 1) % 100 + 1);
 
 			EquipNameLabel[i].ForceText(string.Format(HDTextLanguage.TextManager.instance.GetText("Knife"), (mParentPopup.equipList[i].Grade - 1) % 100 + 1));
 

@@ -248,7 +248,7 @@ public class GambleEquipPopup : PopupBase
 
             case DefineEnum.EquipType.Knife:
                 sb.Remove(0, sb.Length);
-                sb.Append(((DM.vGambleAllEquipInfo[(DefineEnum.EquipType)i].Grade - 1) % 17) + 1);
+                sb.Append(((DM.vGambleAllEquipInfo[(DefineEnum.EquipType)i].Grade - 1) % 100) + 1);
                 mNameLabel[i].ForceText(HDTextLanguage.TextManager.instance.GetText(string.Format("knife{0}", sb.ToString())));
                 EquipSprite[i].spriteName = sb.ToString();
 
