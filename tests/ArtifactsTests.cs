@@ -106,6 +106,7 @@ public class ArtifactsTests
 	public void ARuneFliesToTheHeroAndShowsItsCount()
 	{
 		Game.EnterGame();
+		DM.BatterySaveModeActiveFlag = false;	// the player's auto power saving is off: the game may run a minute while the clock times the flight
 		GameObject go = (GameObject)Object.Instantiate(ResourceManager.GetInstance().RuneAObject, DM.CoinParent);
 		RuneObject rune = go.GetComponent<RuneObject>();
 		rune.Init(RuneType.Attack, 2);
